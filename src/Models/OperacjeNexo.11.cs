@@ -1,0 +1,198 @@
+using i_ImpDokExlNexo.ViewModel;
+using InsERT.Moria.Dokumenty.Logistyka;
+using InsERT.Moria.ModelDanych;
+using InsERT.Moria.ModelOrganizacyjny;
+using InsERT.Moria.Sfera;
+using NexoHelperClass.Core;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace i_ImpDokExlNexo.Models
+{
+	public static partial class OperacjeNexo
+	{
+        private static void ZapiszRW(List<PropertyClassAll> dane, PageChooseFileExcel_ViewModel.AktualizujStatus status, PageChooseFileExcel_ViewModel.AktualizujLogi logiAktualizuj, bool dodawajNowy, bool wymuszaj)
+        {
+            List<LogiZapisu> logi = new List<LogiZapisu>();
+            try
+            {
+                Uchwyt uchwyt = NexoHelperClass.Core.NexoHelperClass.Sfera;
+                InsERT.Moria.ModelDanych.Konfiguracja defaultConfig = uchwyt.PodajObiektTypu<IKonfiguracje>().DaneDomyslne.RozchodWewnetrzny;
+
+                // All rows form one document, and the first row supplies the header fields. An
+                // empty list throws at dane[0], and the outer catch then logs nothing because
+                // there are no rows.
+                using (IRozchodWewnetrzny dokument = uchwyt.PodajObiektTypu<IRozchodyWewnetrzne>().Utworz(defaultConfig))
+                {
+                    // ZapiszNaglowek
+                    PropertyClassAll daneNaglowka = dane[0];
+                    if (!string.IsNullOrEmpty(daneNaglowka.Magazyn)) dokument.Dane.Magazyn = uchwyt.PodajObiektTypu<IMagazyny>().Znajdz(daneNaglowka.Magazyn).Dane;
+                    if (!string.IsNullOrEmpty(daneNaglowka.DataWystawienia) && ZamienStringNaDataTime(daneNaglowka.DataWystawienia)) dokument.Dane.DataWydaniaWystawienia = Convert.ToDateTime(daneNaglowka.DataWystawienia);
+                    if (dodawajNowy == true)
+                    {
+
+                    }
+                    else if (wymuszaj == true)
+                    {
+                        // Used only when dodawajNowy is false. The number comes from the first
+                        // row; a non-numeric value throws and goes to the outer catch.
+                        dokument.ZarezerwujNumer(Convert.ToInt32(daneNaglowka.Numer));
+                    }
+
+                    // I JESZCZE POZYCJE
+                    string num = dokument.SprawdzOstrzezeniaRezerwacji();
+                    // An empty result means the reservation raised no warning. Any other text
+                    // aborts the document and becomes the error for every row.
+                    if (string.IsNullOrEmpty(num))
+                    {
+                        if (!string.IsNullOrEmpty(daneNaglowka.Kategoria)) dokument.Dane.KategoriaDokumentu = ZnajdzKategorie(daneNaglowka.Kategoria);
+                        if (!string.IsNullOrEmpty(daneNaglowka.Tytul)) dokument.Dane.Tytul = daneNaglowka.Tytul;
+                        if (!string.IsNullOrEmpty(daneNaglowka.Podtytul)) dokument.Dane.Podtytul = daneNaglowka.Podtytul;
+                        if (!string.IsNullOrEmpty(daneNaglowka.Uwagi)) dokument.Dane.Uwagi = daneNaglowka.Uwagi;
+                        if (!string.IsNullOrEmpty(daneNaglowka.Odebral)) dokument.Dane.Odebral = daneNaglowka.Odebral;
+
+                        for (int i = 0; i < dane.Count(); i++)
+                        {
+                            try
+                            {
+                                Asortyment asortyment = !string.IsNullOrEmpty(dane[i].Symbol) ?
+                                    NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].Symbol,
+                                    NexoRozpoznajTowarPo.Symbol) : null;
+                                // Symbol is tried first. After that, only the first non-empty
+                                // field among supplier symbol, barcode and name is searched. If
+                                // that search fails, the later fields are not tried.
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].SymbolUDostawcy))
+                                    asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy,
+                                    NexoRozpoznajTowarPo.SymbolDostawcy);
+                                else if (asortyment == null && !string.IsNullOrEmpty(dane[i].KodKreskowy))
+                                    asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy,
+                                    NexoRozpoznajTowarPo.KodKreskowy);
+                                else if (asortyment == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu))
+                                    asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu,
+                                    NexoRozpoznajTowarPo.Nazwa);
+
+                                decimal iIlosc = ZamienStringNaDecimal(dane[i].Ilosc);
+                                // When JM is empty or not found, the item's sales unit is used
+                                // instead.
+                                JednostkaMiaryAsortymentu jmAsortymentu = !string.IsNullOrEmpty(dane[i].JM) ? ZnajdzJednostkeMiaryAsortymentu(dane[i].JM) : null;
+                                // dodaj konkretny asortyment lub usługę jednorazową
+                                if (asortyment != null)
+                                {
+                                    var dobaPozycja = dokument.Pozycje.Dodaj(asortyment, iIlosc, (jmAsortymentu != null ? jmAsortymentu : asortyment.JednostkaSprzedazy));
+
+                                    //ustaw opis pozycji
+                                    if (!string.IsNullOrEmpty(dane[i].OpisPozycji)) dobaPozycja.Opis = dane[i].OpisPozycji;
+
+                                    // ustaw magazyn pozycji
+                                    if (!string.IsNullOrEmpty(dane[i].MagazynPozycji)) dobaPozycja.Magazyn = uchwyt.PodajObiektTypu<InsERT.Moria.ModelOrganizacyjny.IMagazyny>().Znajdz(dane[i].MagazynPozycji).Dane;
+
+                                    // ceny: jeżeli są w Excelu, nadpisz domyślne ceny cennikowe
+                                    // ustaw cenę netto
+                                    if (!string.IsNullOrEmpty(dane[i].CenaNetto)) dobaPozycja.Cena.NettoPoRabacie = ZamienStringNaDecimal(dane[i].CenaNetto);
+                                    //ustaw cenę brutto
+                                    if (!string.IsNullOrEmpty(dane[i].CenaBrutto)) dobaPozycja.Cena.BruttoPoRabacie = ZamienStringNaDecimal(dane[i].CenaBrutto);
+
+                                    // Rabat procentowy
+                                    if (!string.IsNullOrEmpty(dane[i].RabatProcentowy))
+                                    {
+                                        decimal rabat = ZamienStringNaDecimal(dane[i].RabatProcentowy);
+                                        // Values above 1 are read as percents and values up to 1
+                                        // as fractions: 15 becomes 0.15, and 0.15 stays 0.15.
+                                        // Exactly 1 stays 1, which is a full discount.
+                                        dobaPozycja.Cena.RabatProcent = rabat > 1 ? rabat / 100 : rabat;
+                                    }
+                                    // Ustaw VAT
+                                    if (!string.IsNullOrEmpty(dane[i].StawkaVAT)) dobaPozycja.StawkaVat = ZnajdzStawkeVAT(dane[i].StawkaVAT);
+                                    // SET KOD DOSTAWY
+                                    if (!string.IsNullOrEmpty(dane[i].KodDostawy))
+                                    {
+                                        // Every split line is set to zero, then the whole quantity
+                                        // goes to the line with the matching delivery code. If no
+                                        // line matches, FirstOrDefault yields null, the assignment
+                                        // throws, and the row is logged by the catch below.
+                                        IDokumentZRozbiciem dokZRozbiciem = dokument as IDokumentZRozbiciem;
+                                        IRozbiciePozycjiRozchodowe pozycjeRozbicia = dokZRozbiciem.RozpocznijRozbicie(dobaPozycja) as IRozbiciePozycjiRozchodowe;
+                                        List<IPozycjaRozbiciaRozchodowa> pozycje = pozycjeRozbicia.Pozycje.ToList();
+                                        for (int x = 0; x < pozycje.Count; x++)
+                                        {
+                                            pozycjeRozbicia.Pozycje.ToList()[x].Ilosc = 0;
+                                        }
+                                        pozycjeRozbicia.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault().Ilosc = iIlosc;
+                                        pozycjeRozbicia.ZakonczRozbicie();
+                                    }
+                                }
+                                else
+                                {
+                                    IPozycjeDokumentu aa = dokument.Pozycje;
+                                    // Rows with no matched item become a one-off service. An empty
+                                    // name falls back to a label built from the row's Lp.
+                                    string bb = string.IsNullOrEmpty(dane[i].NazwaProduktu) ? "Usługa jednorazowa dla pozycji " + dane[i].Lp + " z Excel" : dane[i].NazwaProduktu;
+                                    PozycjaDokumentu pozycjaUslugaJednorazowa2 = aa.DodajUslugeJednorazowa(bb, iIlosc, dane[i].JM, dane[i].OpisPozycji);
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                                // A failing row is logged but does not stop later rows. The
+                                // document is still saved without it.
+                                var logErr = new LogiZapisu { LP = dane[i].Lp, Komunikat = string.Format(" Błąd dodawania asortymentu do pozycji: {0}", ex.Message) };
+                                logi.Add(logErr);
+                            }
+                        }
+
+
+                        // The save is all or nothing, so every row gets the same message and the
+                        // whole row count goes to one counter.
+                        if (!dokument.Zapisz())
+                        {
+                            Rozszerzenia.WypiszBledy(dokument);
+                            string btnErrors = Rozszerzenia.getBledy();
+                            for (int i=0;i<dane.Count;i++)
+                            {
+                                var logiError = new LogiZapisu { LP = dane[i].Lp, Komunikat = string.Format(" Błąd zapisu dokumentu: {0}", btnErrors) };
+                                logi.Add(logiError);
+                            }
+                            iIlePominieto += dane.Count;
+                        }
+                        else
+                        {
+                            for (int i = 0; i < dane.Count; i++)
+                            {
+                                // The message carries the saved document's full signature.
+                                var logiZapis = new LogiZapisu { LP = dane[i].Lp, Komunikat = string.Format(" Zapis dokumentu {0} poprawny", dokument.Dane.NumerWewnetrzny.PelnaSygnatura) };
+                                logi.Add(logiZapis);
+                            }
+                            iIleWczytano += dane.Count;
+                        }
+                    }
+                    else
+                    {
+                        dokument.Dispose();
+                        for (int i = 0; i < dane.Count; i++)
+                        {
+                            var logBlad = new LogiZapisu { LP = dane[i].Lp, Komunikat = string.Format(" Błąd zapisu dokumentu: {0}", num) };
+                            logi.Add(logBlad);
+                        }
+                        iIlePominieto += dane.Count;
+                    }
+
+                    // This is reached only when the document block finishes without an exception.
+                    status(dane.Count());
+                }
+            }
+            catch(Exception ex)
+            {
+                // After an unexpected failure every row gets the same message, and neither counter
+                // is changed.
+                for (int i = 0; i < dane.Count; i++)
+                {
+                    var logCritical = new LogiZapisu { LP = dane[i].Lp, Komunikat = string.Format(" Błąd krytyczny zapisu dokumentu: {0}", ex.Message) };
+                    logi.Add(logCritical);
+                }
+            }
+                    // The collected log is passed on once, on every path, including after the
+                    // outer catch.
+                    logiAktualizuj(logi);
+        }
+	}
+}

@@ -1,0 +1,264 @@
+using i_ImpDokExlNexo;
+using i_ImpDokExlNexo.ViewModel;
+using InsERT.Moria.Dokumenty;
+using InsERT.Moria.Dokumenty.Logistyka;
+using InsERT.Moria.Kasa;
+using InsERT.Moria.Klienci;
+using InsERT.Moria.ModelDanych;
+using InsERT.Moria.ModelOrganizacyjny;
+using InsERT.Moria.Numeracja;
+using InsERT.Moria.Parametryzacja;
+using InsERT.Moria.SrodkiTrwale;
+using InsERT.Moria.TerminologiaObcojezyczna;
+using InsERT.Moria.Widmo;
+using InsERT.Mox.ObiektyBiznesowe;
+using InsERT.Mox.Parametryzacja;
+using InsERT.Mox.Refleksja.SystemTypow;
+using NexoHelperClass.Core;
+using NexoHelperClass.WidmoCustom;
+using System;
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace i_ImpDokExlNexo.Models
+{
+    public static partial class OperacjeNexo
+    {
+        /// <summary>
+        /// All rows in dane make one receipt. Header fields come from the first row and every row
+        /// adds a line. Logs are handed over once, at the end, whatever the outcome.
+        /// </summary>
+        private static void ZapiszPA(List<PropertyClassAll> dane, PageChooseFileExcel_ViewModel.AktualizujStatus status, PageChooseFileExcel_ViewModel.AktualizujLogi logiAktualizuj, bool dodawajNowy, bool wymuszaj)
+        {
+            List<LogiZapisu> lista = new List<LogiZapisu>();
+            try
+            {
+
+
+                InsERT.Moria.Sfera.Uchwyt uchwyt = NexoHelperClass.Core.NexoHelperClass.Sfera;
+                using (IDokumentSprzedazy paragon = uchwyt.PodajObiektTypu<IDokumentySprzedazy>().UtworzParagon())
+                {
+                    PropertyClassAll elem = dane[0];
+                    if (!String.IsNullOrEmpty(elem.Magazyn)) paragon.Dane.Magazyn = uchwyt.PodajObiektTypu<IMagazyny>().Znajdz(elem.Magazyn).Dane;
+                    if (!String.IsNullOrEmpty(elem.DataWystawienia) && ZamienStringNaDataTime(elem.DataWystawienia)) paragon.Dane.DataSprzedazy = Convert.ToDateTime(elem.DataWystawienia);
+                    // This is written after the issue date, so when both are filled the delivery
+                    // end date ends up as the sale date.
+                    if (!String.IsNullOrEmpty(elem.DataZakonczeniaDostawy) && ZamienStringNaDataTime(elem.DataZakonczeniaDostawy)) paragon.Dane.DataSprzedazy = Convert.ToDateTime(elem.DataZakonczeniaDostawy);
+
+
+
+                    if (dodawajNowy)
+                    {
+           
+                    }
+                    else
+                    {
+                        if (wymuszaj)
+                        {
+                            // The number is reserved only when not adding new and forcing. A Numer
+                            // that does not parse as Int32 ends in the outer catch.
+                            paragon.ZarezerwujNumer(Convert.ToInt32(elem.Numer));
+                        }
+                    }
+                    // If reservation warnings come back, nothing else is filled in. Every row gets
+                    // the warning text and is counted as skipped.
+                    string bledy = paragon.SprawdzOstrzezeniaRezerwacji();
+                    if (String.IsNullOrEmpty(bledy))
+                    {
+                        if (!String.IsNullOrEmpty(elem.Transakcja)) paragon.Dane.TransakcjaHandlowa = ZnajdzTransakcjeHandlowa(elem.Transakcja);
+                        if (!String.IsNullOrEmpty(elem.StatusDokumentu)) paragon.Dane.StatusDokumentu = ZnajdzStatusDokumentuSprzedazy(elem.StatusDokumentu);
+                        if (!String.IsNullOrEmpty(elem.Kategoria)) paragon.Dane.KategoriaDokumentu = ZnajdzKategorie(elem.Kategoria);
+                        if (!String.IsNullOrEmpty(elem.Tytul)) paragon.Dane.Tytul = elem.Tytul;
+                        if (!String.IsNullOrEmpty(elem.Podtytul)) paragon.Dane.Podtytul = elem.Podtytul;
+                        if (!String.IsNullOrEmpty(elem.Uwagi)) paragon.Dane.Uwagi = elem.Uwagi;
+                        if (!String.IsNullOrEmpty(elem.Odebral)) paragon.Dane.Odebral = elem.Odebral;
+
+                        //ASORTYMENTY
+                        for (int i = 0; i < dane.Count; i++)
+                        {
+                            try
+                            {
+                                // Only one fallback lookup runs: the first non-empty field among
+                                // supplier symbol, barcode and name. If that lookup finds nothing,
+                                // the remaining fields are not tried.
+                                Asortyment asortyment = !String.IsNullOrEmpty(dane[i].Symbol) ? NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].Symbol, NexoRozpoznajTowarPo.Symbol) : null;
+                                if (asortyment == null && !String.IsNullOrEmpty(dane[i].SymbolUDostawcy)) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy);
+                                else if (asortyment == null && !String.IsNullOrEmpty(dane[i].KodKreskowy)) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
+                                else if (asortyment == null && !String.IsNullOrEmpty(dane[i].NazwaProduktu)) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
+
+                                decimal ilosc = ZamienStringNaDecimal(dane[i].Ilosc);
+                                var jm = !String.IsNullOrEmpty(dane[i].JM) ? ZnajdzJednostkeMiaryAsortymentu(dane[i].JM) : null;
+                                if (asortyment != null)
+                                {
+                                    // The sheet's unit is used when found, otherwise the product's
+                                    // sales unit.
+                                    var pozycja = paragon.Pozycje.Dodaj(asortyment, ilosc, jm != null ? jm : asortyment.JednostkaSprzedazy);
+                                    if (!String.IsNullOrEmpty(dane[i].OpisPozycji)) pozycja.Opis = dane[i].OpisPozycji;
+                                    if (!String.IsNullOrEmpty(dane[i].MagazynPozycji)) pozycja.Magazyn = uchwyt.PodajObiektTypu<InsERT.Moria.ModelOrganizacyjny.IMagazyny>().Znajdz(dane[i].MagazynPozycji).Dane;
+                                    if (!String.IsNullOrEmpty(dane[i].CenaNetto))
+                                    {
+                                        pozycja.Cena.NettoPoRabacie = ZamienStringNaDecimal(dane[i].CenaNetto);
+                                    }
+                                    if (!String.IsNullOrEmpty(dane[i].CenaBrutto))
+                                    {
+                                        // When both prices are given, gross is assigned after net.
+                                        pozycja.Cena.BruttoPoRabacie = ZamienStringNaDecimal(dane[i].CenaBrutto);
+                                    }
+                                    if (!String.IsNullOrEmpty(dane[i].RabatProcentowy))
+                                    {
+
+                                        decimal prcRabat = ZamienStringNaDecimal(dane[i].RabatProcentowy);
+                                        // Values above 1 are read as percent and scaled, so 15
+                                        // becomes 0.15. A value of 0.15 is kept as is, and exactly
+                                        // 1 stays 1.
+                                        pozycja.Cena.RabatProcent = prcRabat > 1 ? prcRabat / 100 : prcRabat;
+                                    }
+                                    if (!String.IsNullOrEmpty(dane[i].StawkaVAT)) pozycja.StawkaVat = ZnajdzStawkeVAT(dane[i].StawkaVAT);
+
+                                    //dostawy
+                                    if (!String.IsNullOrEmpty(dane[i].KodDostawy))
+                                    {
+                                        // Every delivery batch is set to zero first, then the
+                                        // whole quantity goes to the batch whose code matches. The
+                                        // line is therefore taken from that one delivery only.
+                                        var dokumentZRozbiciem = paragon as IDokumentZRozbiciem;
+                                        var rozbicie = dokumentZRozbiciem.RozpocznijRozbicie(pozycja) as IRozbiciePozycjiRozchodowe;
+                                        var pozycjeRozbicia = rozbicie.Pozycje.ToList();
+
+                                        for (int xx = 0; xx < pozycjeRozbicia.Count; xx++)
+                                        {
+                                            rozbicie.Pozycje.ToList()[xx].Ilosc = 0;
+                                        }
+
+                                        rozbicie.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault().Ilosc = ilosc;
+                                        rozbicie.ZakonczRozbicie();
+                                    }
+
+
+                                }
+                                else
+                                {
+                                    // An unrecognised product becomes a one-off service, named
+                                    // from the sheet or from a default text with the row's Lp.
+                                    var pozycja = paragon.Pozycje.DodajUslugeJednorazowa(
+                                        String.IsNullOrEmpty(dane[i].NazwaProduktu) ? "Usługa jednorazowa dla pozycji " + dane[i].Lp + " z Excel" : dane[i].NazwaProduktu, ilosc, dane[i].JM, dane[i].OpisPozycji);
+                                }
+
+
+                            }
+                            catch (Exception ex)
+                            {
+                                // A failing row is logged and left out. The other rows go on and
+                                // the receipt can still be saved without it.
+                                LogiZapisu item = new LogiZapisu { LP = dane[i].Lp, Komunikat = String.Format(" Błąd dodawania asortymentu do pozycji: {0}", ex.Message) };
+                                lista.Add(item);
+                            }
+                        }
+
+                        //PLATNISCI
+                        if (!String.IsNullOrEmpty(elem.PlatneTeraz))
+                        {
+                            // The payment form is matched by name, ignoring case. An unknown name
+                            // adds no payment.
+                            FormaPlatnosci fp = uchwyt.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == elem.PlatneTeraz.ToLower()).FirstOrDefault();
+
+                            decimal kwota = 0;
+                            try
+                            {
+                                // An unparsable or empty amount stays 0, so the payment is added
+                                // without an amount.
+                                kwota = ZamienStringNaDecimal(elem.PlatneTerazKwota);
+
+                            }
+                            catch { }
+                            if (fp != null && kwota > 0) paragon.Platnosci.DodajPlatnoscNatychmiastowa(fp, kwota);
+                            else if (fp != null) paragon.Platnosci.DodajPlatnoscNatychmiastowa(fp);
+                        }
+
+                        if (!String.IsNullOrEmpty(elem.Odroczone))
+                        {
+                            FormaPlatnosci fp = uchwyt.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == elem.Odroczone.ToLower()).FirstOrDefault();
+
+                            //liczenie sumy FIX
+                            var listaGrupowana = paragon.Dane.Pozycje.GroupBy(x => x.StawkaVat);
+                            // The deferred amount is computed per VAT rate: net total times rate,
+                            // rounded to 2 places for each group, then summed. Example: 100.00 at
+                            // 0.23 gives 123.00 and 10.01 at 0.08 gives 10.81, so 133.81 in total.
+                            decimal rozliczone = listaGrupowana.Select(grupa =>
+                            {
+                                decimal sumaWartoscNetto = grupa.Sum(pozycja => pozycja.Wartosc.NettoPoRabacie);
+                                decimal vat = sumaWartoscNetto * grupa.Key.Stawka;
+                                return Math.Round(sumaWartoscNetto + vat, 2);
+                            }).Sum();
+
+                            paragon.Platnosci.DodajPlatnoscOdroczona(fp, rozliczone);
+                        }
+
+                        // With neither payment given, an immediate cash PLN payment is added.
+                        if (String.IsNullOrEmpty(elem.PlatneTeraz) && String.IsNullOrEmpty(elem.Odroczone))
+                        {
+                            FormaPlatnosci fp = uchwyt.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().DaneDomyslne.GotowkaPLN;
+                            paragon.Platnosci.DodajPlatnoscNatychmiastowa(fp);
+
+                        }
+
+                        //ZAPIS
+                        if (!paragon.Zapisz())
+                        {
+
+                            paragon.WypiszBledy();
+                            string komunikatyBledy = Rozszerzenia.getBledy();
+                            // The same document error text is written against every row of the
+                            // group.
+                            for (int i = 0; i < dane.Count; i++)
+                            {
+                                LogiZapisu item = new LogiZapisu { LP = dane[i].Lp, Komunikat = String.Format(" Błąd zapisu dokumentu: {0}", komunikatyBledy) };
+                                lista.Add(item);
+                            }
+                            // The counters grow by rows, not by receipts.
+                            iIlePominieto += dane.Count;
+                        }
+                        else
+                        {
+                            for (int i = 0; i < dane.Count; i++)
+                            {
+                                LogiZapisu item = new LogiZapisu { LP = dane[i].Lp, Komunikat = String.Format(" Zapis dokumentu {0} poprawny", paragon.Dane.NumerWewnetrzny.PelnaSygnatura) };
+                                lista.Add(item);
+                            }
+                            iIleWczytano += dane.Count;
+
+
+                        }
+
+                    }
+                    else
+                    {
+                        paragon.Dispose();
+                        for (int i = 0; i < dane.Count; i++)
+                        {
+                            LogiZapisu item = new LogiZapisu { LP = dane[i].Lp, Komunikat = String.Format(" Błąd zapisu dokumentu: {0}", bledy) };
+                            lista.Add(item);
+                        }
+                        iIlePominieto += dane.Count;
+                    }
+                    status(dane.Count);
+                }
+            }
+            catch (Exception ex)
+            {
+                // Here every row is logged as a critical error. Neither the counters nor status
+                // are updated.
+                for (int i = 0; i < dane.Count; i++)
+                {
+                    LogiZapisu item = new LogiZapisu { LP = dane[i].Lp, Komunikat = String.Format(" Błąd krytyczny zapisu dokumentu: {0}", ex.Message) };
+                    lista.Add(item);
+                }
+            }
+            logiAktualizuj(lista);
+
+        }
+
+
+    }
+}

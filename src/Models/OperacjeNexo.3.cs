@@ -1,0 +1,293 @@
+using InsERT.Moria.API;
+using InsERT.Moria.Asortymenty;
+using InsERT.Moria.Dokumenty;
+using InsERT.Moria.Dokumenty.Logistyka;
+using InsERT.Moria.KonfiguracjaEksportuImportu.ProceduryKonwersji.Definicje;
+using InsERT.Moria.Kontrahenci;
+using InsERT.Moria.Kontrahenci.Cenniki;
+using InsERT.Moria.Kontrahenci.Wyszukaj;
+using InsERT.Moria.KsiegaHandlowa.StawkiVAT;
+using InsERT.Moria.ModelDanych;
+using InsERT.Moria.ModelOrganizacyjny;
+using InsERT.Moria.Numeracja;
+using InsERT.Moria.Platnosci;
+using InsERT.Moria.Produkty;
+using InsERT.Moria.Produkty.WyszukiwarkaZaawansowana;
+using InsERT.Moria.Sfera;
+using InsERT.Moria.SwiadectwaPrzetwarzania;
+using InsERT.Moria.TransakcjeHandlowe.Definicje;
+using InsERT.Mox.Extensions;
+using InsERT.Mox.ObiektyBiznesowe;
+using InsERT.Mox.Stawki.Serialization;
+using Microsoft.Win32;
+using NexoHelperClass.Core;
+using NexoHelperClass.Core.Entities.ProgressBar;
+using NexoHelperClass.Core.Report;
+using NexoHelperClass.Core.Services.ProgressBar;
+using Nexo_WinForms;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Controls;
+using i_ImpDokExlNexo.View;
+using static i_ImpDokExlNexo.ViewModel.PageChooseFileExcel_ViewModel;
+using InsERT.Moria.Produkty.WyszukiwarkaZaawansowana.ParametryWyszukiwania;
+using InsERT.Moria.ModelOrganizacyjny.Wyszukaj;
+using DlaNexo_WPF.Helpers;
+
+namespace i_ImpDokExlNexo.Models
+{
+    public static partial class OperacjeNexo
+    {
+        /// <summary>
+        /// All rows in dane form one named receipt, and the header comes from dane[0] only. Logs
+        /// are gathered and passed to logiAktualizuj once at the end. An empty list throws at
+        /// dane[0] in the outer catch, so no log entries are produced.
+        /// </summary>
+        private static void ZapiszPAi(List<PropertyClassAll> dane, AktualizujStatus status, AktualizujLogi logiAktualizuj, bool dodawajNowy, bool wymuszaj)
+        {
+            List<LogiZapisu> logi = new List<LogiZapisu>();
+            try
+            {
+                var sfera = NexoHelperClass.Core.NexoHelperClass.Sfera;
+                using (IDokumentSprzedazy dok = sfera.PodajObiektTypu<IDokumentySprzedazy>().UtworzParagonImienny())
+                {
+                    PropertyClassAll main = dane[0];
+                    //nagłówek
+                    if (!string.IsNullOrEmpty(main.Magazyn))
+                        dok.Dane.Magazyn = sfera.PodajObiektTypu<IMagazyny>().Znajdz(main.Magazyn).Dane;
+
+                    if (!string.IsNullOrEmpty(main.DataWystawienia) && ZamienStringNaDataTime(main.DataWystawienia))
+                        dok.Dane.DataSprzedazy = Convert.ToDateTime(main.DataWystawienia);
+                    // When both dates are given, this one overwrites the sale date taken from
+                    // DataWystawienia.
+                    if (!string.IsNullOrEmpty(main.DataZakonczeniaDostawy) && ZamienStringNaDataTime(main.DataZakonczeniaDostawy))
+                        dok.Dane.DataSprzedazy = Convert.ToDateTime(main.DataZakonczeniaDostawy);
+
+                    if (dodawajNowy)
+                    {
+                        //nic nie rób - domyślność Nexo, tylko zapis
+                    }
+                    else
+                    {
+                        if (wymuszaj)
+                        {
+                            // A non-numeric Numer throws here, and every row is then logged as a
+                            // critical error by the outer catch.
+                            dok.ZarezerwujNumer(Convert.ToInt32(main.Numer));
+                        }
+                    }
+
+                    // Any reservation warning text skips the whole document, and every row is
+                    // logged with that text and counted as skipped.
+                    var sprawdz = dok.SprawdzOstrzezeniaRezerwacji();
+                    if (String.IsNullOrEmpty(sprawdz))
+                    {
+                        if (!string.IsNullOrEmpty(main.Nabywca) && ZnajdzPodmiot(main.Nabywca, out Podmiot podmiot))
+                        {
+                            dok.Dane.Podmiot = podmiot;
+                            dok.Dane.NabywcaSprzedawca = podmiot;
+                        }
+                        if (!string.IsNullOrEmpty(main.Transakcja))
+                            dok.Dane.TransakcjaHandlowa = ZnajdzTransakcjeHandlowa(main.Transakcja);
+                        if (!string.IsNullOrEmpty(main.StatusDokumentu))
+                            dok.Dane.StatusDokumentu = ZnajdzStatusDokumentuSprzedazy(main.StatusDokumentu);
+                        if (!string.IsNullOrEmpty(main.Kategoria))
+                            dok.Dane.KategoriaDokumentu = ZnajdzKategorie(main.Kategoria);
+                        if (!string.IsNullOrEmpty(main.Tytul))
+                            dok.Dane.Tytul = main.Tytul;
+                        if (!string.IsNullOrEmpty(main.Podtytul))
+                            dok.Dane.Podtytul = main.Podtytul;
+                        if (!string.IsNullOrEmpty(main.Uwagi))
+                            dok.Dane.Uwagi = main.Uwagi;
+                        if (!string.IsNullOrEmpty(main.Odebral))
+                            dok.Dane.Odebral = main.Odebral;
+
+                        //pozycje
+                        for (int i = 0; i < dane.Count; i++)
+                        {
+                            try
+                            {
+                                var tmpP = !string.IsNullOrEmpty(dane[i].Symbol) ? NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].Symbol, NexoRozpoznajTowarPo.Symbol) : null;
+                                // Only the first non-empty field among supplier code, barcode and
+                                // name is searched once Symbol gives nothing. A miss on that field
+                                // is not followed by a search on the next one.
+                                if (tmpP == null && !string.IsNullOrEmpty(dane[i].SymbolUDostawcy))
+                                    tmpP = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy);
+                                else if (tmpP == null && !string.IsNullOrEmpty(dane[i].KodKreskowy))
+                                    tmpP = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
+                                else if (tmpP == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu))
+                                    tmpP = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
+                                decimal tmpI = ZamienStringNaDecimal(dane[i].Ilosc);
+                                JednostkaMiaryAsortymentu jmMain = !string.IsNullOrEmpty(dane[i].JM) ? ZnajdzJednostkeMiaryAsortymentu(dane[i].JM) : null;
+                                if (tmpP != null)
+                                {
+                                    // Without a recognised JM, the item's sales unit is used.
+                                    var pozycja = dok.Pozycje.Dodaj(tmpP, tmpI, jmMain != null ? jmMain : tmpP.JednostkaSprzedazy);
+                                    if (!string.IsNullOrEmpty(dane[i].OpisPozycji))
+                                        pozycja.Opis = dane[i].OpisPozycji;
+                                    if (!string.IsNullOrEmpty(dane[i].MagazynPozycji))
+                                        pozycja.Magazyn = sfera.PodajObiektTypu<IMagazyny>().Znajdz(dane[i].MagazynPozycji).Dane;
+                                    if (!string.IsNullOrEmpty(dane[i].CenaNetto))
+                                        pozycja.Cena.NettoPoRabacie = ZamienStringNaDecimal(dane[i].CenaNetto);
+                                    if (!string.IsNullOrEmpty(dane[i].CenaBrutto))
+                                        pozycja.Cena.BruttoPoRabacie = ZamienStringNaDecimal(dane[i].CenaBrutto);
+                                    if (!string.IsNullOrEmpty(dane[i].RabatProcentowy))
+                                    {
+                                        decimal rabat = ZamienStringNaDecimal(dane[i].RabatProcentowy);
+                                        // Values above 1 are read as percent and values up to 1 as
+                                        // a fraction: 15 becomes 0.15 and 0.15 stays 0.15. Exactly
+                                        // 1 stays 1.
+                                        pozycja.Cena.RabatProcent = rabat > 1 ? rabat / 100 : rabat;
+                                    }
+                                    if (!string.IsNullOrEmpty(dane[i].StawkaVAT))
+                                        pozycja.StawkaVat = ZnajdzStawkeVAT(dane[i].StawkaVAT);
+
+
+                                    var tmpD = (IDokumentZRozbiciem)dok;
+                                    var tmoRozb = tmpD.RozpocznijRozbicie(pozycja) as IRozbiciePozycjiRozchodowe;
+                                    var tmpPJ = tmoRozb.Pozycje.ToList();
+                                    for (int j = 0; j < tmpPJ.Count; j++)
+                                    {
+                                        tmoRozb.Pozycje.ToList().ElementAt(j).Ilosc = 0;
+                                    }
+
+
+                                    // Every batch quantity is zeroed above so the whole row
+                                    // quantity lands on the single batch whose delivery code
+                                    // matches KodDostawy. If no batch matches, this line throws,
+                                    // and the row ends in the catch below with its Lp logged.
+                                    tmoRozb.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault().Ilosc = tmpI;
+
+                                    tmoRozb.ZakonczRozbicie();
+                                }
+                                else
+                                {
+                                    // An item found by none of the searches is added as a one-off
+                                    // service. When the name is empty, its Lp is used to build
+                                    // one.
+                                    dok.Pozycje.DodajUslugeJednorazowa(string.IsNullOrEmpty(dane[i].NazwaProduktu) ? "Usługa jednorazowa dla pozycji " + dane[i].Lp + " z Excel" : dane[i].NazwaProduktu, tmpI, dane[i].JM, dane[i].OpisPozycji);
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                                // A failed row only adds a log entry; the document is still saved
+                                // with the remaining rows.
+                                LogiZapisu log = new LogiZapisu()
+                                {
+                                    LP = dane[i].Lp,
+                                    Komunikat = $" Błąd dodawania asortymentu do pozycji: {ex.Message}"
+                                };
+                                logi.Add(log);
+                            }
+                        }
+                        //rozliczenie
+                        if (!string.IsNullOrEmpty(main.PlatneTeraz))
+                        {
+                            // The payment form name is matched case-insensitively, and the first
+                            // match wins. With no match, no immediate payment is added.
+                            var pNat = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == main.PlatneTeraz.ToLower()).FirstOrDefault();
+                            decimal kwotaPlatne = new decimal();
+                            try
+                            {
+                                // An empty or unparsable amount leaves 0, so the payment is added
+                                // without an explicit amount.
+                                kwotaPlatne = ZamienStringNaDecimal(main.PlatneTerazKwota);
+                            }
+                            catch { }
+                            if (pNat != null && kwotaPlatne > 0)
+                                dok.Platnosci.DodajPlatnoscNatychmiastowa(pNat, kwotaPlatne);
+                            else if (pNat != null)
+                                dok.Platnosci.DodajPlatnoscNatychmiastowa(pNat);
+                        }
+                        if (!string.IsNullOrEmpty(main.Odroczone))
+                        {
+                            var pOdroczona = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == main.Odroczone.ToLower()).FirstOrDefault();
+                            // The deferred amount is rebuilt per VAT rate: the net sum of each
+                            // group times its rate, rounded to 2 places per group. For example,
+                            // nets of 10.00 and 5.55 at a rate of 0.23 give 15.55 + 3.5765 =
+                            // 19.1265, so 19.13.
+                            var grupyVAT = dok.Dane.Pozycje.GroupBy(x => x.StawkaVat);
+                            decimal sumaRazemVAT = grupyVAT.Select(grupa => {
+                                var netto = grupa.Sum(pozycja => pozycja.Wartosc.NettoPoRabacie);
+                                var vAT = netto * grupa.Key.Stawka;
+                                return Math.Round((netto + vAT), 2);
+                            }).Sum();
+                            dok.Platnosci.DodajPlatnoscOdroczona(pOdroczona, sumaRazemVAT);
+                        }
+                        // With neither payment named, the default PLN cash form is used.
+                        if (String.IsNullOrEmpty(main.PlatneTeraz) && String.IsNullOrEmpty(main.Odroczone))
+                        {
+                            var gotowka = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().DaneDomyslne.GotowkaPLN;
+                            dok.Platnosci.DodajPlatnoscNatychmiastowa(gotowka);
+                        }
+
+
+                        if (!dok.Zapisz())
+                        {
+                            dok.WypiszBledy();
+                            string bledy = Rozszerzenia.getBledy();
+                            for (int i = 0; i < dane.Count; i++)
+                            {
+                                LogiZapisu log = new LogiZapisu()
+                                {
+                                    LP = dane[i].Lp,
+                                    Komunikat = $" Błąd zapisu dokumentu: {bledy}"
+                                };
+                                logi.Add(log);
+                            }
+                            // Counters count rows, not documents.
+                            OperacjeNexo.iIlePominieto += dane.Count;
+                        }
+                        else
+                        {
+                            for (int i = 0; i < dane.Count; i++)
+                            {
+                                LogiZapisu log = new LogiZapisu()
+                                {
+                                    LP = dane[i].Lp,
+                                    Komunikat = $" Zapis dokumentu {dok.Dane.NumerWewnetrzny.PelnaSygnatura} poprawny"
+                                };
+                                logi.Add(log);
+                            }
+                            OperacjeNexo.iIleWczytano += dane.Count;
+                        }
+                    }
+                    else
+                    {
+                        dok.Dispose();
+                        for (int i = 0; i < dane.Count; i++)
+                        {
+                            LogiZapisu log = new LogiZapisu()
+                            {
+                                LP = dane[i].Lp,
+                                Komunikat = $" Błąd zapisu dokumentu: {sprawdz}"
+                            };
+                            logi.Add(log);
+                        }
+                        OperacjeNexo.iIlePominieto += dane.Count;
+                    }
+
+                    // Progress moves by the row count on every path except the outer catch, which
+                    // also leaves the counters unchanged.
+                    status(dane.Count);
+                }
+            }
+            catch (Exception ex)
+            {
+                for (int i = 0; i < dane.Count; i++)
+                {
+                    LogiZapisu log = new LogiZapisu()
+                    {
+                        LP = dane[i].Lp,
+                        Komunikat = $" Błąd krytyczny zapisu dokumentu: {ex.Message}"
+                    };
+                    logi.Add(log);
+                }
+            }
+            logiAktualizuj(logi);
+        }
+    }
+}

@@ -1,0 +1,246 @@
+using InsERT;
+using InsERT.Moria.Dokumenty;
+using InsERT.Moria.Dokumenty.Logistyka;
+using InsERT.Moria.ModelDanych;
+using InsERT.Moria.Numeracja;
+using InsERT.Moria.ModelOrganizacyjny;
+using InsERT.Moria.Sfera;
+using i_ImpDokExlNexo;
+using i_ImpDokExlNexo.ViewModel;
+using i_ImpDokExlNexo.Models;
+using NexoHelperClass.Core;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Telerik.Windows.Controls;
+using System.Data;
+using System.Windows;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+using InsERT.Mox.ObiektyBiznesowe;
+using InsERT.Moria.Klienci;
+using InsERT.Mox;
+
+namespace i_ImpDokExlNexo.Models
+{
+    public static partial class OperacjeNexo
+    {
+        /// <summary>
+        /// Zapisuj dokument faktury zakupu/przyjecia RR
+        /// </summary>
+        /// <param name="dane"></param>
+        /// <param name="status"></param>
+        /// <param name="logiAktualizuj"></param>
+        /// <param name="dodawajNowy"></param>
+        /// <param name="wymuszaj"></param>
+        private static void ZapiszFRR(List<PropertyClassAll> dane, PageChooseFileExcel_ViewModel.AktualizujStatus status, PageChooseFileExcel_ViewModel.AktualizujLogi logiAktualizuj, bool dodawajNowy, bool wymuszaj)
+        {
+            List<LogiZapisu> logi = new List<LogiZapisu>();
+            try
+            {
+                Uchwyt sfera = NexoHelperClass.Core.NexoHelperClass.Sfera;
+                // The header fields come from the first row only. With an empty list, dane[0]
+                // throws, the outer catch logs nothing, and an empty log list is passed on.
+                using (InsERT.Moria.Dokumenty.Logistyka.IDokumentZakupu fvz = (InsERT.Moria.Dokumenty.Logistyka.IDokumentZakupu)sfera.PodajObiektTypu<InsERT.Moria.Dokumenty.Logistyka.IDokumentyZakupu>().UtworzFaktureZakupuRR())
+                {
+                    // Ustawienie nagłówka dokumentu
+                    PropertyClassAll dzp = dane[0];
+                    // If both dates parse, DataZakonczeniaDostawy is applied second and is the
+                    // value that stays in DataSprzedazy.
+                    if (!string.IsNullOrEmpty(dzp.Magazyn)) fvz.Dane.Magazyn = sfera.PodajObiektTypu<InsERT.Moria.ModelOrganizacyjny.IMagazyny>().Znajdz(dzp.Magazyn).Dane;
+                    if (!string.IsNullOrEmpty(dzp.DataWystawienia) && ZamienStringNaDataTime(dzp.DataWystawienia)) fvz.Dane.DataSprzedazy = Convert.ToDateTime(dzp.DataWystawienia);
+                    if (!string.IsNullOrEmpty(dzp.DataZakonczeniaDostawy) && ZamienStringNaDataTime(dzp.DataZakonczeniaDostawy)) fvz.Dane.DataSprzedazy = Convert.ToDateTime(dzp.DataZakonczeniaDostawy);
+                    // The number is reserved only when dodawajNowy is false and wymuszaj is true.
+                    // A non-numeric Numer makes Convert.ToInt32 throw into the outer catch.
+                    if (dodawajNowy)
+                    {//Numerator sieriowy lub z puli wolnych numerow  
+                    }
+                    else
+                    {
+                        //Wymuszono ustawienie numeru
+                        if (wymuszaj) fvz.ZarezerwujNumer(Convert.ToInt32(dzp.Numer));
+                    }
+                    // Any reservation warning skips the whole document: every row is logged with
+                    // the warning text and counted as skipped.
+                    string bledy = fvz.SprawdzOstrzezeniaRezerwacji();
+                    if (string.IsNullOrEmpty(bledy))
+                    {
+                        Podmiot podmiot = null;
+                        if (!string.IsNullOrEmpty(dzp.Sprzedawca) && ZnajdzPodmiot(dzp.Sprzedawca, out podmiot))
+                            fvz.Dane.Podmiot = podmiot;
+                        if (!string.IsNullOrEmpty(dzp.Dostawca) && ZnajdzPodmiot(dzp.Dostawca, out podmiot))
+                            fvz.Dane.Dostawca = podmiot;
+                        if (!string.IsNullOrEmpty(dzp.Oryginal)) fvz.Dane.NumerZewnetrzny = dzp.Oryginal;
+                        if (!string.IsNullOrEmpty(dzp.Transakcja)) fvz.Dane.TransakcjaHandlowa = ZnajdzTransakcjeHandlowa(dzp.Transakcja);
+                        if (!string.IsNullOrEmpty(dzp.StatusDokumentu)) fvz.Dane.StatusDokumentu = ZnajdzStatusDokumentuZakupu(dzp.StatusDokumentu);
+                        if (!string.IsNullOrEmpty(dzp.Kategoria)) fvz.Dane.KategoriaDokumentu = ZnajdzKategorie(dzp.Kategoria);
+                        if (!string.IsNullOrEmpty(dzp.Tytul)) fvz.Dane.Tytul = dzp.Tytul;
+                        if (!string.IsNullOrEmpty(dzp.Podtytul)) fvz.Dane.Podtytul = dzp.Podtytul;
+                        if (!string.IsNullOrEmpty(dzp.Uwagi)) fvz.Dane.Uwagi = dzp.Uwagi;
+                        if (!string.IsNullOrEmpty(dzp.Odebral)) fvz.Dane.Odebral = dzp.Odebral;
+                        //Dodanie pozycji do dokumentu faktury zakupu/przyjecia
+                        for (int i = 0; i < dane.Count; i++)
+                        {
+                            try
+                            {
+                                Asortyment asortyment = !string.IsNullOrEmpty(dane[i].Symbol) ? NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].Symbol, NexoRozpoznajTowarPo.Symbol) : null;
+                                // The else chain runs at most one fallback after Symbol. If
+                                // SymbolUDostawcy is filled but not found, the barcode and name
+                                // are not tried.
+                                if ((asortyment == null)) if (!string.IsNullOrEmpty(dane[i].SymbolUDostawcy) && ((asortyment == null))) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy); else if (!string.IsNullOrEmpty(dane[i].KodKreskowy) && ((asortyment == null))) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy); else if (!string.IsNullOrEmpty(dane[i].NazwaProduktu) && ((asortyment == null))) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
+                                decimal ilosc = ZamienStringNaDecimal(dane[i].Ilosc);
+                                JednostkaMiaryAsortymentu jma = !string.IsNullOrEmpty(dane[i].JM) ? ZnajdzJednostkeMiaryAsortymentu(dane[i].JM) : null;
+                                if (asortyment != null)
+                                {
+                                    // The JM column takes priority; without it the product's
+                                    // JednostkaSprzedazy is used.
+                                    PozycjaDokumentu pozycja = fvz.Pozycje.Dodaj(asortyment, ilosc, jma != null ? jma : asortyment.JednostkaSprzedazy);
+                                    if (!string.IsNullOrEmpty(dane[i].OpisPozycji)) pozycja.Opis = dane[i].OpisPozycji;
+                                    if (!string.IsNullOrEmpty(dane[i].MagazynPozycji)) pozycja.Magazyn = sfera.PodajObiektTypu<InsERT.Moria.ModelOrganizacyjny.IMagazyny>().Znajdz(dane[i].MagazynPozycji).Dane;
+                                    if (!string.IsNullOrEmpty(dane[i].CenaNetto)) pozycja.Cena.NettoPoRabacie = ZamienStringNaDecimal(dane[i].CenaNetto);
+                                    // When both prices are given, the gross price is assigned
+                                    // after the net one.
+                                    if (!string.IsNullOrEmpty(dane[i].CenaBrutto)) pozycja.Cena.BruttoPoRabacie = ZamienStringNaDecimal(dane[i].CenaBrutto);
+                                    if (!string.IsNullOrEmpty(dane[i].RabatProcentowy))
+                                    {
+                                        decimal rabat = ZamienStringNaDecimal(dane[i].RabatProcentowy);
+                                        // Values above 1 are read as percents, so 15 becomes 0.15.
+                                        // Values up to 1 are used as they are, so 0.15 stays 0.15
+                                        // and 1 stays 1.
+                                        if (rabat > (decimal)1) rabat = rabat / 100;
+                                        pozycja.Cena.RabatProcent = rabat;
+                                    }
+                                    if (!string.IsNullOrEmpty(dane[i].StawkaVAT)) pozycja.StawkaVat = ZnajdzStawkeVAT(dane[i].StawkaVAT);
+                                    if (!string.IsNullOrEmpty(dane[i].KodDostawy))
+                                    {
+                                        //Rozbijamy przypisujemy odpowiednia ilosc kodu dostawy przypisujemy i reszte ilosci ustawiamy na zero
+                                        IDokumentZRozbiciem faktura = (IDokumentZRozbiciem)fvz;
+                                        // Every split line is set to zero first, so only the
+                                        // matching delivery code carries the quantity.
+                                        IRozbiciePozycjiRozchodowe rozbiciePozycji = faktura.RozpocznijRozbicie(pozycja) as IRozbiciePozycjiRozchodowe;
+                                        List<IPozycjaRozbiciaRozchodowa> pozycje = rozbiciePozycji.Pozycje.ToList();
+                                        for (int it = 0; it < pozycje.Count; it++)
+                                        {
+                                            rozbiciePozycji.Pozycje.ToList()[it].Ilosc = 0;
+                                        }
+                                        // If no split line has this KodDostawy, FirstOrDefault
+                                        // returns null. The assignment then throws, and the row's
+                                        // catch logs it.
+                                        rozbiciePozycji.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault().Ilosc = ilosc;
+                                        rozbiciePozycji.ZakonczRozbicie();
+                                    }
+                                }
+                                else
+                                {
+                                    // A row with no matched product still goes on the document, as
+                                    // a one-off service. Its name falls back to text built from
+                                    // Lp.
+                                    PozycjaDokumentu uslugaJednorazowa = fvz.Pozycje.DodajUslugeJednorazowa(string.IsNullOrEmpty(dane[i].NazwaProduktu) ? "Usługa jednorazowa dla pozycji " + dane[i].Lp + " z Excel" : dane[i].NazwaProduktu, ilosc, dane[i].JM, dane[i].OpisPozycji);
+                                }
+                            }
+                            catch (Exception e)
+                            {
+                                // A failing row is logged and skipped. The remaining rows are
+                                // still added, and the document is still saved.
+                                LogiZapisu log = new LogiZapisu { LP = dane[i].Lp, Komunikat = string.Format(" Błąd dodawania asortymentu do pozycji: {0}", e.Message) };
+                                logi.Add(log);
+                                continue;
+                            }
+                        }
+                        //Formy platnosci FRR faktury zakupu/przyjecia
+                        if (!string.IsNullOrEmpty(dzp.PlatneTeraz))
+                        {
+                            // Payment form names are matched case-insensitively, and the first
+                            // match wins. With no match, no immediate payment is added.
+                            FormaPlatnosci forma = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == dzp.PlatneTeraz.ToLower()).FirstOrDefault();
+                            decimal kwota = 0;
+                            try
+                            {
+                                // An unparseable amount leaves kwota at 0, so the payment is added
+                                // without an explicit amount.
+                                kwota = ZamienStringNaDecimal(dzp.PlatneTerazKwota);
+                            }
+                            catch { }
+                            if (forma != null && kwota > 0) fvz.Platnosci.DodajPlatnoscNatychmiastowa(forma, kwota);
+                            else if (forma != null) fvz.Platnosci.DodajPlatnoscNatychmiastowa(forma);
+                        }
+                        if (!string.IsNullOrEmpty(dzp.Odroczone))
+                        {
+                            FormaPlatnosci forma = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == dzp.Odroczone.ToLower()).FirstOrDefault();
+                            //Zaleglosci to pozycja dokumentu x ilosc + VAT, gdy wymuszona suma odrocznej platnosci
+                            var grupyPrzestawyVAT = fvz.Dane.Pozycje.GroupBy(x => x.StawkaVat);
+                            // Rounding happens per VAT group before summing. For example, net
+                            // 100.00 with Stawka 0.23 gives 123.00, and the group totals are then
+                            // added together.
+                            decimal pelnaKwota = grupyPrzestawyVAT.Select(grupa =>
+                            {
+                                decimal sumaKwota = grupa.Sum(pozycja => pozycja.Wartosc.NettoPoRabacie);
+                                decimal kwotaVAT = sumaKwota * grupa.Key.Stawka;
+                                return Math.Round(sumaKwota + kwotaVAT, 2);
+                            }).Sum();
+                            fvz.Platnosci.DodajPlatnoscOdroczona(forma, pelnaKwota);
+                        }
+                        // Cash in PLN is the default only when both payment columns are empty.
+                        if (string.IsNullOrEmpty(dzp.PlatneTeraz) && string.IsNullOrEmpty(dzp.Odroczone))
+                        {
+                            FormaPlatnosci forma = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().DaneDomyslne.GotowkaPLN;
+                            fvz.Platnosci.DodajPlatnoscNatychmiastowa(forma);
+                        }
+                        //Zapisanie do bazy danych
+                        if (!fvz.Zapisz())
+                        {
+                            // The document's errors are written out first, and then read back by
+                            // Rozszerzenia.getBledy into one message for every row.
+                            fvz.WypiszBledy();
+                            string bledyZapisu = Rozszerzenia.getBledy();
+                            for (int i = 0; i < dane.Count; i++)
+                            {
+                                LogiZapisu log = new LogiZapisu { LP = dane[i].Lp, Komunikat = string.Format(" Błąd zapisu dokumentu: {0}", bledyZapisu) };
+                                logi.Add(log);
+                            }
+                            // The counters count all rows of the document together, never single
+                            // rows.
+                            iIlePominieto += dane.Count;
+                        }
+                        else
+                        {
+                            for (int i = 0; i < dane.Count; i++)
+                            {
+                                // The signature is read after a successful Zapisz, once the
+                                // document number is final.
+                                LogiZapisu log = new LogiZapisu { LP = dane[i].Lp, Komunikat = string.Format(" Zapis dokumentu {0} poprawny", fvz.Dane.NumerWewnetrzny.PelnaSygnatura) };
+                                logi.Add(log);
+                            }
+                            iIleWczytano += dane.Count;
+                        }
+                    }
+                    else
+                    {
+                        fvz.Dispose();
+                        for (int i = 0; i < dane.Count; i++)
+                        {
+                            LogiZapisu log = new LogiZapisu { LP = dane[i].Lp, Komunikat = string.Format(" Błąd zapisu dokumentu: {0}", bledy) };
+                            logi.Add(log);
+                        }
+                        iIlePominieto += dane.Count;
+                    }
+                    // This is called on both the saved and the rejected path, but not when an
+                    // exception reaches the outer catch.
+                    status(dane.Count);
+                }
+            }
+            catch (Exception exBlad)
+            {
+                // After a critical error every row gets the same message, and neither counter is
+                // changed.
+                for (int i = 0; i < dane.Count; i++)
+                {
+                    LogiZapisu log = new LogiZapisu { LP = dane[i].Lp, Komunikat = string.Format(" Błąd krytyczny zapisu dokumentu: {0}", exBlad.Message) };
+                    logi.Add(log);
+                }
+            }
+            // The logs are handed over once, after all paths, including the outer catch.
+            logiAktualizuj(logi);
+        }
+    }
+}

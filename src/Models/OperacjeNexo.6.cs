@@ -1,0 +1,337 @@
+using DokSpeNexo_WPF.Models;
+using InsERT.Moria.Dokumenty.Logistyka;
+using InsERT.Moria.FormaPlatnosci;
+using InsERT.Moria.ModelDanych;
+using InsERT.Moria.ModelOrganizacyjny;
+using InsERT.Moria.Numeracja;
+using InsERT.Moria.Sfera;
+using InsERT.Mox.ObiektyBiznesowe;
+using NexoHelperClass.Core;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using i_ImpDokExlNexo.Properties;
+using static i_ImpDokExlNexo.ViewModel.PageChooseFileExcel_ViewModel;
+
+namespace i_ImpDokExlNexo.Models
+{
+    public static partial class OperacjeNexo
+    {
+        /// <summary>
+        /// Builds and saves one customer order from a group of rows. The header comes from the
+        /// first row and every row becomes an item. An empty list throws at dane[0] and ends in the
+        /// outer catch with no log entries.
+        /// </summary>
+        private static void ZapiszZK(List<PropertyClassAll> dane, AktualizujStatus status, AktualizujLogi logiAktualizuj, bool dodawajNowy, bool wymuszaj)
+        {
+            List<LogiZapisu> LogiZapisu1 = new List<LogiZapisu>();
+            try
+            {
+                Uchwyt sfera = NexoHelperClass.Core.NexoHelperClass.Sfera;
+
+                using (var zamowienieOdKlientaDane = sfera.PodajObiektTypu<InsERT.Moria.Dokumenty.Logistyka.IZamowieniaOdKlientow>().UtworzZamowienieOdKlienta())
+                {
+                    PropertyClassAll daneFs = dane[0];
+
+                    // A date is set only when ZamienStringNaDataTime accepts the text. Otherwise
+                    // the field keeps its default and nothing is logged.
+                    if (!string.IsNullOrEmpty(daneFs.DataWystawienia))
+                    {
+                        bool dataOK = ZamienStringNaDataTime(daneFs.DataWystawienia);
+                        if (dataOK) zamowienieOdKlientaDane.Dane.DataWprowadzenia = Convert.ToDateTime(daneFs.DataWystawienia);
+                    }
+                    if (!string.IsNullOrEmpty(daneFs.DataOrginalu))
+                    {
+                        bool dataOK = ZamienStringNaDataTime(daneFs.DataOrginalu);
+                        if (dataOK) zamowienieOdKlientaDane.Dane.DataWydaniaWystawienia = Convert.ToDateTime(daneFs.DataOrginalu);
+                    }
+                    if (!string.IsNullOrEmpty(daneFs.TerminRealizacji))
+                    {
+                        bool dataOK = ZamienStringNaDataTime(daneFs.TerminRealizacji);
+                        if (dataOK) zamowienieOdKlientaDane.Dane.TerminRealizacji = Convert.ToDateTime(daneFs.TerminRealizacji);
+                    }
+
+                    // dodawajNowy takes priority, so a number is reserved only when it is false
+                    // and wymuszaj is true. A Numer that is not an integer throws here and ends in
+                    // the outer catch.
+                    if (dodawajNowy)
+                    {
+
+                    }
+                    else if (wymuszaj)
+                    {
+                        zamowienieOdKlientaDane.ZarezerwujNumer(Convert.ToInt32(daneFs.Numer));
+                    }
+
+                    // Reservation warnings are read before any party or item is set. Any warning
+                    // rejects the whole group.
+                    string bledyHeader = zamowienieOdKlientaDane.SprawdzOstrzezeniaRezerwacji();
+
+                    if (string.IsNullOrEmpty(bledyHeader))
+                    {
+                        Podmiot podmiot1;
+                        if (!string.IsNullOrEmpty(daneFs.Zamawiajacy))
+                        {
+                            bool isPod = ZnajdzPodmiot(daneFs.Zamawiajacy, out podmiot1);
+                            if (isPod) zamowienieOdKlientaDane.Dane.Podmiot = podmiot1;
+                        }
+                        if (!string.IsNullOrEmpty(daneFs.Odbiorca))
+                        {
+                            bool isPod = ZnajdzPodmiot(daneFs.Odbiorca, out podmiot1);
+                            if (isPod) zamowienieOdKlientaDane.Dane.Odbiorca = podmiot1;
+                        }
+                        if (!string.IsNullOrEmpty(daneFs.Nabywca))
+                        {
+                            bool isPod = ZnajdzPodmiot(daneFs.Nabywca, out podmiot1);
+                            if (isPod) zamowienieOdKlientaDane.Dane.NabywcaSprzedawca = podmiot1;
+                        }
+                        if (!string.IsNullOrEmpty(daneFs.Oryginal))
+                        {
+                            zamowienieOdKlientaDane.Dane.NumerZewnetrzny = daneFs.Oryginal;
+                        }
+                        if (!string.IsNullOrEmpty(daneFs.Transakcja))
+                        {
+                            zamowienieOdKlientaDane.Dane.TransakcjaHandlowa = ZnajdzTransakcjeHandlowa(daneFs.Transakcja);
+                        }
+                        if (!string.IsNullOrEmpty(daneFs.StatusDokumentu))
+                        {
+                            zamowienieOdKlientaDane.Dane.StatusDokumentu = ZnajdzStatusDokumentuZamowienia(daneFs.StatusDokumentu);
+                        }
+                        if (!string.IsNullOrEmpty(daneFs.Kategoria))
+                        {
+                            zamowienieOdKlientaDane.Dane.KategoriaDokumentu = ZnajdzKategorie(daneFs.Kategoria);
+                        }
+                        if (!string.IsNullOrEmpty(daneFs.Tytul))
+                        {
+                            zamowienieOdKlientaDane.Dane.Tytul = daneFs.Tytul;
+                        }
+                        if (!string.IsNullOrEmpty(daneFs.Podtytul))
+                        {
+                            zamowienieOdKlientaDane.Dane.Podtytul = daneFs.Podtytul;
+                        }
+                        if (!string.IsNullOrEmpty(daneFs.Uwagi))
+                        {
+                            zamowienieOdKlientaDane.Dane.Uwagi = daneFs.Uwagi;
+                        }
+                        if (!string.IsNullOrEmpty(daneFs.Odebral))
+                        {
+                            zamowienieOdKlientaDane.Dane.Odebral = daneFs.Odebral;
+                        }
+
+                        for (int i = 0; i < dane.Count; i++)
+                        {
+                            try
+                            {
+                                // The symbol is tried first. When it finds nothing, one of
+                                // supplier symbol, barcode or name is tried, picking the first
+                                // non-empty one in that order.
+                                Asortyment asortyment1 = (!string.IsNullOrEmpty(dane[i].Symbol)) ?
+
+                                        NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].Symbol, NexoRozpoznajTowarPo.Symbol)
+
+                                        : (Asortyment)null;
+
+                                if (asortyment1 == null && !string.IsNullOrEmpty(dane[i].SymbolUDostawcy))
+                                    asortyment1 = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy);
+                                else if (asortyment1 == null && !string.IsNullOrEmpty(dane[i].KodKreskowy))
+                                    asortyment1 = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
+                                else if (asortyment1 == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu))
+                                    asortyment1 = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
+                                decimal ilosc = ZamienStringNaDecimal(dane[i].Ilosc);
+
+                                JednostkaMiaryAsortymentu jm1 = (!string.IsNullOrEmpty(dane[i].JM)) ? ZnajdzJednostkeMiaryAsortymentu(dane[i].JM) : null;
+
+                                if (asortyment1 != null)
+                                {
+                                    // Without a matching unit from the JM column, the item's sales
+                                    // unit is used.
+                                    var nowaPozycja = zamowienieOdKlientaDane.Pozycje.Dodaj(asortyment1, ilosc, jm1 ?? asortyment1.JednostkaSprzedazy);
+                                    if (!string.IsNullOrEmpty(dane[i].OpisPozycji))
+                                        nowaPozycja.Opis = dane[i].OpisPozycji;
+                                    if (!string.IsNullOrEmpty(dane[i].MagazynPozycji))
+                                        nowaPozycja.Magazyn = sfera.PodajObiektTypu<InsERT.Moria.ModelOrganizacyjny.IMagazyny>().Znajdz(dane[i].MagazynPozycji).Dane;
+                                    if (!string.IsNullOrEmpty(dane[i].CenaNetto))
+                                        nowaPozycja.Cena.NettoPoRabacie = ZamienStringNaDecimal(dane[i].CenaNetto);
+                                    if (!string.IsNullOrEmpty(dane[i].CenaBrutto))
+                                        nowaPozycja.Cena.BruttoPoRabacie = ZamienStringNaDecimal(dane[i].CenaBrutto);
+                                    if (!string.IsNullOrEmpty(dane[i].RabatProcentowy))
+                                    {
+                                        decimal rabatProcentowy = ZamienStringNaDecimal(dane[i].RabatProcentowy);
+                                        // Values above 1 are read as percents and smaller ones as
+                                        // fractions. For example, 15 becomes 0.15 and 0.15 stays
+                                        // 0.15. Exactly 1 stays 1.
+                                        nowaPozycja.Cena.RabatProcent = rabatProcentowy > 1 ? rabatProcentowy / 100 : rabatProcentowy;
+                                    }
+                                    if (!string.IsNullOrEmpty(dane[i].StawkaVAT))
+                                    {
+                                        nowaPozycja.StawkaVat = ZnajdzStawkeVAT(dane[i].StawkaVAT);
+                                    }
+                                    if (!string.IsNullOrEmpty(dane[i].KodDostawy))
+                                    {
+                                        // The whole quantity goes onto the split line with the
+                                        // given delivery code. First every split line is zeroed,
+                                        // then the matching one gets the row's quantity. If no
+                                        // line has that code, the exception lands in this row's
+                                        // catch.
+                                        InsERT.Moria.Dokumenty.Logistyka.IRozbiciePozycjiRozchodowe rozbiciePozycji = ((IDokumentZRozbiciem)zamowienieOdKlientaDane).RozpocznijRozbicie(nowaPozycja) as IRozbiciePozycjiRozchodowe;
+                                        var pozycjeRozbicia = rozbiciePozycji.Pozycje.ToList();
+                                        for (int jj = 0; jj < pozycjeRozbicia.Count; jj++)
+                                        {
+                                            rozbiciePozycji.Pozycje.ToList()[jj].Ilosc = decimal.Zero;
+                                        }
+                                        rozbiciePozycji.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault().Ilosc = ilosc;
+                                        rozbiciePozycji.ZakonczRozbicie();
+                                    }
+                                }
+                                else
+                                {
+                                    // An item that was not found is still added as a one-off
+                                    // service. When the name is empty, the row's Lp is used in a
+                                    // generated name.
+                                    zamowienieOdKlientaDane.Pozycje.DodajUslugeJednorazowa(string.IsNullOrEmpty(dane[i].NazwaProduktu) == true ? $"Usługa jednorazowa dla pozycji {dane[i].Lp} z Excel" : dane[i].NazwaProduktu, ilosc, dane[i].JM, dane[i].OpisPozycji);
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                                // A failing row is logged and left out, but the order is still
+                                // saved with the other rows. After a successful save this row also
+                                // gets the success entry.
+                                LogiZapisu LogiZapisu2 = new LogiZapisu
+                                {
+                                    LP = dane[i].Lp,
+                                    Komunikat = $" Błąd dodawania asortymentu do pozycji: {ex.Message}"
+                                };
+                                LogiZapisu1.Add(LogiZapisu2);
+                            }
+                        }
+
+                        if (!string.IsNullOrEmpty(daneFs.PlatneTeraz))
+                        {
+                            string strFormaPlatnosci = daneFs.PlatneTeraz;
+                            var wszystkieFormyPlatnosci = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList();
+
+                            // The payment form is matched by name, ignoring case. If no form
+                            // matches, no immediate payment is added.
+                            InsERT.Moria.ModelDanych.FormaPlatnosci dostepnaFormaPlatnosci1 = wszystkieFormyPlatnosci.Where(x => x.Nazwa.ToLower() == strFormaPlatnosci.ToLower()).FirstOrDefault();
+
+                            decimal PlatneTerazKwota = 0;
+                            try
+                            {
+                                // An amount that cannot be parsed stays 0. The payment is then
+                                // added without an amount.
+                                PlatneTerazKwota = ZamienStringNaDecimal(daneFs.PlatneTerazKwota);
+                            }
+                            catch { }
+
+                            if (dostepnaFormaPlatnosci1 != null && PlatneTerazKwota > 0)
+                                zamowienieOdKlientaDane.Platnosci.DodajPlatnoscNatychmiastowa(dostepnaFormaPlatnosci1, PlatneTerazKwota);
+                            else if (dostepnaFormaPlatnosci1 != null)
+                                zamowienieOdKlientaDane.Platnosci.DodajPlatnoscNatychmiastowa(dostepnaFormaPlatnosci1);
+                        }
+                        if (!string.IsNullOrEmpty(daneFs.Odroczone))
+                        {
+                            string strFormaPlatnosci = daneFs.Odroczone;
+                            var wszystkieFormyPlatnosci = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList();
+                            InsERT.Moria.ModelDanych.FormaPlatnosci dostepnaFormaPlatnosci1 = wszystkieFormyPlatnosci.Where(x => x.Nazwa.ToLower() == strFormaPlatnosci.ToLower()).FirstOrDefault();
+
+                            // Despite its name, sumaNetto holds a gross total. Each VAT group adds
+                            // net plus net × rate and is rounded to 2 places before summing. For
+                            // example, 100.00 at 0.23 gives 123.00 and 50.00 at 0.08 gives 54.00,
+                            // so the total is 177.00.
+                            var pozycjeGrupowaneWgVat = zamowienieOdKlientaDane.Dane.Pozycje.GroupBy(x => x.StawkaVat);
+
+                            decimal sumaNetto = pozycjeGrupowaneWgVat
+                                    .Select(grupa =>
+                                    {
+                                        decimal sumaNettoWgVAt = grupa.Sum(pozycja => pozycja.Wartosc.NettoPoRabacie);
+                                        decimal kwotaVat = sumaNettoWgVAt * grupa.Key.Stawka;
+                                        return Math.Round(sumaNettoWgVAt + kwotaVat, 2);
+                                    }).Sum();
+
+                            zamowienieOdKlientaDane.Platnosci.DodajPlatnoscOdroczona(dostepnaFormaPlatnosci1, sumaNetto);
+                        }
+                        // Cash in PLN is the default only when neither payment column is filled.
+                        if (string.IsNullOrEmpty(daneFs.PlatneTeraz) && string.IsNullOrEmpty(daneFs.Odroczone))
+                        {
+                            InsERT.Moria.ModelDanych.FormaPlatnosci formaPlatnosci = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().DaneDomyslne.GotowkaPLN;
+                            zamowienieOdKlientaDane.Platnosci.DodajPlatnoscNatychmiastowa(formaPlatnosci);
+                        }
+
+                        // Save runs once for the whole group, so all its rows succeed or fail
+                        // together.
+                        bool iSave = zamowienieOdKlientaDane.Zapisz();
+
+                        if (!iSave)
+                        {
+                            zamowienieOdKlientaDane.WypiszBledy();
+                            string errorMessage = Rozszerzenia.getBledy();
+                            for (int jj = 0; jj < dane.Count; jj++)
+                            {
+                                LogiZapisu LogiZapisu2 = new LogiZapisu
+                                {
+                                    LP = dane[jj].Lp,
+                                    Komunikat = $" Błąd zapisu dokumentu: {errorMessage}"
+                                };
+                                LogiZapisu1.Add(LogiZapisu2);
+                            }
+                            // Every row of the group counts as skipped, including rows already
+                            // logged as item errors.
+                            iIlePominieto += dane.Count;
+                        }
+                        else
+                        {
+                            for (int jj = 0; jj < dane.Count; jj++)
+                            {
+                                LogiZapisu LogiZapisu2 = new LogiZapisu
+                                {
+                                    LP = dane[jj].Lp,
+                                    Komunikat = $" Zapis dokumentu {zamowienieOdKlientaDane.Dane.NumerWewnetrzny.PelnaSygnatura} poprawny"
+                                };
+                                LogiZapisu1.Add(LogiZapisu2);
+                            }
+                            // Every row of the group counts as loaded, including rows whose item
+                            // could not be added.
+                            iIleWczytano += dane.Count;
+                        }
+                    }
+                    else
+                    {
+                        // No items or payments were added before this point. The group is rejected
+                        // with the warning text.
+                        zamowienieOdKlientaDane.Dispose();
+                        for (int jj = 0; jj < dane.Count; jj++)
+                        {
+                            LogiZapisu LogiZapisu2 = new LogiZapisu
+                            {
+                                LP = dane[jj].Lp,
+                                Komunikat = $" Błąd zapisu dokumentu: {bledyHeader}"
+                            };
+                            LogiZapisu1.Add(LogiZapisu2);
+                        }
+                        iIlePominieto += dane.Count;
+                    }
+                    // Progress is reported only when the order was built without an unhandled
+                    // exception. The outer catch does not report it.
+                    status(dane.Count);
+                }
+            }
+            catch (Exception ex)
+            {
+                // A critical failure logs every row but does not change the loaded or skipped
+                // counters.
+                for (int jj = 0; jj < dane.Count; jj++)
+                {
+                    LogiZapisu LogiZapisu2 = new LogiZapisu
+                    {
+                        LP = dane[jj].Lp,
+                        Komunikat = $" Błąd krytyczny zapisu dokumentu: {ex.Message}"
+                    };
+                    LogiZapisu1.Add(LogiZapisu2);
+                }
+            }
+            // Logs are handed over on every path, including after a critical failure.
+            logiAktualizuj(LogiZapisu1);
+        }
+    }
+}
