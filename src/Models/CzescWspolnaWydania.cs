@@ -5,24 +5,12 @@ using System.Windows;
 using InsERT.Moria.Serwisy;
 using Telerik.Windows.Controls;
 using System.Data.SqlClient;
-using Telerik.Windows.Controls.GridView;
 using System.Security.AccessControl;
 using InsERT.Moria.Sfera;
-using DlaNexo_WPF.Models;
-using Telerik.Windows.Data;
-using static InsERT.Moria.API.API2.Dostawa;
-using nexo.DAL.ORMObjects;
-using nexo.DAL.CRUD;
-using nexo.DAL.Extensions;
 using InsERT.Moria.API;
-using nexo.DAL.Model;
 using NexoHelperClass;
 using System.Diagnostics.CodeAnalysis;
-using TreeViewSettingsFileNamespace;
 using Newtonsoft.Json;
-using Ap = InsERT.Mox.Scripting.Ap;
-using static nexo.DAL.ORMObjects.Jak_wlasciwy_kreator_dokumentu;
-using Nexo.DAL.ORMObjects;
 
 namespace i_ImpDokExlNexo.Models
 {

@@ -1,5 +1,3 @@
-using DlaNexo.Providers;
-using DlaNexo.Services;
 using InsERT.Mox.Core;
 using InsERT.Mox.ObiektyBiznesowe;
 using InsERT.Moria.Dokumenty.Logistyka;

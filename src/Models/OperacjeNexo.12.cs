@@ -17,11 +17,8 @@ using InsERT.Moria.Dokumenty.Logistyka;
 using static i_ImpDokExlNexo.ViewModel.PageChooseFileExcel_ViewModel;
 using InsERT.Moria.Dokumenty.Sprzedaz;
 using System.Data;
-using i_ImpDokExlNexo_v4.Utility;
 using Newtonsoft.Json;
-using DlaNexo_WPF.Utils;
 using InsERT.Mox.Core;
-using DlaNexo_WPF.Utils.MessageBoxes;
 using InsERT.Moria.Uprawnienia;
 using Kategoria = InsERT.Moria.ModelDanych.Kategoria;
 

@@ -24,18 +24,15 @@ using NexoHelperClass.Core;
 using NexoHelperClass.Core.Entities.ProgressBar;
 using NexoHelperClass.Core.Report;
 using NexoHelperClass.Core.Services.ProgressBar;
-using Nexo_WinForms;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Controls;
-using i_ImpDokExlNexo.View;
 using static i_ImpDokExlNexo.ViewModel.PageChooseFileExcel_ViewModel;
 using InsERT.Moria.Produkty.WyszukiwarkaZaawansowana.ParametryWyszukiwania;
 using InsERT.Moria.ModelOrganizacyjny.Wyszukaj;
-using DlaNexo_WPF.Helpers;
 
 namespace i_ImpDokExlNexo.Models
 {

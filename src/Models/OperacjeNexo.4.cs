@@ -1,4 +1,3 @@
-using DlaNexo;
 using InsERT.Moria.API.Kontekst;
 using InsERT.Moria.Dokumenty.Logistyka;
 using InsERT.Moria.Kasa;

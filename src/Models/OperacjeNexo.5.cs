@@ -15,7 +15,6 @@ using System.Linq;
 using Telerik.Windows.Controls;
 using System.Data;
 using System.Windows;
-using System.Windows.Forms;
 using System.Xml.Serialization;
 using InsERT.Mox.ObiektyBiznesowe;
 using InsERT.Moria.Klienci;

@@ -1,4 +1,3 @@
-using DokSpeNexo_WPF.Models;
 using InsERT.Moria.Dokumenty.Logistyka;
 using InsERT.Moria.FormaPlatnosci;
 using InsERT.Moria.ModelDanych;

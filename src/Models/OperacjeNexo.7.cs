@@ -1,6 +1,3 @@
-using DokNex;
-using DokNex.DataContext;
-using DokNex.Models;
 using i_ImpDokExlNexo;
 using i_ImpDokExlNexo.ViewModel;
 using InsERT.Moria.API;
@@ -12,8 +9,6 @@ using InsERT.Moria.ModelOrganizacyjny;
 using InsERT.Moria.Sfera;
 using InsERT.Mox.ObiektyBiznesowe;
 using NexoHelperClass.Core;
-using nexoIMWebApi.ViewModel;
-using Dravolin;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -17,8 +17,6 @@ using InsERT.Moria.ModelDanych;
 using InsERT.Moria.ModelOrganizacyjny;
 using InsERT.Moria.Dokumenty;
 using NexoHelperClass.Core;
-using DlaNexo_WPF_2019.Core;
-using DlaNexo_WPF_2019.Models;
 
 namespace i_ImpDokExlNexo.Models
 {
