@@ -1,14 +1,10 @@
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel;
-using InsERT;
 using System.Windows;
-using InsERT.Moria.Serwisy;
 using Telerik.Windows.Controls;
 using System.Data.SqlClient;
 using System.Security.AccessControl;
 using InsERT.Moria.Sfera;
-using InsERT.Moria.API;
-using NexoHelperClass;
 using System.Diagnostics.CodeAnalysis;
 using Newtonsoft.Json;
 

@@ -2,13 +2,8 @@ using System.Data.SqlClient;
 using InsERT.Moria.ModelDanych;
 using InsERT.Moria.Sfera;
 using System.Windows;
-using InsERT.Moria.Konfiguracja;
-using InsERT.Moria.API;
 using InsERT.Moria.DaneDomyslne;
-using NexoHelperClass;
 using Telerik.Windows.Controls;
-using InsERT.Mox.Kasa;
-using InsERT.Mox.Core;
 
 namespace i_ImpDokExlNexo.Models
 {

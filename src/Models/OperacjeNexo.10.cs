@@ -1,14 +1,11 @@
-using InsERT.Mox.Core;
 using InsERT.Mox.ObiektyBiznesowe;
 using InsERT.Moria.Dokumenty.Logistyka;
 using InsERT.Moria.Kasa;
-using InsERT.Moria.Klasyfikacje;
 using InsERT.Moria.ModelDanych;
 using InsERT.Moria.ModelOrganizacyjny;
 using InsERT.Moria.Numeracja;
 using InsERT.Moria.Sfera;
 using NexoHelperClass.Core;
-using NexoHelperClass.Models.Helper;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,11 +1,9 @@
-using InsERT.Moria.API;
 using InsERT.Moria.Asortymenty;
 using InsERT.Moria.Dokumenty.Logistyka;
 using InsERT.Moria.Kasa;
 using InsERT.Moria.ModelDanych;
 using InsERT.Moria.ModelOrganizacyjny;
 using InsERT.Moria.Numeracja;
-using InsERT.Moria.Serwis;
 using InsERT.Moria.Sfera;
 using NexoHelperClass.Core;
 using i_ImpDokExlNexo.ViewModel;
@@ -15,12 +13,8 @@ using System.Collections.Generic;
 using System.Linq;
 using InsERT.Moria.Dokumenty.Logistyka;
 using static i_ImpDokExlNexo.ViewModel.PageChooseFileExcel_ViewModel;
-using InsERT.Moria.Dokumenty.Sprzedaz;
 using System.Data;
 using Newtonsoft.Json;
-using InsERT.Mox.Core;
-using InsERT.Moria.Uprawnienia;
-using Kategoria = InsERT.Moria.ModelDanych.Kategoria;
 
 namespace i_ImpDokExlNexo.Models
 {

@@ -1,4 +1,3 @@
-using InsERT.Moria.API;
 using InsERT.Moria.Dokumenty;
 using InsERT.Moria.Dokumenty.Logistyka;
 using InsERT.Moria.ModelDanych;
@@ -13,7 +12,6 @@ using System.Linq;
 using static i_ImpDokExlNexo.ViewModel.PageChooseFileExcel_ViewModel;
 using InsERT.Moria.Asortymenty;
 using InsERT.Moria.Slowniki;
-using InsERT.Mox.Core;
 using InsERT.Moria.Kasa;
 using InsERT.Moria.DaneDomyslne;
 using NexoHelperClass.Core;

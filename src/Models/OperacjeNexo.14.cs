@@ -244,8 +244,10 @@ namespace i_ImpDokExlNexo.Models
 
         /// <summary>
         /// Copies each DataTable row into a PropertyClassAll, keeping every field as text. Numbers,
-        /// dates, unit types and flags are not converted here. Column names must match the strings
-        /// below exactly; renaming a property does not change the column it reads.
+        /// dates, unit types and flags are not converted here. The columns carry the names of the
+        /// mapping properties (WyciaganieDanychWgMapingu aliases each one), so the strings below
+        /// must match those names exactly: the mapped Nazwa fills NazwaProduktu, and Oryginal is
+        /// read from the Orginal column (PropertyZamowienia's name) when there is no Oryginal one.
         /// </summary>
         private static List<PropertyClassAll> ZamienDataTableNaObject(this DataTable dt, int ilewierszy)
         {
@@ -278,7 +280,7 @@ namespace i_ImpDokExlNexo.Models
                     }
                     try
                     {
-                        item.Oryginal = dr["Oryginal"].ToString();
+                        item.Oryginal = (dt.Columns.Contains("Oryginal") ? dr["Oryginal"] : dr["Orginal"]).ToString();
                     }
                     catch (Exception)
                     {
@@ -383,6 +385,14 @@ namespace i_ImpDokExlNexo.Models
                     try
                     {
                         item.DataWystawienia = dr["DataWystawienia"].ToString();
+                    }
+                    catch (Exception)
+                    {
+
+                    }
+                    try
+                    {
+                        item.DataOrginalu = dr["DataOrginalu"].ToString();
                     }
                     catch (Exception)
                     {
@@ -502,7 +512,7 @@ namespace i_ImpDokExlNexo.Models
                     }
                     try
                     {
-                        item.NazwaProduktu = dr["NazwaProduktu"].ToString();
+                        item.NazwaProduktu = dr["Nazwa"].ToString();
                     }
                     catch (Exception)
                     {

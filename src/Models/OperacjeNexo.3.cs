@@ -1,29 +1,13 @@
-using InsERT.Moria.API;
 using InsERT.Moria.Asortymenty;
 using InsERT.Moria.Dokumenty;
 using InsERT.Moria.Dokumenty.Logistyka;
-using InsERT.Moria.KonfiguracjaEksportuImportu.ProceduryKonwersji.Definicje;
-using InsERT.Moria.Kontrahenci;
-using InsERT.Moria.Kontrahenci.Cenniki;
-using InsERT.Moria.Kontrahenci.Wyszukaj;
-using InsERT.Moria.KsiegaHandlowa.StawkiVAT;
 using InsERT.Moria.ModelDanych;
 using InsERT.Moria.ModelOrganizacyjny;
 using InsERT.Moria.Numeracja;
-using InsERT.Moria.Platnosci;
-using InsERT.Moria.Produkty;
-using InsERT.Moria.Produkty.WyszukiwarkaZaawansowana;
 using InsERT.Moria.Sfera;
-using InsERT.Moria.SwiadectwaPrzetwarzania;
-using InsERT.Moria.TransakcjeHandlowe.Definicje;
-using InsERT.Mox.Extensions;
 using InsERT.Mox.ObiektyBiznesowe;
-using InsERT.Mox.Stawki.Serialization;
 using Microsoft.Win32;
 using NexoHelperClass.Core;
-using NexoHelperClass.Core.Entities.ProgressBar;
-using NexoHelperClass.Core.Report;
-using NexoHelperClass.Core.Services.ProgressBar;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -31,8 +15,6 @@ using System.Data;
 using System.Linq;
 using System.Windows.Controls;
 using static i_ImpDokExlNexo.ViewModel.PageChooseFileExcel_ViewModel;
-using InsERT.Moria.Produkty.WyszukiwarkaZaawansowana.ParametryWyszukiwania;
-using InsERT.Moria.ModelOrganizacyjny.Wyszukaj;
 
 namespace i_ImpDokExlNexo.Models
 {

@@ -1,11 +1,9 @@
-using InsERT.Moria.API.Kontekst;
 using InsERT.Moria.Dokumenty.Logistyka;
 using InsERT.Moria.Kasa;
 using InsERT.Moria.ModelDanych;
 using InsERT.Moria.ModelOrganizacyjny;
 using InsERT.Moria.Sfera;
 using InsERT.Mox.ObiektyBiznesowe;
-using InsERT.Mox.WizualizacjaWyniku.Messages;
 using NexoHelperClass.Core;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using InsERT;
 using InsERT.Moria.Dokumenty;
 using InsERT.Moria.Dokumenty.Logistyka;
 using InsERT.Moria.ModelDanych;
@@ -18,7 +17,6 @@ using System.Windows;
 using System.Xml.Serialization;
 using InsERT.Mox.ObiektyBiznesowe;
 using InsERT.Moria.Klienci;
-using InsERT.Mox;
 
 namespace i_ImpDokExlNexo.Models
 {

@@ -1,5 +1,4 @@
 using InsERT.Moria.Dokumenty.Logistyka;
-using InsERT.Moria.FormaPlatnosci;
 using InsERT.Moria.ModelDanych;
 using InsERT.Moria.ModelOrganizacyjny;
 using InsERT.Moria.Numeracja;

@@ -1,9 +1,7 @@
 using i_ImpDokExlNexo;
 using i_ImpDokExlNexo.ViewModel;
-using InsERT.Moria.API;
 using InsERT.Moria.Dokumenty.Logistyka;
 using InsERT.Moria.Kasa;
-using InsERT.Moria.Model;
 using InsERT.Moria.ModelDanych;
 using InsERT.Moria.ModelOrganizacyjny;
 using InsERT.Moria.Sfera;

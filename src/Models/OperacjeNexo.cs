@@ -5,15 +5,12 @@ using System.Collections.Generic;
 using NexoHelperClass.Core;
 using InsERT.Moria.DaneDomyslne;
 using InsERT.Moria.Dokumenty.Logistyka;
-using InsERT.Moria.API;
 using InsERT.Moria.ModelDanych;
 using System.Windows;
-using InsERT.Moria.Rejestry.KodyKreskowe;
 using InsERT.Mox.ObiektyBiznesowe;
 using InsERT.Moria.Numeracja;
 using InsERT.Moria.Klienci;
 using InsERT.Moria.ModelOrganizacyjny;
-using InsERT.Moria.Numeracja.Dokumenty;
 using InsERT.Moria.Waluty;
 
 using System.Data;

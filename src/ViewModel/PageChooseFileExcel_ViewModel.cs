@@ -1,7 +1,7 @@
 using i_ImpDokExlNexo.Commands;
 using i_ImpDokExlNexo.Models;
+using i_ImpDokExlNexo.Pomocne;
 using i_ImpDokExlNexo.Views;
-using InsERT.Mox.AppInfo;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Pomocne;
@@ -537,7 +537,7 @@ namespace i_ImpDokExlNexo.ViewModel
         {
             MessageBoxResult msg = MessageBox.Show("Brak biblioteki OLEDB \n Czy chcesz przejść do strony producenta i pobierać wymagany pakiet.", "Brak pakietu", MessageBoxButton.YesNo);
             if (msg == MessageBoxResult.Yes)
-                Process.Start("https://www.microsoft.com/en-us/download/details.aspx?id=13255");
+                Process.Start(new ProcessStartInfo("https://www.microsoft.com/en-us/download/details.aspx?id=13255") { UseShellExecute = true });
         }
         private void ZapiszProfil_Click(object obj)
         {
@@ -637,12 +637,12 @@ namespace i_ImpDokExlNexo.ViewModel
 
             try
             {
-                // Entries are ordered by row number, and each one then gathers every entry with
-                // the same LP.
-                List<LogiZapisu> posortuj = logi.OrderBy(x => x.LP).ToList().Distinct().ToList();
+                // Each row number is taken once, in order, and then gathers every entry with that
+                // LP, so a row with several messages gives one group.
+                List<int> posortuj = logi.Select(x => x.LP).Distinct().OrderBy(x => x).ToList();
                 for (int i = 0; i < posortuj.Count; i++)
                 {
-                    List<LogiZapisu> logiLp = logi.Where(x => x.LP == posortuj[i].LP).ToList();
+                    List<LogiZapisu> logiLp = logi.Where(x => x.LP == posortuj[i]).ToList();
                     // Each group starts with its row number, and messages are appended straight
                     // after it. Row 3 with messages "A" and "B" gives "Numer linii 3A\nB\n".
                     string log = "Numer linii " + logiLp[0].LP;

@@ -81,6 +81,7 @@ namespace i_ImpDokExlNexo.ViewModel
 			// their defaults.
 			switch (TYP)
 			{
+				case TypDokumentu.FS:
 				case TypDokumentu.SD:
 				case TypDokumentu.PA:
 				// The restored values are column names saved with the profile. They are not
@@ -179,10 +180,15 @@ namespace i_ImpDokExlNexo.ViewModel
 					ListaKolumnExcel = lista;
 				}
 			}
+			catch (System.Data.OleDb.OleDbException)
+			{
+				// Passed on unchanged, so the caller can offer to install OLE DB.
+				throw;
+			}
 			catch (Exception ex)
 			{
-				// Callers receive a plain Exception that carries only the message. The original
-				// exception type and stack trace are not kept.
+				// Any other error reaches callers as a plain Exception that carries only the
+				// message. The original exception type and stack trace are not kept.
 				throw new Exception(ex.Message);
 			}
 		}
@@ -225,6 +231,7 @@ namespace i_ImpDokExlNexo.ViewModel
 				// keeps its class.
 				switch (TYP)
 				{
+					case TypDokumentu.FS:
 					case TypDokumentu.SD:
 					case TypDokumentu.PA:
 					case TypDokumentu.PAi: PropertyObject = new PropertySprzedaz();						
@@ -271,7 +278,8 @@ namespace i_ImpDokExlNexo.ViewModel
 				// Sales documents. Compared with the purchase branch, this one has Nabywca,
 				// DataWystawienia and Odbiorca instead of Sprzedawca, Dostawca and the
 				// original-document fields.
-				if (TYP == TypDokumentu.SD ||
+				if (TYP == TypDokumentu.FS ||
+						TYP == TypDokumentu.SD ||
 						TYP == TypDokumentu.PA ||
 						TYP == TypDokumentu.PAi)
 				{

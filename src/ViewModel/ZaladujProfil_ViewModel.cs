@@ -1,0 +1,86 @@
+using i_ImpDokExlNexo.Models;
+using Pomocne;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+
+namespace i_ImpDokExlNexo.ViewModel
+{
+    /// <summary>
+    /// Backs the window that picks a saved profile. Profiles are stored under their document-type
+    /// prefix followed by the name the user gave, so "FS_" + "Hurtownia" for a sales invoice.
+    /// </summary>
+    public class ZaladujProfil_ViewModel
+    {
+        /// <summary>
+        /// Names of the user's profiles of one type, prefix stripped.
+        /// </summary>
+        public List<string> ListaProfili { get; set; }
+        /// <summary>
+        /// The name selected in the list, or null.
+        /// </summary>
+        public string WybranyProfil { get; set; }
+        public ZaladujProfil_ViewModel()
+        {
+            ListaProfili = new List<string>();
+        }
+        /// <summary>
+        /// The prefix under which profiles of this type are stored. The underscore keeps the
+        /// prefixes apart, so "PA_" never matches a "PAi_" profile.
+        /// </summary>
+        public string ZamienTypNaString(TypDokumentu typ)
+        {
+            return typ.ToString() + "_";
+        }
+        /// <summary>
+        /// Reads the names of the user's profiles for this application and keeps those of the
+        /// given type, without the prefix. An empty list means none was found or the read failed.
+        /// </summary>
+        public List<string> PobierzNazwyProfili(TypDokumentu typ)
+        {
+            List<string> wynik = new List<string>();
+            try
+            {
+                string prefiks = ZamienTypNaString(typ);
+                // The user id is taken as PobierzProfil takes it: the first '|'-separated field of
+                // the decrypted sUser setting.
+                int iIDUser = Convert.ToInt32(Szyfrowanie.Deszyfrujv2(Properties.Settings.Default.sUser).Split('|')[0]);
+                if (Properties.Settings.Default.sSqlConn.State != ConnectionState.Open)
+                    Properties.Settings.Default.sSqlConn.Open();
+                using (SqlCommand comSQL = new SqlCommand())
+                {
+                    comSQL.CommandType = CommandType.StoredProcedure;
+                    comSQL.Connection = Properties.Settings.Default.sSqlConn;
+                    comSQL.CommandText = "[__i-sys_Pobierz_Liste_Parametrow]";
+                    SqlParameter PPNarwa_App = new SqlParameter();
+                    PPNarwa_App.ParameterName = "@nazwa_app";
+                    PPNarwa_App.SqlDbType = SqlDbType.NVarChar;
+                    PPNarwa_App.Value = Properties.Settings.Default.Nazwa;
+                    comSQL.Parameters.Add(PPNarwa_App);
+
+                    SqlParameter PPIdUsera = new SqlParameter();
+                    PPIdUsera.ParameterName = "@id_usera";
+                    PPIdUsera.SqlDbType = SqlDbType.Int;
+                    PPIdUsera.Value = iIDUser;
+                    comSQL.Parameters.Add(PPIdUsera);
+
+                    using (SqlDataReader reader = comSQL.ExecuteReader())
+                    {
+                        while (reader.Read())
+                        {
+                            string nazwa = reader["NazwaProfilu"].ToString();
+                            if (nazwa.StartsWith(prefiks, StringComparison.Ordinal))
+                                wynik.Add(nazwa.Substring(prefiks.Length));
+                        }
+                        reader.Close();
+                    }
+                }
+                if (Properties.Settings.Default.sSqlConn.State == ConnectionState.Open)
+                    Properties.Settings.Default.sSqlConn.Close();
+            }
+            catch { }
+            return wynik;
+        }
+    }
+}
