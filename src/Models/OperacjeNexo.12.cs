@@ -23,15 +23,15 @@ namespace i_ImpDokExlNexo.Models
         /// <summary>
         /// Saves all rows in dane as one goods-received document. Header fields come only from
         /// dane[0], each row becomes one position, and every row gets its own log entry under its
-        /// Lp.
+        /// Lp. With vat false the receipt is the plain one (PZ), which ZapiszPZ saves this way.
         /// </summary>
-        private static void ZapiszPZv(List<PropertyClassAll> dane, AktualizujStatus status, AktualizujLogi logiAktualizuj, bool dodawajNowy, bool wymuszaj)
+        private static void ZapiszPZv(List<PropertyClassAll> dane, AktualizujStatus status, AktualizujLogi logiAktualizuj, bool dodawajNowy, bool wymuszaj, bool vat = true)
         {
             List<LogiZapisu> logi = new List<LogiZapisu>();
             try
             {
                 Uchwyt uchwyt = NexoHelperClass.Core.NexoHelperClass.Sfera;
-                using (IPrzyjecieZewnetrzne przyjecieZewnetrzne = uchwyt.PodajObiektTypu<IPrzyjeciaZewnetrzne>().UtworzPrzyjecieZewnetrzneVAT())
+                using (IPrzyjecieZewnetrzne przyjecieZewnetrzne = vat ? uchwyt.PodajObiektTypu<IPrzyjeciaZewnetrzne>().UtworzPrzyjecieZewnetrzneVAT() : uchwyt.PodajObiektTypu<IPrzyjeciaZewnetrzne>().UtworzPrzyjecieZewnetrzne())
                 {
                 if (!string.IsNullOrEmpty(dane[0].Magazyn))
                     przyjecieZewnetrzne.Dane.Magazyn = uchwyt.PodajObiektTypu<IMagazyny>().Znajdz(dane[0].Magazyn).Dane;

@@ -43,28 +43,8 @@ namespace i_ImpDokExlNexo.ViewModel
             try
             {
                 string prefiks = ZamienTypNaString(typ);
-                // The user id is taken as PobierzProfil takes it: the first '|'-separated field of
-                // the decrypted sUser setting.
-                int iIDUser = Convert.ToInt32(Szyfrowanie.Deszyfrujv2(Properties.Settings.Default.sUser).Split('|')[0]);
-                if (Properties.Settings.Default.sSqlConn.State != ConnectionState.Open)
-                    Properties.Settings.Default.sSqlConn.Open();
-                using (SqlCommand comSQL = new SqlCommand())
+                using (SqlCommand comSQL = PolecenieProfili("[__i-sys_Pobierz_Liste_Parametrow]"))
                 {
-                    comSQL.CommandType = CommandType.StoredProcedure;
-                    comSQL.Connection = Properties.Settings.Default.sSqlConn;
-                    comSQL.CommandText = "[__i-sys_Pobierz_Liste_Parametrow]";
-                    SqlParameter PPNarwa_App = new SqlParameter();
-                    PPNarwa_App.ParameterName = "@nazwa_app";
-                    PPNarwa_App.SqlDbType = SqlDbType.NVarChar;
-                    PPNarwa_App.Value = Properties.Settings.Default.Nazwa;
-                    comSQL.Parameters.Add(PPNarwa_App);
-
-                    SqlParameter PPIdUsera = new SqlParameter();
-                    PPIdUsera.ParameterName = "@id_usera";
-                    PPIdUsera.SqlDbType = SqlDbType.Int;
-                    PPIdUsera.Value = iIDUser;
-                    comSQL.Parameters.Add(PPIdUsera);
-
                     using (SqlDataReader reader = comSQL.ExecuteReader())
                     {
                         while (reader.Read())
@@ -81,6 +61,34 @@ namespace i_ImpDokExlNexo.ViewModel
             }
             catch { }
             return wynik;
+        }
+        /// <summary>
+        /// A stored-procedure command on the shared sSqlConn, opened here when it is not open, with
+        /// the application's name and the user's id as @nazwa_app and @id_usera. The user id is
+        /// taken as PobierzProfil takes it: the first '|'-separated field of the decrypted sUser
+        /// setting. The caller closes the connection when done.
+        /// </summary>
+        public static SqlCommand PolecenieProfili(string procedura)
+        {
+            int iIDUser = Convert.ToInt32(Szyfrowanie.Deszyfrujv2(Properties.Settings.Default.sUser).Split('|')[0]);
+            if (Properties.Settings.Default.sSqlConn.State != ConnectionState.Open)
+                Properties.Settings.Default.sSqlConn.Open();
+            SqlCommand comSQL = new SqlCommand();
+            comSQL.CommandType = CommandType.StoredProcedure;
+            comSQL.Connection = Properties.Settings.Default.sSqlConn;
+            comSQL.CommandText = procedura;
+            SqlParameter PPNarwa_App = new SqlParameter();
+            PPNarwa_App.ParameterName = "@nazwa_app";
+            PPNarwa_App.SqlDbType = SqlDbType.NVarChar;
+            PPNarwa_App.Value = Properties.Settings.Default.Nazwa;
+            comSQL.Parameters.Add(PPNarwa_App);
+
+            SqlParameter PPIdUsera = new SqlParameter();
+            PPIdUsera.ParameterName = "@id_usera";
+            PPIdUsera.SqlDbType = SqlDbType.Int;
+            PPIdUsera.Value = iIDUser;
+            comSQL.Parameters.Add(PPIdUsera);
+            return comSQL;
         }
     }
 }

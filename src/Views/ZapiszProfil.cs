@@ -1,7 +1,6 @@
 using i_ImpDokExlNexo.Models;
 using i_ImpDokExlNexo.ViewModel;
 using Newtonsoft.Json;
-using Pomocne;
 using System;
 using System.Data;
 using System.Data.SqlClient;
@@ -45,34 +44,14 @@ namespace i_ImpDokExlNexo.Views
                 // The key carries the type prefix, so ZaladujProfil lists only profiles of the
                 // page's type and WczytajProfil finds this one under the same key.
                 string nazwa_profilu = new ZaladujProfil_ViewModel().ZamienTypNaString(typ) + nazwa;
-                // The user id is taken as PobierzProfil takes it: the first '|'-separated field of
-                // the decrypted sUser setting.
-                int iIDUser = Convert.ToInt32(Szyfrowanie.Deszyfrujv2(Properties.Settings.Default.sUser).Split('|')[0]);
-                if (Properties.Settings.Default.sSqlConn.State != ConnectionState.Open)
-                    Properties.Settings.Default.sSqlConn.Open();
-                using (SqlCommand comSQL = new SqlCommand())
+                // Inserts the profile, or overwrites the one saved under the same key.
+                using (SqlCommand comSQL = ZaladujProfil_ViewModel.PolecenieProfili("[__i-sys_Zapisz_Parametr]"))
                 {
-                    comSQL.CommandType = CommandType.StoredProcedure;
-                    comSQL.Connection = Properties.Settings.Default.sSqlConn;
-                    // Inserts the profile, or overwrites the one saved under the same key.
-                    comSQL.CommandText = "[__i-sys_Zapisz_Parametr]";
-                    SqlParameter PPNarwa_App = new SqlParameter();
-                    PPNarwa_App.ParameterName = "@nazwa_app";
-                    PPNarwa_App.SqlDbType = SqlDbType.NVarChar;
-                    PPNarwa_App.Value = Properties.Settings.Default.Nazwa;
-                    comSQL.Parameters.Add(PPNarwa_App);
-
                     SqlParameter PPNarwa_Profilu = new SqlParameter();
                     PPNarwa_Profilu.ParameterName = "@nazwa_profilu";
                     PPNarwa_Profilu.SqlDbType = SqlDbType.NVarChar;
                     PPNarwa_Profilu.Value = nazwa_profilu;
                     comSQL.Parameters.Add(PPNarwa_Profilu);
-
-                    SqlParameter PPIdUsera = new SqlParameter();
-                    PPIdUsera.ParameterName = "@id_usera";
-                    PPIdUsera.SqlDbType = SqlDbType.Int;
-                    PPIdUsera.Value = iIDUser;
-                    comSQL.Parameters.Add(PPIdUsera);
 
                     SqlParameter PPWartosc = new SqlParameter();
                     PPWartosc.ParameterName = "@wartosc";
