@@ -278,7 +278,8 @@ namespace i_ImpDokExlNexo.Models
         {
             // Lowering happens outside the try, so a null status throws to the caller instead of
             // returning null. Checks use Contains and run top to bottom, so earlier branches win
-            // when several words fit. Text that matches no branch gets the final default.
+            // when several words fit: the partial and stock checks come before "rezerwacja", as in
+            // the sales mapping. Text that matches no branch gets the final default.
             status = status.ToLower();
             StatusDokumentu rodzajeDokumentu = null;
             try
@@ -286,9 +287,9 @@ namespace i_ImpDokExlNexo.Models
                 var domyslne = NexoHelperClass.Core.NexoHelperClass.Sfera.PodajObiektTypu<IStatusyDokumentow>().DaneDomyslne;
                 if (status == "a" || status.Contains("anulowane")) rodzajeDokumentu = domyslne.ZamowienieOdKlienta_Anulowane;
                 else if (status == "b" || status == "bez rezerwacji" || status.Contains("bezrezerwacji") || status.Contains("rezerawacja")) rodzajeDokumentu = domyslne.ZamowienieOdKlienta_BezRezerwacji;
-                else if (status == "r" || status.Contains("pelna rezerwacja") || status.Contains("rezerwacja")) rodzajeDokumentu = domyslne.ZamowienieOdKlienta_RezerwacjaDostawy;
-                else if (status == "r" || status.Contains("czesciowa rezerwacja") || status.Contains("częściowa rezerwacja")) rodzajeDokumentu = domyslne.ZamowienieOdKlienta_CzesciowaRezerwacjaDostawy;
+                else if (status == "c" || status.Contains("czesciowa rezerwacja") || status.Contains("częściowa rezerwacja")) rodzajeDokumentu = domyslne.ZamowienieOdKlienta_CzesciowaRezerwacjaDostawy;
                 else if (status == "s" || status.Contains("rezerwacja stanu") || status.Contains("rezerwacjastanu")) rodzajeDokumentu = domyslne.ZamowienieOdKlienta_RezerwacjaStanu;
+                else if (status == "r" || status.Contains("pelna rezerwacja") || status.Contains("rezerwacja")) rodzajeDokumentu = domyslne.ZamowienieOdKlienta_RezerwacjaDostawy;
                 else if (status == "z" || status.Contains("zrealizowane") || status.Contains("zrealizowane")) rodzajeDokumentu = domyslne.ZamowienieOdKlienta_Zamkniete;
                 else rodzajeDokumentu = domyslne.ZamowienieDoDostawcy_DoRealizacji;
             }

@@ -125,22 +125,25 @@ namespace i_ImpDokExlNexo.Models
                                         pozycja.StawkaVat = ZnajdzStawkeVAT(dane[i].StawkaVAT);
 
 
-                                    var tmpD = (IDokumentZRozbiciem)dok;
-                                    var tmoRozb = tmpD.RozpocznijRozbicie(pozycja) as IRozbiciePozycjiRozchodowe;
-                                    var tmpPJ = tmoRozb.Pozycje.ToList();
-                                    for (int j = 0; j < tmpPJ.Count; j++)
+                                    if (!string.IsNullOrEmpty(dane[i].KodDostawy))
                                     {
-                                        tmoRozb.Pozycje.ToList().ElementAt(j).Ilosc = 0;
+                                        var tmpD = (IDokumentZRozbiciem)dok;
+                                        var tmoRozb = tmpD.RozpocznijRozbicie(pozycja) as IRozbiciePozycjiRozchodowe;
+                                        var tmpPJ = tmoRozb.Pozycje.ToList();
+                                        for (int j = 0; j < tmpPJ.Count; j++)
+                                        {
+                                            tmoRozb.Pozycje.ToList().ElementAt(j).Ilosc = 0;
+                                        }
+
+
+                                        // Every batch quantity is zeroed above so the whole row
+                                        // quantity lands on the single batch whose delivery code
+                                        // matches KodDostawy. If no batch matches, this line throws,
+                                        // and the row ends in the catch below with its Lp logged.
+                                        tmoRozb.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault().Ilosc = tmpI;
+
+                                        tmoRozb.ZakonczRozbicie();
                                     }
-
-
-                                    // Every batch quantity is zeroed above so the whole row
-                                    // quantity lands on the single batch whose delivery code
-                                    // matches KodDostawy. If no batch matches, this line throws,
-                                    // and the row ends in the catch below with its Lp logged.
-                                    tmoRozb.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault().Ilosc = tmpI;
-
-                                    tmoRozb.ZakonczRozbicie();
                                 }
                                 else
                                 {

@@ -1,15 +1,17 @@
 // Stand-in for the nexo Sfera API (namespace InsERT.Moria.Dokumenty.Logistyka), which can't be had
 // here: the document services and the documents they make, in memory, with only the members that
-// src calls. A document is filled (header, positions, prices, payments, split of an outgoing
-// position by delivery), then Zapisz checks it, gives it the next number of its type and year (or
-// the reserved one) and keeps it among its service's records. A saved receipt (PZ, PZv, PW)
-// brings its products in as deliveries coded with its number; an outgoing document takes from
-// them what its splits name.
+// src calls. A new document starts in the host's default warehouse: the first one the warehouses
+// service holds (none when it holds none). A document is filled (header, positions, prices,
+// payments, split of an outgoing position by delivery), then Zapisz checks it, gives it the next
+// number of its type and year (or the reserved one) and keeps it among its service's records. A
+// saved receipt (PZ, PZv, PW) brings its products in as deliveries coded with its number; an
+// outgoing document takes from them what its splits name.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using InsERT.Moria.DaneDomyslne;
 using InsERT.Moria.ModelDanych;
+using InsERT.Moria.ModelOrganizacyjny;
 using InsERT.Moria.Numeracja;
 using InsERT.Moria.Sfera;
 using InsERT.Mox.ObiektyBiznesowe;
@@ -296,6 +298,7 @@ namespace InsERT.Moria.Dokumenty.Logistyka
             this.symbol = symbol;
             this.ruch = ruch;
             Pozycje = new PozycjeDokumentu(Dane);
+            Dane.Magazyn = uchwyt.PodajObiektTypu<IMagazyny>().Dane.FirstOrDefault();
         }
 
         public Dokument Dane { get; } = new Dokument();

@@ -83,6 +83,8 @@ namespace i_ImpDokExlNexo.Tests
             var domyslne = Sfera.Sfera.PodajObiektTypu<IStatusyDokumentow>().DaneDomyslne;
             Assert.Same(domyslne.Sprzedaz_CzesciowaRezerwacjaDostawy, Prywatne.Nexo("ZnajdzStatusDokumentuSprzedazy", "Częściowa rezerwacja"));
             Assert.Same(domyslne.Sprzedaz_RezerwowaneDostawy, Prywatne.Nexo("ZnajdzStatusDokumentuSprzedazy", "Rezerwacja"));
+            Assert.Same(domyslne.ZamowienieOdKlienta_CzesciowaRezerwacjaDostawy, Prywatne.Nexo("ZnajdzStatusDokumentuZamowienia", "Częściowa rezerwacja"));
+            Assert.Same(domyslne.ZamowienieOdKlienta_RezerwacjaStanu, Prywatne.Nexo("ZnajdzStatusDokumentuZamowienia", "Rezerwacja stanu"));
         }
 
         [Fact]
