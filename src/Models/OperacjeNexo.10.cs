@@ -116,16 +116,17 @@ namespace i_ImpDokExlNexo.Models
 
                         for (int a = 0; a < dane.Count; a++)
                         {
+                            PozycjaDokumentu pozycja = null;
                             try
                             {
 
                                 Asortyment asortyment = !string.IsNullOrEmpty(dane[a].Symbol) ? Asortyment_Szukaj(dane[a].Symbol, NexoRozpoznajTowarPo.Symbol) : null;
-                                // After Symbol, only the first non-empty of SymbolUDostawcy,
-                                // KodKreskowy and NazwaProduktu is searched. A later field is not
-                                // tried if that search finds nothing.
+                                // After Symbol, SymbolUDostawcy, KodKreskowy and NazwaProduktu are
+                                // searched in that order, each one that is filled, until one finds
+                                // the product.
                                 if (asortyment == null && !string.IsNullOrEmpty(dane[a].SymbolUDostawcy)) asortyment = Asortyment_Szukaj(dane[a].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy);
-                                else if (asortyment == null && !string.IsNullOrEmpty(dane[a].KodKreskowy)) asortyment = Asortyment_Szukaj(dane[a].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
-                                else if (asortyment == null && !string.IsNullOrEmpty(dane[a].NazwaProduktu)) asortyment = Asortyment_Szukaj(dane[a].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[a].KodKreskowy)) asortyment = Asortyment_Szukaj(dane[a].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[a].NazwaProduktu)) asortyment = Asortyment_Szukaj(dane[a].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
 
                                 decimal ilosc = ZamienStringNaDecimal(dane[a].Ilosc);
 
@@ -134,7 +135,7 @@ namespace i_ImpDokExlNexo.Models
 
                                 if (asortyment != null)
                                 {
-                                    PozycjaDokumentu pozycja = Dokument.Pozycje.Dodaj(asortyment, ilosc, (jmAsortymentu != null ? jmAsortymentu : asortyment.JednostkaSprzedazy));
+                                    pozycja = Dokument.Pozycje.Dodaj(asortyment, ilosc, (jmAsortymentu != null ? jmAsortymentu : asortyment.JednostkaSprzedazy));
                                     if (!string.IsNullOrEmpty(dane[a].OpisPozycji))
                                         pozycja.Opis = dane[a].OpisPozycji;
 
@@ -171,9 +172,9 @@ namespace i_ImpDokExlNexo.Models
 
                                         // Every lot quantity is zeroed first, so the row's whole
                                         // quantity lands on the one lot whose KodDostawy matches.
-                                        // If no lot matches, FirstOrDefault returns null and the
-                                        // exception is logged for this row only.
-                                        rozbi.Pozycje.Where(p => p.KodDostawy == dane[a].KodDostawy).FirstOrDefault().Ilosc = ilosc;
+                                        // If no lot matches, the row throws and is logged for this
+                                        // row only.
+                                        (rozbi.Pozycje.Where(p => p.KodDostawy == dane[a].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[a].KodDostawy)).Ilosc = ilosc;
 
                                         rozbi.ZakonczRozbicie();
                                     }
@@ -190,12 +191,16 @@ namespace i_ImpDokExlNexo.Models
                                 // A failed row does not stop the document. It is still saved
                                 // without that row, so the row can get both this entry and the
                                 // save result.
+                                // A position already added for this row is taken off again.
+                                if (pozycja != null)
+                                    Dokument.Pozycje.Usun(pozycja);
                                 LogiZapisu logZapisu = new LogiZapisu() { LP = dane[a].Lp, Komunikat = $" Błąd dodawania asortymentu do pozycji: {ex.Message}" };
                                 logi.Add(logZapisu);
                             }
 
                         }
 
+                        decimal zaplaconoTeraz = 0;
                         if (!string.IsNullOrEmpty(daneDok.PlatneTeraz))
                         {
                             // Names are compared case-insensitively. An unknown name adds no
@@ -214,7 +219,7 @@ namespace i_ImpDokExlNexo.Models
                             }
 
                             if (forma != null && kwota > 0)
-                                Dokument.Platnosci.DodajPlatnoscNatychmiastowa(forma, kwota);
+                                Dokument.Platnosci.DodajPlatnoscNatychmiastowa(forma, zaplaconoTeraz = kwota);
                             else if (forma != null)
                                 Dokument.Platnosci.DodajPlatnoscNatychmiastowa(forma);
 
@@ -236,7 +241,10 @@ namespace i_ImpDokExlNexo.Models
                             });
 
                             var sumaAplikacji = wartosci.Sum();
-                            Dokument.Platnosci.DodajPlatnoscOdroczona(forma, sumaAplikacji);
+                            // No deferred payment for an unknown form, as for the immediate one. It
+                            // pays what the immediate payment leaves to pay.
+                            if (forma != null)
+                                Dokument.Platnosci.DodajPlatnoscOdroczona(forma, sumaAplikacji - zaplaconoTeraz);
 
                         }
 

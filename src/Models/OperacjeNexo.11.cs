@@ -54,21 +54,22 @@ namespace i_ImpDokExlNexo.Models
 
                         for (int i = 0; i < dane.Count(); i++)
                         {
+                            PozycjaDokumentu dobaPozycja = null;
                             try
                             {
                                 Asortyment asortyment = !string.IsNullOrEmpty(dane[i].Symbol) ?
                                     NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].Symbol,
                                     NexoRozpoznajTowarPo.Symbol) : null;
-                                // Symbol is tried first. After that, only the first non-empty
-                                // field among supplier symbol, barcode and name is searched. If
-                                // that search fails, the later fields are not tried.
+                                // Symbol is tried first. After that, supplier symbol, barcode and
+                                // name are searched in that order, each one that is filled, until
+                                // one finds the product.
                                 if (asortyment == null && !string.IsNullOrEmpty(dane[i].SymbolUDostawcy))
                                     asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy,
                                     NexoRozpoznajTowarPo.SymbolDostawcy);
-                                else if (asortyment == null && !string.IsNullOrEmpty(dane[i].KodKreskowy))
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].KodKreskowy))
                                     asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy,
                                     NexoRozpoznajTowarPo.KodKreskowy);
-                                else if (asortyment == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu))
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu))
                                     asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu,
                                     NexoRozpoznajTowarPo.Nazwa);
 
@@ -79,7 +80,7 @@ namespace i_ImpDokExlNexo.Models
                                 // dodaj konkretny asortyment lub usługę jednorazową
                                 if (asortyment != null)
                                 {
-                                    var dobaPozycja = dokument.Pozycje.Dodaj(asortyment, iIlosc, (jmAsortymentu != null ? jmAsortymentu : asortyment.JednostkaSprzedazy));
+                                    dobaPozycja = dokument.Pozycje.Dodaj(asortyment, iIlosc, (jmAsortymentu != null ? jmAsortymentu : asortyment.JednostkaSprzedazy));
 
                                     //ustaw opis pozycji
                                     if (!string.IsNullOrEmpty(dane[i].OpisPozycji)) dobaPozycja.Opis = dane[i].OpisPozycji;
@@ -109,8 +110,8 @@ namespace i_ImpDokExlNexo.Models
                                     {
                                         // Every split line is set to zero, then the whole quantity
                                         // goes to the line with the matching delivery code. If no
-                                        // line matches, FirstOrDefault yields null, the assignment
-                                        // throws, and the row is logged by the catch below.
+                                        // line matches, the row throws and is logged by the catch
+                                        // below.
                                         IDokumentZRozbiciem dokZRozbiciem = dokument as IDokumentZRozbiciem;
                                         IRozbiciePozycjiRozchodowe pozycjeRozbicia = dokZRozbiciem.RozpocznijRozbicie(dobaPozycja) as IRozbiciePozycjiRozchodowe;
                                         List<IPozycjaRozbiciaRozchodowa> pozycje = pozycjeRozbicia.Pozycje.ToList();
@@ -118,7 +119,7 @@ namespace i_ImpDokExlNexo.Models
                                         {
                                             pozycjeRozbicia.Pozycje.ToList()[x].Ilosc = 0;
                                         }
-                                        pozycjeRozbicia.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault().Ilosc = iIlosc;
+                                        (pozycjeRozbicia.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[i].KodDostawy)).Ilosc = iIlosc;
                                         pozycjeRozbicia.ZakonczRozbicie();
                                     }
                                 }
@@ -135,6 +136,9 @@ namespace i_ImpDokExlNexo.Models
                             {
                                 // A failing row is logged but does not stop later rows. The
                                 // document is still saved without it.
+                                // A position already added for this row is taken off again.
+                                if (dobaPozycja != null)
+                                    dokument.Pozycje.Usun(dobaPozycja);
                                 var logErr = new LogiZapisu { LP = dane[i].Lp, Komunikat = string.Format(" Błąd dodawania asortymentu do pozycji: {0}", ex.Message) };
                                 logi.Add(logErr);
                             }

@@ -83,19 +83,20 @@ namespace i_ImpDokExlNexo.Models
                         {
                             // A failing row is logged and left out, and the remaining rows still
                             // go into the document.
+                            PozycjaDokumentu pozycja = null;
                             try
                             {
                                 Asortyment asortyment = null;
                                 if (!string.IsNullOrEmpty(dane[i].Symbol))
                                     asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].Symbol, NexoRozpoznajTowarPo.Symbol);
-                                // Symbol is always tried first. After that, only the first
-                                // non-empty field among supplier symbol, barcode and name is
-                                // searched.
+                                // Symbol is always tried first. After that, supplier symbol,
+                                // barcode and name are searched in that order, each one that is
+                                // filled, until one finds the product.
                                 if (asortyment == null && !string.IsNullOrEmpty(dane[i].SymbolUDostawcy))
                                     asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy);
-                                else if (asortyment == null && !string.IsNullOrEmpty(dane[i].KodKreskowy))
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].KodKreskowy))
                                     asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
-                                else if (asortyment == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu))
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu))
                                     asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
                                 decimal ilosc = ZamienStringNaDecimal(dane[i].Ilosc);
                                 JednostkaMiaryAsortymentu jm = null;
@@ -105,7 +106,7 @@ namespace i_ImpDokExlNexo.Models
                                 {
                                     // When JM is empty or not found, the product's sales unit is
                                     // used.
-                                    PozycjaDokumentu pozycja = przyjecieZewnetrzne.Pozycje.Dodaj(asortyment, ilosc, jm != null ? jm : asortyment.JednostkaSprzedazy);
+                                    pozycja = przyjecieZewnetrzne.Pozycje.Dodaj(asortyment, ilosc, jm != null ? jm : asortyment.JednostkaSprzedazy);
                                     if (!string.IsNullOrEmpty(dane[i].OpisPozycji))
                                         pozycja.Opis = dane[i].OpisPozycji;
                                     if (!string.IsNullOrEmpty(dane[i].MagazynPozycji))
@@ -137,7 +138,7 @@ namespace i_ImpDokExlNexo.Models
                                         {
                                             rozbicie.Pozycje.ToList()[r].Ilosc = 0;
                                         }
-                                        rozbicie.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault().Ilosc = ilosc;
+                                        (rozbicie.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[i].KodDostawy)).Ilosc = ilosc;
                                         rozbicie.ZakonczRozbicie();
                                     }
                                 }
@@ -150,6 +151,9 @@ namespace i_ImpDokExlNexo.Models
                             }
                             catch(Exception e)
                             {
+                                // A position already added for this row is taken off again.
+                                if (pozycja != null)
+                                    przyjecieZewnetrzne.Pozycje.Usun(pozycja);
                                 LogiZapisu blad = new LogiZapisu()
                                 {
                                     LP = dane[i].Lp,
@@ -158,6 +162,7 @@ namespace i_ImpDokExlNexo.Models
                                 logi.Add(blad);
                             }
                         }                        
+                        decimal zaplaconoTeraz = 0;
                         if (!string.IsNullOrEmpty(dane[0].PlatneTeraz))
                         {
                             var kasa = uchwyt.PodajObiektTypu<IFormyPlatnosci>();
@@ -174,7 +179,7 @@ namespace i_ImpDokExlNexo.Models
                             catch
                             { }
                             if (formaPlatnosci != null && kwotaPlatne > 0)                                
-                                    przyjecieZewnetrzne.Platnosci.DodajPlatnoscNatychmiastowa(formaPlatnosci, kwotaPlatne);
+                                    przyjecieZewnetrzne.Platnosci.DodajPlatnoscNatychmiastowa(formaPlatnosci, zaplaconoTeraz = kwotaPlatne);
                                 
                             else if (formaPlatnosci != null)
                                     przyjecieZewnetrzne.Platnosci.DodajPlatnoscNatychmiastowa(formaPlatnosci);
@@ -197,7 +202,10 @@ namespace i_ImpDokExlNexo.Models
                                 decimal podatek = sumaNettoPoRabacie * grupa.Key.Stawka; // Kalkulacja podatku
                                 return Math.Round(sumaNettoPoRabacie + podatek, 2);  // Zaokrąglenie do 2 miejsc
                             });
-                            przyjecieZewnetrzne.Platnosci.DodajPlatnoscOdroczona(formaPlatnosci, sumaByRate);
+                            // No deferred payment for an unknown form, as for the immediate one. It
+                            // pays what the immediate payment leaves to pay.
+                            if (formaPlatnosci != null)
+                                przyjecieZewnetrzne.Platnosci.DodajPlatnoscOdroczona(formaPlatnosci, sumaByRate - zaplaconoTeraz);
                         }
                         // When neither payment column is filled, an immediate payment in the
                         // default PLN cash form is added.

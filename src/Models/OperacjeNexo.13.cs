@@ -74,17 +74,17 @@ namespace i_ImpDokExlNexo.Models
                         // and the row also gets the document-level result entry below.
                         for (int i = 0; i < dane.Count; i++)
                         {
+                            PozycjaDokumentu poz = null;
                             try
                             {
                                 Asortyment TowarEnova = null;
                                 if (!string.IsNullOrEmpty(dane[i].Symbol)) TowarEnova = dane[i].Symbol.Asortyment_Szukaj(NexoRozpoznajTowarPo.Symbol);
-                                // If the Symbol lookup fails, only one more lookup is tried: by
-                                // supplier symbol, barcode or name, whichever is the first
-                                // non-empty field in that order. A row with a supplier symbol that
-                                // is not found never falls through to its barcode or name.
+                                // If the Symbol lookup fails, supplier symbol, barcode and name are
+                                // tried in that order, each one that is filled, until one finds the
+                                // product.
                                 if (TowarEnova == null && !string.IsNullOrEmpty(dane[i].SymbolUDostawcy)) TowarEnova = dane[i].SymbolUDostawcy.Asortyment_Szukaj(NexoRozpoznajTowarPo.SymbolDostawcy);
-                                else if (TowarEnova == null && !string.IsNullOrEmpty(dane[i].KodKreskowy)) TowarEnova = dane[i].KodKreskowy.Asortyment_Szukaj(NexoRozpoznajTowarPo.KodKreskowy);
-                                else if (TowarEnova == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu)) TowarEnova = dane[i].NazwaProduktu.Asortyment_Szukaj(NexoRozpoznajTowarPo.Nazwa);
+                                if (TowarEnova == null && !string.IsNullOrEmpty(dane[i].KodKreskowy)) TowarEnova = dane[i].KodKreskowy.Asortyment_Szukaj(NexoRozpoznajTowarPo.KodKreskowy);
+                                if (TowarEnova == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu)) TowarEnova = dane[i].NazwaProduktu.Asortyment_Szukaj(NexoRozpoznajTowarPo.Nazwa);
                                 decimal ilosc = dane[i].Ilosc.ZamienStringNaDecimal();
                                 // An empty JM column gives null here rather than the "szt"
                                 // default, because the lookup is never called.
@@ -94,7 +94,7 @@ namespace i_ImpDokExlNexo.Models
                                 {
                                     // The unit falls back to the product's sales unit when the JM
                                     // column is empty or its lookup returns null.
-                                    var poz = dokument.Pozycje.Dodaj(TowarEnova, ilosc, jedn != null ? jedn : TowarEnova.JednostkaSprzedazy);
+                                    poz = dokument.Pozycje.Dodaj(TowarEnova, ilosc, jedn != null ? jedn : TowarEnova.JednostkaSprzedazy);
                                     if (!string.IsNullOrEmpty(dane[i].OpisPozycji))
                                         poz.Opis = dane[i].OpisPozycji;
                                     if (!string.IsNullOrEmpty(dane[i].MagazynPozycji))
@@ -129,7 +129,7 @@ namespace i_ImpDokExlNexo.Models
                                         {
                                             rozbicie.Pozycje.ToList()[j].Ilosc = 0;
                                         }
-                                        rozbicie.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault().Ilosc = ilosc;
+                                        (rozbicie.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[i].KodDostawy)).Ilosc = ilosc;
                                         rozbicie.ZakonczRozbicie();
                                     }
                                 }
@@ -143,6 +143,9 @@ namespace i_ImpDokExlNexo.Models
                             }
                             catch (Exception ex)
                             {
+                                // A position already added for this row is taken off again.
+                                if (poz != null)
+                                    dokument.Pozycje.Usun(poz);
                                 LogiZapisu x = new LogiZapisu { LP = dane[i].Lp, Komunikat = $"\u00A0\u200C Błąd dodawania asortymentu do pozycji: {ex.Message}" };
                                 log.Add(x);
                             }
@@ -279,7 +282,8 @@ namespace i_ImpDokExlNexo.Models
             // Lowering happens outside the try, so a null status throws to the caller instead of
             // returning null. Checks use Contains and run top to bottom, so earlier branches win
             // when several words fit: the partial and stock checks come before "rezerwacja", as in
-            // the sales mapping. Text that matches no branch gets the final default.
+            // the sales mapping. Text that matches no branch gets the final default, an order without
+            // reservation.
             status = status.ToLower();
             StatusDokumentu rodzajeDokumentu = null;
             try
@@ -291,7 +295,7 @@ namespace i_ImpDokExlNexo.Models
                 else if (status == "s" || status.Contains("rezerwacja stanu") || status.Contains("rezerwacjastanu")) rodzajeDokumentu = domyslne.ZamowienieOdKlienta_RezerwacjaStanu;
                 else if (status == "r" || status.Contains("pelna rezerwacja") || status.Contains("rezerwacja")) rodzajeDokumentu = domyslne.ZamowienieOdKlienta_RezerwacjaDostawy;
                 else if (status == "z" || status.Contains("zrealizowane") || status.Contains("zrealizowane")) rodzajeDokumentu = domyslne.ZamowienieOdKlienta_Zamkniete;
-                else rodzajeDokumentu = domyslne.ZamowienieDoDostawcy_DoRealizacji;
+                else rodzajeDokumentu = domyslne.ZamowienieOdKlienta_BezRezerwacji;
             }
             catch { }
             return rodzajeDokumentu;
@@ -374,7 +378,7 @@ namespace i_ImpDokExlNexo.Models
         static StatusDokumentu ZnajdzStatusDokumentuZakupu(this string status)
         {
             // Lowering is outside the try, so null input throws. Unmatched text falls to the final
-            // default.
+            // default, a purchase with postponed receipt.
             status = status.ToLower();
             StatusDokumentu rodzajeDokumentu = null;
             try
@@ -383,7 +387,7 @@ namespace i_ImpDokExlNexo.Models
                 if (status == "b" || status.Contains("blokada")) rodzajeDokumentu = domyslne.Zakup_BezPrzyjecia;
                 else if (status == "p" || status.Contains("przyjety") || status.Contains("przyjęty")) rodzajeDokumentu = domyslne.Zakup_PrzyjetoOdebrano;
                 else if (status == "o" || status.Contains("odłożenie") || status.Contains("odlozenie")) rodzajeDokumentu = domyslne.Zakup_OdlozoneOdebranie;
-                else rodzajeDokumentu = domyslne.Sprzedaz_OdlozoneWykonanie;
+                else rodzajeDokumentu = domyslne.Zakup_OdlozoneOdebranie;
             }
             catch { }
             return rodzajeDokumentu;

@@ -66,15 +66,15 @@ namespace i_ImpDokExlNexo.Models
             {
                 if (!string.IsNullOrEmpty(wartosc))
                 {
-                    // Convert.ToDecimal parses with the current culture. Dots become commas so
-                    // that, where the comma is the decimal separator, "12.5" and "12,5" both give
-                    // 12.5. Spaces are removed so that "1 234,50" gives 1234.50.
-                    wartosc = wartosc.ToLower().Replace(" ", "").Replace(".", ",");
+                    // Commas become dots and the text is read with the invariant culture, so that
+                    // "12.5" and "12,5" both give 12.5 whatever the current culture. Spaces are
+                    // removed so that "1 234,50" gives 1234.50.
+                    wartosc = wartosc.ToLower().Replace(" ", "").Replace(",", ".");
                     // Checked again because a cell holding only spaces becomes empty once the
                     // spaces are removed.
                     if (!string.IsNullOrEmpty(wartosc))
                     {
-                        b = Convert.ToDecimal(wartosc);
+                        b = Convert.ToDecimal(wartosc, System.Globalization.CultureInfo.InvariantCulture);
                     }
                 }
             }
@@ -224,7 +224,7 @@ namespace i_ImpDokExlNexo.Models
 
         /// <summary>
         /// Only reports whether the text parses as a date under the current culture. The parsed
-        /// value is discarded, so a caller that needs the date must convert it again. Empty or
+        /// value is discarded, so a caller that needs the date must convert it again. Null, empty or
         /// unparseable text gives false.
         /// </summary>
         private static bool ZamienStringNaDataTime(this string wartosc)
@@ -232,7 +232,7 @@ namespace i_ImpDokExlNexo.Models
             bool czy = false;
             try
             {
-                DateTime dt = Convert.ToDateTime(wartosc);
+                DateTime dt = DateTime.Parse(wartosc);
                 czy = true;
             }
             catch (Exception)

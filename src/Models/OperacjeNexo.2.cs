@@ -34,9 +34,8 @@ namespace i_ImpDokExlNexo.Models
                 {
                     PropertyClassAll elem = dane[0];
                     if (!String.IsNullOrEmpty(elem.Magazyn)) paragon.Dane.Magazyn = uchwyt.PodajObiektTypu<IMagazyny>().Znajdz(elem.Magazyn).Dane;
-                    if (!String.IsNullOrEmpty(elem.DataWystawienia) && ZamienStringNaDataTime(elem.DataWystawienia)) paragon.Dane.DataSprzedazy = Convert.ToDateTime(elem.DataWystawienia);
-                    // This is written after the issue date, so when both are filled the delivery
-                    // end date ends up as the sale date.
+                    if (!String.IsNullOrEmpty(elem.DataWystawienia) && ZamienStringNaDataTime(elem.DataWystawienia)) paragon.Dane.DataWydaniaWystawienia = Convert.ToDateTime(elem.DataWystawienia);
+                    // The delivery end date is the sale date.
                     if (!String.IsNullOrEmpty(elem.DataZakonczeniaDostawy) && ZamienStringNaDataTime(elem.DataZakonczeniaDostawy)) paragon.Dane.DataSprzedazy = Convert.ToDateTime(elem.DataZakonczeniaDostawy);
 
 
@@ -70,15 +69,15 @@ namespace i_ImpDokExlNexo.Models
                         //ASORTYMENTY
                         for (int i = 0; i < dane.Count; i++)
                         {
+                            PozycjaDokumentu pozycja = null;
                             try
                             {
-                                // Only one fallback lookup runs: the first non-empty field among
-                                // supplier symbol, barcode and name. If that lookup finds nothing,
-                                // the remaining fields are not tried.
+                                // The fallback lookups run in order over supplier symbol, barcode
+                                // and name, each one that is filled, until one finds the product.
                                 Asortyment asortyment = !String.IsNullOrEmpty(dane[i].Symbol) ? NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].Symbol, NexoRozpoznajTowarPo.Symbol) : null;
                                 if (asortyment == null && !String.IsNullOrEmpty(dane[i].SymbolUDostawcy)) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy);
-                                else if (asortyment == null && !String.IsNullOrEmpty(dane[i].KodKreskowy)) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
-                                else if (asortyment == null && !String.IsNullOrEmpty(dane[i].NazwaProduktu)) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
+                                if (asortyment == null && !String.IsNullOrEmpty(dane[i].KodKreskowy)) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
+                                if (asortyment == null && !String.IsNullOrEmpty(dane[i].NazwaProduktu)) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
 
                                 decimal ilosc = ZamienStringNaDecimal(dane[i].Ilosc);
                                 var jm = !String.IsNullOrEmpty(dane[i].JM) ? ZnajdzJednostkeMiaryAsortymentu(dane[i].JM) : null;
@@ -86,7 +85,7 @@ namespace i_ImpDokExlNexo.Models
                                 {
                                     // The sheet's unit is used when found, otherwise the product's
                                     // sales unit.
-                                    var pozycja = paragon.Pozycje.Dodaj(asortyment, ilosc, jm != null ? jm : asortyment.JednostkaSprzedazy);
+                                    pozycja = paragon.Pozycje.Dodaj(asortyment, ilosc, jm != null ? jm : asortyment.JednostkaSprzedazy);
                                     if (!String.IsNullOrEmpty(dane[i].OpisPozycji)) pozycja.Opis = dane[i].OpisPozycji;
                                     if (!String.IsNullOrEmpty(dane[i].MagazynPozycji)) pozycja.Magazyn = uchwyt.PodajObiektTypu<InsERT.Moria.ModelOrganizacyjny.IMagazyny>().Znajdz(dane[i].MagazynPozycji).Dane;
                                     if (!String.IsNullOrEmpty(dane[i].CenaNetto))
@@ -124,7 +123,7 @@ namespace i_ImpDokExlNexo.Models
                                             rozbicie.Pozycje.ToList()[xx].Ilosc = 0;
                                         }
 
-                                        rozbicie.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault().Ilosc = ilosc;
+                                        (rozbicie.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[i].KodDostawy)).Ilosc = ilosc;
                                         rozbicie.ZakonczRozbicie();
                                     }
 
@@ -134,7 +133,7 @@ namespace i_ImpDokExlNexo.Models
                                 {
                                     // An unrecognised product becomes a one-off service, named
                                     // from the sheet or from a default text with the row's Lp.
-                                    var pozycja = paragon.Pozycje.DodajUslugeJednorazowa(
+                                    pozycja = paragon.Pozycje.DodajUslugeJednorazowa(
                                         String.IsNullOrEmpty(dane[i].NazwaProduktu) ? "Usługa jednorazowa dla pozycji " + dane[i].Lp + " z Excel" : dane[i].NazwaProduktu, ilosc, dane[i].JM, dane[i].OpisPozycji);
                                 }
 
@@ -144,12 +143,16 @@ namespace i_ImpDokExlNexo.Models
                             {
                                 // A failing row is logged and left out. The other rows go on and
                                 // the receipt can still be saved without it.
+                                // A position already added for this row is taken off again.
+                                if (pozycja != null)
+                                    paragon.Pozycje.Usun(pozycja);
                                 LogiZapisu item = new LogiZapisu { LP = dane[i].Lp, Komunikat = String.Format(" Błąd dodawania asortymentu do pozycji: {0}", ex.Message) };
                                 lista.Add(item);
                             }
                         }
 
                         //PLATNISCI
+                        decimal zaplaconoTeraz = 0;
                         if (!String.IsNullOrEmpty(elem.PlatneTeraz))
                         {
                             // The payment form is matched by name, ignoring case. An unknown name
@@ -165,7 +168,7 @@ namespace i_ImpDokExlNexo.Models
 
                             }
                             catch { }
-                            if (fp != null && kwota > 0) paragon.Platnosci.DodajPlatnoscNatychmiastowa(fp, kwota);
+                            if (fp != null && kwota > 0) paragon.Platnosci.DodajPlatnoscNatychmiastowa(fp, zaplaconoTeraz = kwota);
                             else if (fp != null) paragon.Platnosci.DodajPlatnoscNatychmiastowa(fp);
                         }
 
@@ -185,7 +188,10 @@ namespace i_ImpDokExlNexo.Models
                                 return Math.Round(sumaWartoscNetto + vat, 2);
                             }).Sum();
 
-                            paragon.Platnosci.DodajPlatnoscOdroczona(fp, rozliczone);
+                            // No deferred payment for an unknown form, as for the immediate one. It
+                            // pays what the immediate payment leaves to pay.
+                            if (fp != null)
+                                paragon.Platnosci.DodajPlatnoscOdroczona(fp, rozliczone - zaplaconoTeraz);
                         }
 
                         // With neither payment given, an immediate cash PLN payment is added.

@@ -39,9 +39,8 @@ namespace i_ImpDokExlNexo.Models
                         dok.Dane.Magazyn = sfera.PodajObiektTypu<IMagazyny>().Znajdz(main.Magazyn).Dane;
 
                     if (!string.IsNullOrEmpty(main.DataWystawienia) && ZamienStringNaDataTime(main.DataWystawienia))
-                        dok.Dane.DataSprzedazy = Convert.ToDateTime(main.DataWystawienia);
-                    // When both dates are given, this one overwrites the sale date taken from
-                    // DataWystawienia.
+                        dok.Dane.DataWydaniaWystawienia = Convert.ToDateTime(main.DataWystawienia);
+                    // The delivery end date is the sale date.
                     if (!string.IsNullOrEmpty(main.DataZakonczeniaDostawy) && ZamienStringNaDataTime(main.DataZakonczeniaDostawy))
                         dok.Dane.DataSprzedazy = Convert.ToDateTime(main.DataZakonczeniaDostawy);
 
@@ -87,24 +86,25 @@ namespace i_ImpDokExlNexo.Models
                         //pozycje
                         for (int i = 0; i < dane.Count; i++)
                         {
+                            PozycjaDokumentu pozycja = null;
                             try
                             {
                                 var tmpP = !string.IsNullOrEmpty(dane[i].Symbol) ? NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].Symbol, NexoRozpoznajTowarPo.Symbol) : null;
-                                // Only the first non-empty field among supplier code, barcode and
-                                // name is searched once Symbol gives nothing. A miss on that field
-                                // is not followed by a search on the next one.
+                                // Once Symbol gives nothing, supplier code, barcode and name are
+                                // searched in that order, each one that is filled, until one finds
+                                // the product.
                                 if (tmpP == null && !string.IsNullOrEmpty(dane[i].SymbolUDostawcy))
                                     tmpP = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy);
-                                else if (tmpP == null && !string.IsNullOrEmpty(dane[i].KodKreskowy))
+                                if (tmpP == null && !string.IsNullOrEmpty(dane[i].KodKreskowy))
                                     tmpP = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
-                                else if (tmpP == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu))
+                                if (tmpP == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu))
                                     tmpP = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
                                 decimal tmpI = ZamienStringNaDecimal(dane[i].Ilosc);
                                 JednostkaMiaryAsortymentu jmMain = !string.IsNullOrEmpty(dane[i].JM) ? ZnajdzJednostkeMiaryAsortymentu(dane[i].JM) : null;
                                 if (tmpP != null)
                                 {
                                     // Without a recognised JM, the item's sales unit is used.
-                                    var pozycja = dok.Pozycje.Dodaj(tmpP, tmpI, jmMain != null ? jmMain : tmpP.JednostkaSprzedazy);
+                                    pozycja = dok.Pozycje.Dodaj(tmpP, tmpI, jmMain != null ? jmMain : tmpP.JednostkaSprzedazy);
                                     if (!string.IsNullOrEmpty(dane[i].OpisPozycji))
                                         pozycja.Opis = dane[i].OpisPozycji;
                                     if (!string.IsNullOrEmpty(dane[i].MagazynPozycji))
@@ -140,7 +140,7 @@ namespace i_ImpDokExlNexo.Models
                                         // quantity lands on the single batch whose delivery code
                                         // matches KodDostawy. If no batch matches, this line throws,
                                         // and the row ends in the catch below with its Lp logged.
-                                        tmoRozb.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault().Ilosc = tmpI;
+                                        (tmoRozb.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[i].KodDostawy)).Ilosc = tmpI;
 
                                         tmoRozb.ZakonczRozbicie();
                                     }
@@ -157,6 +157,9 @@ namespace i_ImpDokExlNexo.Models
                             {
                                 // A failed row only adds a log entry; the document is still saved
                                 // with the remaining rows.
+                                // A position already added for this row is taken off again.
+                                if (pozycja != null)
+                                    dok.Pozycje.Usun(pozycja);
                                 LogiZapisu log = new LogiZapisu()
                                 {
                                     LP = dane[i].Lp,
@@ -166,6 +169,7 @@ namespace i_ImpDokExlNexo.Models
                             }
                         }
                         //rozliczenie
+                        decimal zaplaconoTeraz = 0;
                         if (!string.IsNullOrEmpty(main.PlatneTeraz))
                         {
                             // The payment form name is matched case-insensitively, and the first
@@ -180,7 +184,7 @@ namespace i_ImpDokExlNexo.Models
                             }
                             catch { }
                             if (pNat != null && kwotaPlatne > 0)
-                                dok.Platnosci.DodajPlatnoscNatychmiastowa(pNat, kwotaPlatne);
+                                dok.Platnosci.DodajPlatnoscNatychmiastowa(pNat, zaplaconoTeraz = kwotaPlatne);
                             else if (pNat != null)
                                 dok.Platnosci.DodajPlatnoscNatychmiastowa(pNat);
                         }
@@ -197,7 +201,10 @@ namespace i_ImpDokExlNexo.Models
                                 var vAT = netto * grupa.Key.Stawka;
                                 return Math.Round((netto + vAT), 2);
                             }).Sum();
-                            dok.Platnosci.DodajPlatnoscOdroczona(pOdroczona, sumaRazemVAT);
+                            // No deferred payment for an unknown form, as for the immediate one. It
+                            // pays what the immediate payment leaves to pay.
+                            if (pOdroczona != null)
+                                dok.Platnosci.DodajPlatnoscOdroczona(pOdroczona, sumaRazemVAT - zaplaconoTeraz);
                         }
                         // With neither payment named, the default PLN cash form is used.
                         if (String.IsNullOrEmpty(main.PlatneTeraz) && String.IsNullOrEmpty(main.Odroczone))

@@ -77,17 +77,17 @@ namespace i_ImpDokExlNexo.Models
                             dokument.Dane.Odebral = pierwszyRekordDokument.Odebral;
                         for (int i = 0; i < dane.Count; i++)
                         {
+                            PozycjaDokumentu p = null;
                             try
                             {
                                 var asortyment = !string.IsNullOrEmpty(dane[i].Symbol) ? NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].Symbol, NexoRozpoznajTowarPo.Symbol) : null;
-                                // Only the first non-empty of supplier symbol, barcode and name is
-                                // tried. If that lookup finds nothing, the later codes are not
-                                // consulted.
+                                // Supplier symbol, barcode and name are tried in that order, each
+                                // one that is filled, until one finds the product.
                                 if (asortyment is null && !String.IsNullOrEmpty(dane[i].SymbolUDostawcy))
                                     asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy);
-                                else if (asortyment is null && !String.IsNullOrEmpty(dane[i].KodKreskowy))
+                                if (asortyment is null && !String.IsNullOrEmpty(dane[i].KodKreskowy))
                                     asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
-                                else if (asortyment is null && !String.IsNullOrEmpty(dane[i].NazwaProduktu))
+                                if (asortyment is null && !String.IsNullOrEmpty(dane[i].NazwaProduktu))
                                     asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
 
                                 // The quantity is parsed before the goods/service branch, so both
@@ -98,7 +98,7 @@ namespace i_ImpDokExlNexo.Models
                                 {
                                     // With no unit in the row, or one that is not found, the
                                     // item's sales unit is used.
-                                    PozycjaDokumentu p = dokument.Pozycje.Dodaj(asortyment, ilosc, jm != null ? jm : asortyment.JednostkaSprzedazy);
+                                    p = dokument.Pozycje.Dodaj(asortyment, ilosc, jm != null ? jm : asortyment.JednostkaSprzedazy);
                                     if (!String.IsNullOrEmpty(dane[i].OpisPozycji))
                                         p.Opis = dane[i].OpisPozycji;
                                     if (!String.IsNullOrEmpty(dane[i].MagazynPozycji))
@@ -122,8 +122,8 @@ namespace i_ImpDokExlNexo.Models
                                     {
                                         // Every batch share is set to zero, then the full quantity
                                         // goes to the batch with the matching delivery code. If no
-                                        // batch has that code, the null match throws and the row
-                                        // catch logs it.
+                                        // batch has that code, the row throws and the row catch
+                                        // logs it.
                                         IDokumentZRozbiciem dokumentRozbicie = (IDokumentZRozbiciem)dokument;
                                         IRozbiciePozycjiRozchodowe rozbicie = dokumentRozbicie.RozpocznijRozbicie(p) as IRozbiciePozycjiRozchodowe;
                                         List<IPozycjaRozbiciaRozchodowa> pozycjeRozbicia = rozbicie.Pozycje.ToList();
@@ -131,7 +131,7 @@ namespace i_ImpDokExlNexo.Models
                                         {
                                             rozbicie.Pozycje.ToList()[j].Ilosc = Decimal.Zero;
                                         }
-                                        rozbicie.Pozycje.Where(pozycjaRozbicia => pozycjaRozbicia.KodDostawy == dane[i].KodDostawy).FirstOrDefault().Ilosc = ilosc;
+                                        (rozbicie.Pozycje.Where(pozycjaRozbicia => pozycjaRozbicia.KodDostawy == dane[i].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[i].KodDostawy)).Ilosc = ilosc;
                                         rozbicie.ZakonczRozbicie();
                                     }
                                 }
@@ -146,10 +146,14 @@ namespace i_ImpDokExlNexo.Models
                             {
                                 // A failing row is logged but does not stop the document, which is
                                 // still saved without it.
+                                // A position already added for this row is taken off again.
+                                if (p != null)
+                                    dokument.Pozycje.Usun(p);
                                 LogiZapisu log = new LogiZapisu { LP = dane[i].Lp, Komunikat = $" Błąd dodawania asortymentu do pozycji: {ex.Message}" };
                                 logi.Add(log);
                             }
                         }
+                        decimal zaplaconoTeraz = 0;
                         if (!String.IsNullOrEmpty(pierwszyRekordDokument.PlatneTeraz))
                         {
                             // Payment forms are matched by name, ignoring case, and the first
@@ -164,7 +168,7 @@ namespace i_ImpDokExlNexo.Models
                             }
                             catch { }
                             if (platnoscNaTeraz != null && platnoscCena > 0)
-                                dokument.Platnosci.DodajPlatnoscNatychmiastowa(platnoscNaTeraz, platnoscCena);
+                                dokument.Platnosci.DodajPlatnoscNatychmiastowa(platnoscNaTeraz, zaplaconoTeraz = platnoscCena);
                             else if (platnoscNaTeraz != null)
                                 dokument.Platnosci.DodajPlatnoscNatychmiastowa(platnoscNaTeraz);
                         }
@@ -183,7 +187,10 @@ namespace i_ImpDokExlNexo.Models
                                 decimal netto = sumNetto * grupa.Key.Stawka;
                                 return Math.Round(sumNetto + netto, 2);
                             }).Sum();
-                            dokument.Platnosci.DodajPlatnoscOdroczona(platnoscOdroczona, sumaStawekVat);
+                            // No deferred payment for an unknown form, as for the immediate one. It
+                            // pays what the immediate payment leaves to pay.
+                            if (platnoscOdroczona != null)
+                                dokument.Platnosci.DodajPlatnoscOdroczona(platnoscOdroczona, sumaStawekVat - zaplaconoTeraz);
                         }
                         // With neither payment field filled, a PLN cash payment is used. When both
                         // are filled, both payments are added.

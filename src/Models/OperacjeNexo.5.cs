@@ -42,10 +42,9 @@ namespace i_ImpDokExlNexo.Models
                 {
                     // Ustawienie nagłówka dokumentu
                     PropertyClassAll dzp = dane[0];
-                    // If both dates parse, DataZakonczeniaDostawy is applied second and is the
-                    // value that stays in DataSprzedazy.
+                    // DataWystawienia is the issue date and DataZakonczeniaDostawy the sale date.
                     if (!string.IsNullOrEmpty(dzp.Magazyn)) fvz.Dane.Magazyn = sfera.PodajObiektTypu<InsERT.Moria.ModelOrganizacyjny.IMagazyny>().Znajdz(dzp.Magazyn).Dane;
-                    if (!string.IsNullOrEmpty(dzp.DataWystawienia) && ZamienStringNaDataTime(dzp.DataWystawienia)) fvz.Dane.DataSprzedazy = Convert.ToDateTime(dzp.DataWystawienia);
+                    if (!string.IsNullOrEmpty(dzp.DataWystawienia) && ZamienStringNaDataTime(dzp.DataWystawienia)) fvz.Dane.DataWydaniaWystawienia = Convert.ToDateTime(dzp.DataWystawienia);
                     if (!string.IsNullOrEmpty(dzp.DataZakonczeniaDostawy) && ZamienStringNaDataTime(dzp.DataZakonczeniaDostawy)) fvz.Dane.DataSprzedazy = Convert.ToDateTime(dzp.DataZakonczeniaDostawy);
                     // The number is reserved only when dodawajNowy is false and wymuszaj is true.
                     // A non-numeric Numer makes Convert.ToInt32 throw into the outer catch.
@@ -78,20 +77,21 @@ namespace i_ImpDokExlNexo.Models
                         //Dodanie pozycji do dokumentu faktury zakupu/przyjecia
                         for (int i = 0; i < dane.Count; i++)
                         {
+                            PozycjaDokumentu pozycja = null;
                             try
                             {
                                 Asortyment asortyment = !string.IsNullOrEmpty(dane[i].Symbol) ? NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].Symbol, NexoRozpoznajTowarPo.Symbol) : null;
-                                // The else chain runs at most one fallback after Symbol. If
-                                // SymbolUDostawcy is filled but not found, the barcode and name
-                                // are not tried.
-                                if ((asortyment == null)) if (!string.IsNullOrEmpty(dane[i].SymbolUDostawcy) && ((asortyment == null))) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy); else if (!string.IsNullOrEmpty(dane[i].KodKreskowy) && ((asortyment == null))) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy); else if (!string.IsNullOrEmpty(dane[i].NazwaProduktu) && ((asortyment == null))) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
+                                // After Symbol, SymbolUDostawcy, the barcode and the name are tried
+                                // in that order, each one that is filled, until one finds the
+                                // product.
+                                if ((asortyment == null)) if (!string.IsNullOrEmpty(dane[i].SymbolUDostawcy) && ((asortyment == null))) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy); if (!string.IsNullOrEmpty(dane[i].KodKreskowy) && ((asortyment == null))) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy); if (!string.IsNullOrEmpty(dane[i].NazwaProduktu) && ((asortyment == null))) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
                                 decimal ilosc = ZamienStringNaDecimal(dane[i].Ilosc);
                                 JednostkaMiaryAsortymentu jma = !string.IsNullOrEmpty(dane[i].JM) ? ZnajdzJednostkeMiaryAsortymentu(dane[i].JM) : null;
                                 if (asortyment != null)
                                 {
                                     // The JM column takes priority; without it the product's
                                     // JednostkaSprzedazy is used.
-                                    PozycjaDokumentu pozycja = fvz.Pozycje.Dodaj(asortyment, ilosc, jma != null ? jma : asortyment.JednostkaSprzedazy);
+                                    pozycja = fvz.Pozycje.Dodaj(asortyment, ilosc, jma != null ? jma : asortyment.JednostkaSprzedazy);
                                     if (!string.IsNullOrEmpty(dane[i].OpisPozycji)) pozycja.Opis = dane[i].OpisPozycji;
                                     if (!string.IsNullOrEmpty(dane[i].MagazynPozycji)) pozycja.Magazyn = sfera.PodajObiektTypu<InsERT.Moria.ModelOrganizacyjny.IMagazyny>().Znajdz(dane[i].MagazynPozycji).Dane;
                                     if (!string.IsNullOrEmpty(dane[i].CenaNetto)) pozycja.Cena.NettoPoRabacie = ZamienStringNaDecimal(dane[i].CenaNetto);
@@ -120,10 +120,9 @@ namespace i_ImpDokExlNexo.Models
                                         {
                                             rozbiciePozycji.Pozycje.ToList()[it].Ilosc = 0;
                                         }
-                                        // If no split line has this KodDostawy, FirstOrDefault
-                                        // returns null. The assignment then throws, and the row's
-                                        // catch logs it.
-                                        rozbiciePozycji.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault().Ilosc = ilosc;
+                                        // If no split line has this KodDostawy, the row throws and
+                                        // the row's catch logs it.
+                                        (rozbiciePozycji.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[i].KodDostawy)).Ilosc = ilosc;
                                         rozbiciePozycji.ZakonczRozbicie();
                                     }
                                 }
@@ -139,12 +138,16 @@ namespace i_ImpDokExlNexo.Models
                             {
                                 // A failing row is logged and skipped. The remaining rows are
                                 // still added, and the document is still saved.
+                                // A position already added for this row is taken off again.
+                                if (pozycja != null)
+                                    fvz.Pozycje.Usun(pozycja);
                                 LogiZapisu log = new LogiZapisu { LP = dane[i].Lp, Komunikat = string.Format(" Błąd dodawania asortymentu do pozycji: {0}", e.Message) };
                                 logi.Add(log);
                                 continue;
                             }
                         }
                         //Formy platnosci FRR faktury zakupu/przyjecia
+                        decimal zaplaconoTeraz = 0;
                         if (!string.IsNullOrEmpty(dzp.PlatneTeraz))
                         {
                             // Payment form names are matched case-insensitively, and the first
@@ -158,7 +161,7 @@ namespace i_ImpDokExlNexo.Models
                                 kwota = ZamienStringNaDecimal(dzp.PlatneTerazKwota);
                             }
                             catch { }
-                            if (forma != null && kwota > 0) fvz.Platnosci.DodajPlatnoscNatychmiastowa(forma, kwota);
+                            if (forma != null && kwota > 0) fvz.Platnosci.DodajPlatnoscNatychmiastowa(forma, zaplaconoTeraz = kwota);
                             else if (forma != null) fvz.Platnosci.DodajPlatnoscNatychmiastowa(forma);
                         }
                         if (!string.IsNullOrEmpty(dzp.Odroczone))
@@ -175,7 +178,10 @@ namespace i_ImpDokExlNexo.Models
                                 decimal kwotaVAT = sumaKwota * grupa.Key.Stawka;
                                 return Math.Round(sumaKwota + kwotaVAT, 2);
                             }).Sum();
-                            fvz.Platnosci.DodajPlatnoscOdroczona(forma, pelnaKwota);
+                            // No deferred payment for an unknown form, as for the immediate one. It
+                            // pays what the immediate payment leaves to pay.
+                            if (forma != null)
+                                fvz.Platnosci.DodajPlatnoscOdroczona(forma, pelnaKwota - zaplaconoTeraz);
                         }
                         // Cash in PLN is the default only when both payment columns are empty.
                         if (string.IsNullOrEmpty(dzp.PlatneTeraz) && string.IsNullOrEmpty(dzp.Odroczone))

@@ -119,11 +119,12 @@ namespace i_ImpDokExlNexo.Models
 
                         for (int i = 0; i < dane.Count; i++)
                         {
+                            PozycjaDokumentu nowaPozycja = null;
                             try
                             {
-                                // The symbol is tried first. When it finds nothing, one of
-                                // supplier symbol, barcode or name is tried, picking the first
-                                // non-empty one in that order.
+                                // The symbol is tried first. When it finds nothing, supplier
+                                // symbol, barcode and name are tried in that order, each one that
+                                // is filled, until one finds the product.
                                 Asortyment asortyment1 = (!string.IsNullOrEmpty(dane[i].Symbol)) ?
 
                                         NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].Symbol, NexoRozpoznajTowarPo.Symbol)
@@ -132,9 +133,9 @@ namespace i_ImpDokExlNexo.Models
 
                                 if (asortyment1 == null && !string.IsNullOrEmpty(dane[i].SymbolUDostawcy))
                                     asortyment1 = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy);
-                                else if (asortyment1 == null && !string.IsNullOrEmpty(dane[i].KodKreskowy))
+                                if (asortyment1 == null && !string.IsNullOrEmpty(dane[i].KodKreskowy))
                                     asortyment1 = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
-                                else if (asortyment1 == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu))
+                                if (asortyment1 == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu))
                                     asortyment1 = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
                                 decimal ilosc = ZamienStringNaDecimal(dane[i].Ilosc);
 
@@ -144,7 +145,7 @@ namespace i_ImpDokExlNexo.Models
                                 {
                                     // Without a matching unit from the JM column, the item's sales
                                     // unit is used.
-                                    var nowaPozycja = zamowienieOdKlientaDane.Pozycje.Dodaj(asortyment1, ilosc, jm1 ?? asortyment1.JednostkaSprzedazy);
+                                    nowaPozycja = zamowienieOdKlientaDane.Pozycje.Dodaj(asortyment1, ilosc, jm1 ?? asortyment1.JednostkaSprzedazy);
                                     if (!string.IsNullOrEmpty(dane[i].OpisPozycji))
                                         nowaPozycja.Opis = dane[i].OpisPozycji;
                                     if (!string.IsNullOrEmpty(dane[i].MagazynPozycji))
@@ -178,7 +179,7 @@ namespace i_ImpDokExlNexo.Models
                                         {
                                             rozbiciePozycji.Pozycje.ToList()[jj].Ilosc = decimal.Zero;
                                         }
-                                        rozbiciePozycji.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault().Ilosc = ilosc;
+                                        (rozbiciePozycji.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[i].KodDostawy)).Ilosc = ilosc;
                                         rozbiciePozycji.ZakonczRozbicie();
                                     }
                                 }
@@ -195,6 +196,9 @@ namespace i_ImpDokExlNexo.Models
                                 // A failing row is logged and left out, but the order is still
                                 // saved with the other rows. After a successful save this row also
                                 // gets the success entry.
+                                // A position already added for this row is taken off again.
+                                if (nowaPozycja != null)
+                                    zamowienieOdKlientaDane.Pozycje.Usun(nowaPozycja);
                                 LogiZapisu LogiZapisu2 = new LogiZapisu
                                 {
                                     LP = dane[i].Lp,
@@ -204,6 +208,7 @@ namespace i_ImpDokExlNexo.Models
                             }
                         }
 
+                        decimal zaplaconoTeraz = 0;
                         if (!string.IsNullOrEmpty(daneFs.PlatneTeraz))
                         {
                             string strFormaPlatnosci = daneFs.PlatneTeraz;
@@ -223,7 +228,7 @@ namespace i_ImpDokExlNexo.Models
                             catch { }
 
                             if (dostepnaFormaPlatnosci1 != null && PlatneTerazKwota > 0)
-                                zamowienieOdKlientaDane.Platnosci.DodajPlatnoscNatychmiastowa(dostepnaFormaPlatnosci1, PlatneTerazKwota);
+                                zamowienieOdKlientaDane.Platnosci.DodajPlatnoscNatychmiastowa(dostepnaFormaPlatnosci1, zaplaconoTeraz = PlatneTerazKwota);
                             else if (dostepnaFormaPlatnosci1 != null)
                                 zamowienieOdKlientaDane.Platnosci.DodajPlatnoscNatychmiastowa(dostepnaFormaPlatnosci1);
                         }
@@ -247,7 +252,10 @@ namespace i_ImpDokExlNexo.Models
                                         return Math.Round(sumaNettoWgVAt + kwotaVat, 2);
                                     }).Sum();
 
-                            zamowienieOdKlientaDane.Platnosci.DodajPlatnoscOdroczona(dostepnaFormaPlatnosci1, sumaNetto);
+                            // No deferred payment for an unknown form, as for the immediate one. It
+                            // pays what the immediate payment leaves to pay.
+                            if (dostepnaFormaPlatnosci1 != null)
+                                zamowienieOdKlientaDane.Platnosci.DodajPlatnoscOdroczona(dostepnaFormaPlatnosci1, sumaNetto - zaplaconoTeraz);
                         }
                         // Cash in PLN is the default only when neither payment column is filled.
                         if (string.IsNullOrEmpty(daneFs.PlatneTeraz) && string.IsNullOrEmpty(daneFs.Odroczone))

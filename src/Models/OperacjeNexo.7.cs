@@ -36,7 +36,7 @@ namespace i_ImpDokExlNexo.Models
                     if (!String.IsNullOrEmpty(firstRow.Magazyn)) dokument.Dane.Magazyn = uchwyt.PodajObiektTypu<IMagazyny>().Znajdz(firstRow.Magazyn).Dane;
                     // A date is set only when the text passes ZamienStringNaDataTime.
                     // Convert.ToDateTime reads it in the current culture.
-                    if (!String.IsNullOrEmpty(firstRow.DataWystawienia) && ZamienStringNaDataTime(firstRow.DataWystawienia)) dokument.Dane.DataSprzedazy = Convert.ToDateTime(firstRow.DataWystawienia);
+                    if (!String.IsNullOrEmpty(firstRow.DataWystawienia) && ZamienStringNaDataTime(firstRow.DataWystawienia)) dokument.Dane.DataWydaniaWystawienia = Convert.ToDateTime(firstRow.DataWystawienia);
                     if (!String.IsNullOrEmpty(firstRow.TerminRealizacji) && ZamienStringNaDataTime(firstRow.TerminRealizacji)) dokument.Dane.TerminRealizacji = Convert.ToDateTime(firstRow.TerminRealizacji);
                     // dodawajNowy wins over wymuszaj. Its empty branch keeps the numbering the
                     // document assigns by itself. Only when it is false does wymuszaj reserve the
@@ -77,12 +77,13 @@ namespace i_ImpDokExlNexo.Models
                             // Each row has its own try, so a row that fails is logged and skipped
                             // while the other rows stay on the document and it is still saved.
                             // That row then gets both its own error and the save result.
+                            PozycjaDokumentu pozycja = null;
                             try
                             {
                                 var asor = !String.IsNullOrEmpty(dane[i].Symbol) ? NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].Symbol, NexoRozpoznajTowarPo.Symbol) : null;
                                 if (asor == null && !String.IsNullOrEmpty(dane[i].SymbolUDostawcy)) asor = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy);
-                                else if (asor == null && !String.IsNullOrEmpty(dane[i].KodKreskowy)) asor = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
-                                else if (asor == null && !String.IsNullOrEmpty(dane[i].NazwaProduktu)) asor = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
+                                if (asor == null && !String.IsNullOrEmpty(dane[i].KodKreskowy)) asor = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
+                                if (asor == null && !String.IsNullOrEmpty(dane[i].NazwaProduktu)) asor = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
 
                                 decimal ilosc = ZamienStringNaDecimal(dane[i].Ilosc);
                                 var jednMiary = !String.IsNullOrEmpty(dane[i].JM) ? ZnajdzJednostkeMiaryAsortymentu(dane[i].JM) : null;
@@ -91,7 +92,7 @@ namespace i_ImpDokExlNexo.Models
                                 {
                                     // The unit from the JM column is used when it is found;
                                     // otherwise the item's sales unit is used.
-                                    var pozycja = dokument.Pozycje.Dodaj(asor, ilosc, jednMiary != null ? jednMiary : asor.JednostkaSprzedazy);
+                                    pozycja = dokument.Pozycje.Dodaj(asor, ilosc, jednMiary != null ? jednMiary : asor.JednostkaSprzedazy);
                                     if (!String.IsNullOrEmpty(dane[i].OpisPozycji)) pozycja.Opis = dane[i].OpisPozycji;
                                     if (!String.IsNullOrEmpty(dane[i].MagazynPozycji)) pozycja.Magazyn = uchwyt.PodajObiektTypu<IMagazyny>().Znajdz(dane[i].MagazynPozycji).Dane;
                                     //Sprawdzenie wprowdzonych cen
@@ -126,14 +127,14 @@ namespace i_ImpDokExlNexo.Models
                                         {
                                             rozbicie.Pozycje.ToList()[p].Ilosc = 0;
                                         }
-                                        rozbicie.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault().Ilosc = ilosc;
+                                        (rozbicie.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[i].KodDostawy)).Ilosc = ilosc;
                                         rozbicie.ZakonczRozbicie();
                                     }
                                 }
                                 else
                                 {
                                     //dodanie pozycji usługowej
-                                    var pozycja = dokument.Pozycje.DodajUslugeJednorazowa(String.IsNullOrEmpty(dane[i].NazwaProduktu) ? "Usługa jednorazowa dla pozycji " + dane[i].Lp + " z Excel" : dane[i].NazwaProduktu, ilosc, dane[i].JM, dane[i].OpisPozycji);
+                                    pozycja = dokument.Pozycje.DodajUslugeJednorazowa(String.IsNullOrEmpty(dane[i].NazwaProduktu) ? "Usługa jednorazowa dla pozycji " + dane[i].Lp + " z Excel" : dane[i].NazwaProduktu, ilosc, dane[i].JM, dane[i].OpisPozycji);
 
                                 }
 
@@ -145,6 +146,9 @@ namespace i_ImpDokExlNexo.Models
                             catch (Exception ex)
                             {
                                 //log błąd zapisu pozycji
+                                // A position already added for this row is taken off again.
+                                if (pozycja != null)
+                                    dokument.Pozycje.Usun(pozycja);
                                 LogiZapisu logZapisu = new LogiZapisu
                                 {
                                     LP = dane[i].Lp,
@@ -156,6 +160,7 @@ namespace i_ImpDokExlNexo.Models
                         }
 
 
+                        decimal zaplaconoTeraz = 0;
                         if (!String.IsNullOrEmpty(firstRow.PlatneTeraz))
                         {
                             // Payment forms are matched by name regardless of case. With no match,
@@ -165,7 +170,7 @@ namespace i_ImpDokExlNexo.Models
                             // An empty or unreadable amount leaves 0, and the payment is then
                             // added without an explicit amount.
                             try { kwota = ZamienStringNaDecimal(firstRow.PlatneTerazKwota); } catch { }
-                            if (formaPlatnosci != null && kwota > 0) dokument.Platnosci.DodajPlatnoscNatychmiastowa(formaPlatnosci, kwota);
+                            if (formaPlatnosci != null && kwota > 0) dokument.Platnosci.DodajPlatnoscNatychmiastowa(formaPlatnosci, zaplaconoTeraz = kwota);
                             else if (formaPlatnosci != null) dokument.Platnosci.DodajPlatnoscNatychmiastowa(formaPlatnosci);
                         }
                         if (!String.IsNullOrEmpty(firstRow.Odroczone))
@@ -185,7 +190,10 @@ namespace i_ImpDokExlNexo.Models
                                 decimal sumaPozycjiZVAT = sumaPozycjiBezVAT + wartoscVAT;
                                 return Math.Round(sumaPozycjiZVAT, 2);
                             });
-                            dokument.Platnosci.DodajPlatnoscOdroczona(formaPlatnosci, sumaPozycjiZVATDlaGrupy);
+                            // No deferred payment for an unknown form, as for the immediate one. It
+                            // pays what the immediate payment leaves to pay.
+                            if (formaPlatnosci != null)
+                                dokument.Platnosci.DodajPlatnoscOdroczona(formaPlatnosci, sumaPozycjiZVATDlaGrupy - zaplaconoTeraz);
                         }
                         // When neither payment column is filled, a default immediate cash PLN
                         // payment is added.

@@ -99,22 +99,23 @@ namespace i_ImpDokExlNexo.Models
 
                         for (int i = 0; i < dane.Count; i++)
                         {
+                            PozycjaDokumentu pozycja = null;
                             //znajdź asortyment
                             try
                             {
                                 Asortyment asortyment = !string.IsNullOrEmpty(dane[i].Symbol) ? NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].Symbol, NexoRozpoznajTowarPo.Symbol) : null;
-                                // Only the first non-empty field among supplier symbol, barcode
-                                // and name is tried after the symbol. If supplier symbol is filled
-                                // but not found, barcode and name are not searched.
+                                // After the symbol, supplier symbol, barcode and name are tried in
+                                // that order, each one that is filled, until one finds the
+                                // product.
                                 if (asortyment == null && !string.IsNullOrEmpty(dane[i].SymbolUDostawcy))
                                 {
                                     asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy);
                                 }
-                                else if (asortyment == null && !string.IsNullOrEmpty(dane[i].KodKreskowy))
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].KodKreskowy))
                                 {
                                     asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
                                 }
-                                else if (asortyment == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu))
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu))
                                 {
                                     asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
                                 }
@@ -129,7 +130,7 @@ namespace i_ImpDokExlNexo.Models
 
 
                                     //Dodaj pozycje
-                                    var pozycja = dokument.Pozycje.Dodaj
+                                    pozycja = dokument.Pozycje.Dodaj
                                         (
                                             asortyment,
                                             ilosc,
@@ -164,13 +165,12 @@ namespace i_ImpDokExlNexo.Models
                                         var destination = rpr.Pozycje.ToList<IPozycjaRozbiciaRozchodowa>();
                                         // Every batch is zeroed first, so the whole quantity ends
                                         // up on the one batch whose delivery code matches. If no
-                                        // batch matches, FirstOrDefault returns null and the row
-                                        // fails into the catch below.
+                                        // batch matches, the row fails into the catch below.
                                         for (int j = 0; j < destination.Count; j++)
                                         {
                                             rpr.Pozycje.ToList<IPozycjaRozbiciaRozchodowa>()[j].Ilosc = decimal.Zero;
                                         }
-                                        rpr.Pozycje.Where(x => x.KodDostawy == dane[i].KodDostawy).FirstOrDefault().Ilosc = ilosc;
+                                        (rpr.Pozycje.Where(x => x.KodDostawy == dane[i].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[i].KodDostawy)).Ilosc = ilosc;
                                         rpr.ZakonczRozbicie();
                                     }
                                 }
@@ -191,6 +191,9 @@ namespace i_ImpDokExlNexo.Models
                             {
                                 // A failed row is only logged. The document is still saved without
                                 // it and is counted as saved for all rows.
+                                // A position already added for this row is taken off again.
+                                if (pozycja != null)
+                                    dokument.Pozycje.Usun(pozycja);
                                 LogiZapisu l = new LogiZapisu()
                                 {
                                     LP = dane[i].Lp,
@@ -200,6 +203,7 @@ namespace i_ImpDokExlNexo.Models
                             }
                         }
                         //Sprawdzenie formy płatności
+                        decimal zaplaconoTeraz = 0;
                         if (!string.IsNullOrEmpty(pierwszyElement.PlatneTeraz))
                         {
                             // Payment forms are matched by name ignoring case, and the first match
@@ -215,7 +219,7 @@ namespace i_ImpDokExlNexo.Models
                             catch { }
 
                             if (formaPlatnosci != null && dPlatne > decimal.Zero)
-                                dokument.Platnosci.DodajPlatnoscNatychmiastowa(formaPlatnosci, dPlatne);
+                                dokument.Platnosci.DodajPlatnoscNatychmiastowa(formaPlatnosci, zaplaconoTeraz = dPlatne);
                             else if (formaPlatnosci != null)
                                 dokument.Platnosci.DodajPlatnoscNatychmiastowa(formaPlatnosci);
                         }
@@ -234,8 +238,10 @@ namespace i_ImpDokExlNexo.Models
                                 return Math.Round(sumaNettoPoRabacie + dodatkowa, 2);
                             });
 
-                            // formaPlatnosci is passed even when no form matched the name.
-                            dokument.Platnosci.DodajPlatnoscOdroczona(formaPlatnosci, platnoscOdroczona);
+                            // No deferred payment for an unknown form, as for the immediate one. It
+                            // pays what the immediate payment leaves to pay.
+                            if (formaPlatnosci != null)
+                                dokument.Platnosci.DodajPlatnoscOdroczona(formaPlatnosci, platnoscOdroczona - zaplaconoTeraz);
                         }
 
                         //Jeżeli nie ma płatności to domyślna gotówka

@@ -90,16 +90,16 @@ namespace i_ImpDokExlNexo.Models
 
                         for (int i = 0; i < dane.Count; i++)
                         {
+                            PozycjaDokumentu pozycja = null;
                             try
                             {
                                 var asortyment = !string.IsNullOrEmpty(dane[i].Symbol) ? Asortyment_Szukaj(dane[i].Symbol, NexoRozpoznajTowarPo.Symbol) : null;
-                                // Only the first non-empty field among SymbolUDostawcy,
-                                // KodKreskowy and NazwaProduktu is tried after Symbol. A row whose
-                                // supplier symbol finds nothing never falls back to its barcode or
-                                // name.
+                                // After Symbol, SymbolUDostawcy, KodKreskowy and NazwaProduktu are
+                                // tried in that order, each one that is filled, until one finds the
+                                // product.
                                 if (asortyment == null && !string.IsNullOrEmpty(dane[i].SymbolUDostawcy)) asortyment = Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy);
-                                else if (asortyment == null && !string.IsNullOrEmpty(dane[i].KodKreskowy)) asortyment = Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
-                                else if (asortyment == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu)) asortyment = Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].KodKreskowy)) asortyment = Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu)) asortyment = Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
 
                                 var iloscTowaru = ZamienStringNaDecimal(dane[i].Ilosc);
                                 var hendlarJednostka = !string.IsNullOrEmpty(dane[i].JM) ? ZnajdzJednostkeMiaryAsortymentu(dane[i].JM) : null;
@@ -108,7 +108,7 @@ namespace i_ImpDokExlNexo.Models
 
                                     // The unit named in JM is used if found, otherwise the item's
                                     // sales unit.
-                                    var pozycja = WZ.Pozycje.Dodaj(asortyment, iloscTowaru, hendlarJednostka != null ? (JednostkaMiaryAsortymentu)hendlarJednostka : asortyment.JednostkaSprzedazy);
+                                    pozycja = WZ.Pozycje.Dodaj(asortyment, iloscTowaru, hendlarJednostka != null ? (JednostkaMiaryAsortymentu)hendlarJednostka : asortyment.JednostkaSprzedazy);
 
                                     if (!String.IsNullOrEmpty(dane[i].OpisPozycji))
                                         pozycja.Opis = dane[i].OpisPozycji;
@@ -137,14 +137,14 @@ namespace i_ImpDokExlNexo.Models
                                         List<IPozycjaRozbiciaRozchodowa> pozycjeRozbicia = obiektRozbicia.Pozycje.ToList();
                                         // Every lot line of the split is zeroed first. The whole
                                         // quantity then goes to the lot whose KodDostawy matches.
-                                        // If no lot matches, FirstOrDefault gives null, and the
-                                        // exception is logged for this row by the catch below.
+                                        // If no lot matches, the row throws and is logged by the
+                                        // catch below.
                                         for (int x = 0; x < pozycjeRozbicia.Count; x++)
                                         {
                                             obiektRozbicia.Pozycje.ToList()[x].Ilosc = 0;
                                         }
 
-                                        obiektRozbicia.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault().Ilosc = iloscTowaru;
+                                        (obiektRozbicia.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[i].KodDostawy)).Ilosc = iloscTowaru;
                                         obiektRozbicia.ZakonczRozbicie();
                                     }
                                 }
@@ -158,6 +158,9 @@ namespace i_ImpDokExlNexo.Models
                             }
                             catch (Exception wyjatek)
                             {
+                                // A position already added for this row is taken off again.
+                                if (pozycja != null)
+                                    WZ.Pozycje.Usun(pozycja);
                                 LogiZapisu log1 = new LogiZapisu()
                                 {
                                     LP = dane[i].Lp,
@@ -171,6 +174,7 @@ namespace i_ImpDokExlNexo.Models
 
                         // dodawanie platnosci
 
+                        decimal zaplaconoTeraz = 0;
                         if (!string.IsNullOrEmpty(danewymagane.PlatneTeraz))
                         {
                             // The payment form is matched by name ignoring case. The first match
@@ -190,7 +194,7 @@ namespace i_ImpDokExlNexo.Models
 
                             // If no payment form matches the name, no immediate payment is added.
                             if (platnosc != null && kwota > 0)
-                                WZ.Platnosci.DodajPlatnoscNatychmiastowa(platnosc, kwota);
+                                WZ.Platnosci.DodajPlatnoscNatychmiastowa(platnosc, zaplaconoTeraz = kwota);
                             else if (platnosc != null)
                                 WZ.Platnosci.DodajPlatnoscNatychmiastowa(platnosc);
                         }
@@ -210,7 +214,10 @@ namespace i_ImpDokExlNexo.Models
 
                                 return Math.Round(sumaNetto + podatekVAT, 2);
                             });
-                            WZ.Platnosci.DodajPlatnoscOdroczona(platnosc, wartoscPozycjiWDokumencie);
+                            // No deferred payment for an unknown form, as for the immediate one. It
+                            // pays what the immediate payment leaves to pay.
+                            if (platnosc != null)
+                                WZ.Platnosci.DodajPlatnoscOdroczona(platnosc, wartoscPozycjiWDokumencie - zaplaconoTeraz);
                         }
                         //Jak nie zaznaczono żadnej płatności to wpisz płatność natychmiastową o płatności domyślnej
 

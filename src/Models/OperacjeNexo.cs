@@ -76,9 +76,14 @@ namespace i_ImpDokExlNexo.Models
                 else
                 {
                     aux = "Nie można odczytać danych lub ich brak w zbiorze";
+                    listaLogow.Add(new LogiZapisu { Komunikat = " " + aux });
+                    aktualizujLogi(listaLogow);
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                aktualizujLogi(new List<LogiZapisu> { new LogiZapisu { Komunikat = " Błąd krytyczny importu: " + ex.Message } });
+            }
         }
         #region FS
         /// <summary>
@@ -101,10 +106,9 @@ namespace i_ImpDokExlNexo.Models
                     if(!string.IsNullOrEmpty(dfs.Magazyn))
                     dokument.Dane.Magazyn = uchwyt.PodajObiektTypu<IMagazyny>().Znajdz(dfs.Magazyn).Dane;
                     if (!string.IsNullOrEmpty(dfs.DataWystawienia) && ZamienStringNaDataTime(dfs.DataWystawienia))
-                    dokument.Dane.DataSprzedazy = Convert.ToDateTime(dfs.DataWystawienia);
+                    dokument.Dane.DataWydaniaWystawienia = Convert.ToDateTime(dfs.DataWystawienia);
 
-                    // When both dates are given, the delivery end date is the value kept in
-                    // DataSprzedazy.
+                    // The delivery end date is the sale date.
                     if (!string.IsNullOrEmpty(dfs.DataZakonczeniaDostawy) && ZamienStringNaDataTime(dfs.DataZakonczeniaDostawy))
                         dokument.Dane.DataSprzedazy = Convert.ToDateTime(dfs.DataZakonczeniaDostawy);
 
@@ -164,23 +168,24 @@ namespace i_ImpDokExlNexo.Models
 
                         for (int i = 0; i < dane.Count; i++)
                         {
+                            PozycjaDokumentu pozycjaDokumentu = null;
                             try
                             {
-                                // Lookup starts with the symbol. If nothing is found, only the
-                                // first non-empty field among supplier code, barcode and name is
-                                // tried.
+                                // Lookup starts with the symbol. If nothing is found, supplier code,
+                                // barcode and name are tried in that order, each one that is filled,
+                                // until one finds the product.
                                 Asortyment asortyment = (!string.IsNullOrEmpty(dane[i].Symbol)) ? NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].Symbol, NexoRozpoznajTowarPo.Symbol) : null;
                                 if (asortyment == null && !string.IsNullOrEmpty(dane[i].SymbolUDostawcy))
                                     asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy);
-                                else if (asortyment == null && !string.IsNullOrEmpty(dane[i].KodKreskowy))
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].KodKreskowy))
                                     asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
-                                else if (asortyment == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu))
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu))
                                     asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
                                 decimal ilosc = ZamienStringNaDecimal(dane[i].Ilosc);
                                 JednostkaMiaryAsortymentu jm = (!string.IsNullOrEmpty(dane[i].JM) ? ZnajdzJednostkeMiaryAsortymentu(dane[i].JM) : null);
                                 if (asortyment != null)
                                 {
-                                    PozycjaDokumentu pozycjaDokumentu = dokument.Pozycje.Dodaj(asortyment, ilosc, jm != null ? jm : asortyment.JednostkaSprzedazy);
+                                    pozycjaDokumentu = dokument.Pozycje.Dodaj(asortyment, ilosc, jm != null ? jm : asortyment.JednostkaSprzedazy);
                                     if (!string.IsNullOrEmpty(dane[i].OpisPozycji))
                                         pozycjaDokumentu.Opis = dane[i].OpisPozycji;
                                     if (!string.IsNullOrEmpty(dane[i].MagazynPozycji))
@@ -218,7 +223,7 @@ namespace i_ImpDokExlNexo.Models
                                         }
                                         // If no lot has this code, the row throws here and is
                                         // logged below as a position error.
-                                        rozbicie.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault().Ilosc = ilosc;
+                                        (rozbicie.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[i].KodDostawy)).Ilosc = ilosc;
                                         rozbicie.ZakonczRozbicie();
                                     }
                                 }
@@ -234,6 +239,9 @@ namespace i_ImpDokExlNexo.Models
                             {
                                 // A failed row is logged and skipped. The document is still saved
                                 // with the remaining rows.
+                                // A position already added for this row is taken off again.
+                                if (pozycjaDokumentu != null)
+                                    dokument.Pozycje.Usun(pozycjaDokumentu);
                                 LogiZapisu log = new LogiZapisu
                                 {
                                     LP = dane[i].Lp,
@@ -247,6 +255,7 @@ namespace i_ImpDokExlNexo.Models
                         #endregion
 
                         #region platnosci
+                        decimal zaplaconoTeraz = 0;
                         if (!string.IsNullOrEmpty(dfs.PlatneTeraz))
                         {
                             // The payment form is matched by name, ignoring case. If no form
@@ -263,7 +272,7 @@ namespace i_ImpDokExlNexo.Models
                             {
                             }
                             if (formaPlatnosci != null && kwota > 0)
-                                dokument.Platnosci.DodajPlatnoscNatychmiastowa(formaPlatnosci, kwota);
+                                dokument.Platnosci.DodajPlatnoscNatychmiastowa(formaPlatnosci, zaplaconoTeraz = kwota);
                             else if (formaPlatnosci != null)
                                 dokument.Platnosci.DodajPlatnoscNatychmiastowa(formaPlatnosci);
                         }
@@ -282,7 +291,10 @@ namespace i_ImpDokExlNexo.Models
                                 return Math.Round(sumaGrupy + wartoscPrzeliczona, 2);
                             }).Sum();
 
-                            dokument.Platnosci.DodajPlatnoscOdroczona(formaPlatnosciOdroczonej, kwotaOdroczona);
+                            // No deferred payment for an unknown form, as for the immediate one. It
+                            // pays what the immediate payment leaves to pay.
+                            if (formaPlatnosciOdroczonej != null)
+                                dokument.Platnosci.DodajPlatnoscOdroczona(formaPlatnosciOdroczonej, kwotaOdroczona - zaplaconoTeraz);
                         }
                         // With neither payment column filled, a default immediate cash PLN payment
                         // is added.

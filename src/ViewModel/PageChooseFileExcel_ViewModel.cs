@@ -613,8 +613,11 @@ namespace i_ImpDokExlNexo.ViewModel
                 if (Properties.Settings.Default.sSqlConn.State == ConnectionState.Open)
                     Properties.Settings.Default.sSqlConn.Close();
             }
-            catch { }
-            // An empty string means no row was found or the lookup failed.
+            catch (Exception ex)
+            {
+                MessageBox.Show("Błąd pobierania profilu:\n\n" + ex.Message, "Profil", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
+            // An empty string means no row was found, or the lookup failed and its error was shown.
             return profil;
         }
         private ProfilClass Profil(String json)
@@ -731,7 +734,12 @@ namespace i_ImpDokExlNexo.ViewModel
                 // with the property.
                 TablicaDanych = excel.CzytajDane(excel.GetConnectionString(Properties.Settings.Default.SciezkaDoPliku), query);
             }
-            catch { };
+            catch (Exception ex)
+            {
+                // The rows of an earlier file are not kept for import once this read fails.
+                TablicaDanych = null;
+                MessageBox.Show("Błąd odczytu pliku Excel:\n\n" + ex.Message, "Błąd odczytu pliku Excel", MessageBoxButton.OK, MessageBoxImage.Warning);
+            };
         }
         public async void FinishButton_Click(object obj)
         {
@@ -744,7 +752,9 @@ namespace i_ImpDokExlNexo.ViewModel
                     {
 
                         // FinishAction runs on a thread-pool thread, so the UI stays responsive
-                        // while documents are written.
+                        // while documents are written. The busy flag is set here, before the
+                        // next click can be handled, and FinishAction clears it.
+                        TrwaWczytywanie = true;
                         await Task.Run(() => FinishAction());
                     }
                     else

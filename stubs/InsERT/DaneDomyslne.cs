@@ -41,7 +41,6 @@ namespace InsERT.Moria.DaneDomyslne
             ZamowienieOdKlienta_CzesciowaRezerwacjaDostawy = Nowy("Zamówienie od klienta: częściowa rezerwacja dostaw");
             ZamowienieOdKlienta_RezerwacjaStanu = Nowy("Zamówienie od klienta: rezerwacja stanu");
             ZamowienieOdKlienta_Zamkniete = Nowy("Zamówienie od klienta: zamknięte");
-            ZamowienieDoDostawcy_DoRealizacji = Nowy("Zamówienie do dostawcy: do realizacji");
             ZlecenieProdukcyjne_DoRealizacji = Nowy("Zlecenie produkcyjne: do realizacji");
             ZlecenieProdukcyjne_PrzyjetyTowar = Nowy("Zlecenie produkcyjne: przyjęty towar");
             ZlecenieProdukcyjne_Uniewazniony = Nowy("Zlecenie produkcyjne: unieważniony");
@@ -68,7 +67,6 @@ namespace InsERT.Moria.DaneDomyslne
         public StatusDokumentu ZamowienieOdKlienta_CzesciowaRezerwacjaDostawy { get; }
         public StatusDokumentu ZamowienieOdKlienta_RezerwacjaStanu { get; }
         public StatusDokumentu ZamowienieOdKlienta_Zamkniete { get; }
-        public StatusDokumentu ZamowienieDoDostawcy_DoRealizacji { get; }
         public StatusDokumentu ZlecenieProdukcyjne_DoRealizacji { get; }
         public StatusDokumentu ZlecenieProdukcyjne_PrzyjetyTowar { get; }
         public StatusDokumentu ZlecenieProdukcyjne_Uniewazniony { get; }

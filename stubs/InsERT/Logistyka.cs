@@ -2,7 +2,8 @@
 // here: the document services and the documents they make, in memory, with only the members that
 // src calls. A new document starts in the host's default warehouse: the first one the warehouses
 // service holds (none when it holds none). A document is filled (header, positions, prices,
-// payments, split of an outgoing position by delivery), then Zapisz checks it, gives it the next
+// payments, split of an outgoing position by delivery), then Zapisz checks it (positions, payment
+// forms, payments no larger than its gross value, the reserved number), gives it the next
 // number of its type and year (or the reserved one) and keeps it among its service's records. A
 // saved receipt (PZ, PZv, PW) brings its products in as deliveries coded with its number; an
 // outgoing document takes from them what its splits name.
@@ -101,6 +102,7 @@ namespace InsERT.Moria.Dokumenty.Logistyka
     {
         PozycjaDokumentu Dodaj(Asortyment asortyment, decimal ilosc, JednostkaMiaryAsortymentu jednostka);
         PozycjaDokumentu DodajUslugeJednorazowa(string nazwa, decimal ilosc, string jednostka, string opis);
+        void Usun(PozycjaDokumentu pozycja);
     }
 
     /// <summary>The payments of a document; an immediate one without an amount pays what is left.</summary>
@@ -331,6 +333,8 @@ namespace InsERT.Moria.Dokumenty.Logistyka
                 Bledy.Add($"Pozycja \"{pozycja.Nazwa}\": ilość musi być większa od zera.");
             if (Platnosci.Lista.Any(p => p.Forma == null))
                 Bledy.Add("Płatność nie ma formy płatności.");
+            if (Platnosci.Lista.Sum(p => p.Kwota ?? 0) > Wartosc())
+                Bledy.Add("Płatności przekraczają wartość dokumentu.");
             if (OstrzezenieRezerwacji != "")
                 Bledy.Add(OstrzezenieRezerwacji);
             if (Bledy.Count > 0)
@@ -374,6 +378,12 @@ namespace InsERT.Moria.Dokumenty.Logistyka
             return new RozbiciePozycji(rozbicia, pozycja, wpisy);
         }
 
+        /// <summary>The gross value: the net of each VAT rate's positions with its VAT, rounded per rate.</summary>
+        private decimal Wartosc()
+        {
+            return Dane.Pozycje.GroupBy(p => p.StawkaVat).Sum(g => Math.Round(g.Sum(p => p.Wartosc.NettoPoRabacie) * (1 + g.First().Stawka), 2));
+        }
+
         private IEnumerable<Dokument> ZapisaneTegoTypu()
         {
             int rok = Dane.DataWydaniaWystawienia.Year;
@@ -398,6 +408,12 @@ namespace InsERT.Moria.Dokumenty.Logistyka
         public PozycjaDokumentu DodajUslugeJednorazowa(string nazwa, decimal ilosc, string jednostka, string opis)
         {
             return Dodaj(new PozycjaDokumentu(null, nazwa, ilosc, jednostka) { Opis = opis });
+        }
+
+        /// <summary>Takes the position off the document, with a split that was begun for it.</summary>
+        public void Usun(PozycjaDokumentu pozycja)
+        {
+            dokument.Pozycje.Remove(pozycja);
         }
 
         private PozycjaDokumentu Dodaj(PozycjaDokumentu pozycja)

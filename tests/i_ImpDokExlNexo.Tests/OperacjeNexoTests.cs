@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using i_ImpDokExlNexo.Models;
 using InsERT.Moria.Asortymenty;
 using InsERT.Moria.Dokumenty;
@@ -75,6 +77,9 @@ namespace i_ImpDokExlNexo.Tests
             Assert.Equal(12.5m, Prywatne.Nexo("ZamienStringNaDecimal", "12,5"));
             Assert.Equal(0m, Prywatne.Nexo("ZamienStringNaDecimal", "dwa"));
             Assert.Equal(0m, Prywatne.Nexo("ZamienStringNaDecimal", ""));
+            // Where the dot is the decimal separator, a comma is not read as a thousands one.
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            Assert.Equal(12.5m, typeof(OperacjeNexo).GetMethod("ZamienStringNaDecimal", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { "12,5" }));
         }
 
         [Fact]
@@ -85,6 +90,14 @@ namespace i_ImpDokExlNexo.Tests
             Assert.Same(domyslne.Sprzedaz_RezerwowaneDostawy, Prywatne.Nexo("ZnajdzStatusDokumentuSprzedazy", "Rezerwacja"));
             Assert.Same(domyslne.ZamowienieOdKlienta_CzesciowaRezerwacjaDostawy, Prywatne.Nexo("ZnajdzStatusDokumentuZamowienia", "Częściowa rezerwacja"));
             Assert.Same(domyslne.ZamowienieOdKlienta_RezerwacjaStanu, Prywatne.Nexo("ZnajdzStatusDokumentuZamowienia", "Rezerwacja stanu"));
+        }
+
+        [Fact]
+        public void Status_NieznanyTekstDajeStatusTegoRodzaju()
+        {
+            var domyslne = Sfera.Sfera.PodajObiektTypu<IStatusyDokumentow>().DaneDomyslne;
+            Assert.Same(domyslne.ZamowienieOdKlienta_BezRezerwacji, Prywatne.Nexo("ZnajdzStatusDokumentuZamowienia", "inny"));
+            Assert.Same(domyslne.Zakup_OdlozoneOdebranie, Prywatne.Nexo("ZnajdzStatusDokumentuZakupu", "inny"));
         }
 
         [Fact]
