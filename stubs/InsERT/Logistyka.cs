@@ -410,7 +410,7 @@ namespace InsERT.Moria.Dokumenty.Logistyka
             return Dodaj(new PozycjaDokumentu(null, nazwa, ilosc, jednostka) { Opis = opis });
         }
 
-        /// <summary>Takes the position off the document, with a split that was begun for it.</summary>
+        /// <summary>Takes the position off the document; a split begun for it and not finished goes with it.</summary>
         public void Usun(PozycjaDokumentu pozycja)
         {
             dokument.Pozycje.Remove(pozycja);
