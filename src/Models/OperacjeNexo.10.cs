@@ -36,8 +36,8 @@ namespace i_ImpDokExlNexo.Models
                 {
 
 
-                    // An empty list throws here. The outer catch then logs nothing, no counter
-                    // changes and status is not called.
+                    // An empty list throws here. The outer catch then logs nothing and no
+                    // counter changes.
                     PropertyClassAll daneDok = dane[0];
 
                     if (!string.IsNullOrEmpty(daneDok.Magazyn))
@@ -308,21 +308,23 @@ namespace i_ImpDokExlNexo.Models
 
                     }
 
-                    // Runs for saved, failed and warned documents alike, but not after an
-                    // exception caught below.
+                    // Runs for saved, failed and warned documents alike; the catch below does
+                    // the same.
                     status(dane.Count);
 
                 }
 			}
             catch (Exception ex)
             {
-                // A critical error logs every row but leaves both counters unchanged.
+                // A critical error logs every row and counts them as skipped.
                 for (int a = 0; a < dane.Count; a++)
                 {
                     LogiZapisu logZapisu = new LogiZapisu() { LP = dane[a].Lp, Komunikat = $" Błąd krytyczny zapisu dokumentu: {ex.Message}" };
                     logi.Add(logZapisu);
                 }
 
+                iIlePominieto = iIlePominieto + dane.Count;
+                status(dane.Count);
             }
 
             // The collected logs are always passed on exactly once, even after an exception.

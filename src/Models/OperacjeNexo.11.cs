@@ -180,19 +180,21 @@ namespace i_ImpDokExlNexo.Models
                         iIlePominieto += dane.Count;
                     }
 
-                    // This is reached only when the document block finishes without an exception.
+                    // The outer catch advances progress in the same way.
                     status(dane.Count());
                 }
             }
             catch(Exception ex)
             {
-                // After an unexpected failure every row gets the same message, and neither counter
-                // is changed.
+                // After an unexpected failure every row gets the same message and is counted as
+                // skipped.
                 for (int i = 0; i < dane.Count; i++)
                 {
                     var logCritical = new LogiZapisu { LP = dane[i].Lp, Komunikat = string.Format(" Błąd krytyczny zapisu dokumentu: {0}", ex.Message) };
                     logi.Add(logCritical);
                 }
+                iIlePominieto += dane.Count;
+                status(dane.Count());
             }
                     // The collected log is passed on once, on every path, including after the
                     // outer catch.

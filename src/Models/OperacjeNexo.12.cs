@@ -263,14 +263,14 @@ namespace i_ImpDokExlNexo.Models
                         iIlePominieto += dane.Count;
                     }
                     // Progress advances by the whole row count whether the document was saved or
-                    // skipped, but not when an exception reaches the outer catch.
+                    // skipped, and also when an exception reaches the outer catch.
                     status(dane.Count);                
                 }
             }
             catch (Exception ex)
             {
-                // An exception here logs every row as a critical error and changes neither
-                // counter.
+                // An exception here logs every row as a critical error and counts it as
+                // skipped.
                 for (int i = 0; i < dane.Count; i++)
                 {
                     LogiZapisu blad = new LogiZapisu()
@@ -280,6 +280,8 @@ namespace i_ImpDokExlNexo.Models
                     };
                     logi.Add(blad);
                 }
+                iIlePominieto += dane.Count;
+                status(dane.Count);
             }
             // Logs are passed on once per document, including after an exception.
             logiAktualizuj(logi);

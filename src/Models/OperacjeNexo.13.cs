@@ -186,8 +186,8 @@ namespace i_ImpDokExlNexo.Models
                         }
                         iIlePominieto += dane.Count;
                     }
-                    // Progress advances by the full row count whatever the outcome. It is not
-                    // called when the outer catch runs.
+                    // Progress advances by the full row count whatever the outcome, in the outer
+                    // catch too.
                     status(dane.Count);
                 }
             }
@@ -199,6 +199,8 @@ namespace i_ImpDokExlNexo.Models
                     log.Add(x);
 
                 }
+                iIlePominieto += dane.Count;
+                status(dane.Count);
             }
             // Logs are always handed over, including after a critical error.
             logiAktualizuj(log);
@@ -249,7 +251,7 @@ namespace i_ImpDokExlNexo.Models
             return jednostkaMiary;
         }
         /// <summary>
-        /// Null comes back if the lookup throws.
+        /// An unknown symbol throws, so the row's catch logs it.
         /// </summary>
         static StawkaVat ZnajdzStawkeVAT(this string symbol)
         {
@@ -258,7 +260,7 @@ namespace i_ImpDokExlNexo.Models
             {
                 stawkaVat = NexoHelperClass.Core.NexoHelperClass.Sfera.PodajObiektTypu<IStawkiVat>().Znajdz(symbol).Dane;
             }
-            catch { }
+            catch { throw new Exception("Brak stawki VAT o symbolu " + symbol); }
             return stawkaVat;
         }
 

@@ -246,13 +246,15 @@ namespace i_ImpDokExlNexo.Models
             }
             catch (Exception ex)
             {
-                // Here every row is logged as a critical error. Neither the counters nor status
-                // are updated.
+                // Here every row is logged as a critical error and counted as skipped, and
+                // status is updated.
                 for (int i = 0; i < dane.Count; i++)
                 {
                     LogiZapisu item = new LogiZapisu { LP = dane[i].Lp, Komunikat = String.Format(" Błąd krytyczny zapisu dokumentu: {0}", ex.Message) };
                     lista.Add(item);
                 }
+                iIlePominieto += dane.Count;
+                status(dane.Count);
             }
             logiAktualizuj(lista);
 

@@ -259,8 +259,8 @@ namespace i_ImpDokExlNexo.Models
                         OperacjeNexo.iIlePominieto += dane.Count;
                     }
 
-                    // Progress moves by the row count on every path except the outer catch, which
-                    // also leaves the counters unchanged.
+                    // Progress moves by the row count on every path, the outer catch included,
+                    // which counts the rows as skipped.
                     status(dane.Count);
                 }
             }
@@ -275,6 +275,8 @@ namespace i_ImpDokExlNexo.Models
                     };
                     logi.Add(log);
                 }
+                iIlePominieto += dane.Count;
+                status(dane.Count);
             }
             logiAktualizuj(logi);
         }

@@ -232,19 +232,21 @@ namespace i_ImpDokExlNexo.Models
                         }
                         iIlePominieto += dane.Count;
                     }
-                    // Progress advances by the row count on both save paths and on rejection, but
-                    // not when an exception reaches the outer catch.
+                    // Progress advances by the row count on both save paths and on rejection, and
+                    // when an exception reaches the outer catch.
                     status(dane.Count);
                 }
             }
             catch (Exception ex)
             {
-                // A critical error logs every row but changes neither counter.
+                // A critical error logs every row and counts it as skipped.
                 for (int i = 0; i < dane.Count; i++)
                 {
                     LogiZapisu log = new LogiZapisu { LP = dane[i].Lp, Komunikat = $" Błąd krytyczny zapisu dokumentu: {ex.Message}" };
                     logi.Add(log);
                 }
+                iIlePominieto += dane.Count;
+                status(dane.Count);
             }
             // Logs are reported once, whatever path was taken.
             logiAktualizuj(logi);

@@ -227,20 +227,22 @@ namespace i_ImpDokExlNexo.Models
                         }
                         iIlePominieto += dane.Count;
                     }
-                    // This is called on both the saved and the rejected path, but not when an
-                    // exception reaches the outer catch.
+                    // This is called on both the saved and the rejected path, and the outer catch
+                    // calls it too.
                     status(dane.Count);
                 }
             }
             catch (Exception exBlad)
             {
-                // After a critical error every row gets the same message, and neither counter is
-                // changed.
+                // After a critical error every row gets the same message and is counted as
+                // skipped.
                 for (int i = 0; i < dane.Count; i++)
                 {
                     LogiZapisu log = new LogiZapisu { LP = dane[i].Lp, Komunikat = string.Format(" Błąd krytyczny zapisu dokumentu: {0}", exBlad.Message) };
                     logi.Add(log);
                 }
+                iIlePominieto += dane.Count;
+                status(dane.Count);
             }
             // The logs are handed over once, after all paths, including the outer catch.
             logiAktualizuj(logi);

@@ -317,15 +317,14 @@ namespace i_ImpDokExlNexo.Models
                         }
                         iIlePominieto += dane.Count;
                     }
-                    // Progress is reported only when the order was built without an unhandled
-                    // exception. The outer catch does not report it.
+                    // Progress is reported here when the order was built without an unhandled
+                    // exception, and by the outer catch otherwise.
                     status(dane.Count);
                 }
             }
             catch (Exception ex)
             {
-                // A critical failure logs every row but does not change the loaded or skipped
-                // counters.
+                // A critical failure logs every row and counts it as skipped.
                 for (int jj = 0; jj < dane.Count; jj++)
                 {
                     LogiZapisu LogiZapisu2 = new LogiZapisu
@@ -335,6 +334,8 @@ namespace i_ImpDokExlNexo.Models
                     };
                     LogiZapisu1.Add(LogiZapisu2);
                 }
+                iIlePominieto += dane.Count;
+                status(dane.Count);
             }
             // Logs are handed over on every path, including after a critical failure.
             logiAktualizuj(LogiZapisu1);

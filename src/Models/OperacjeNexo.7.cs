@@ -265,7 +265,7 @@ namespace i_ImpDokExlNexo.Models
 
                     }
                     // Progress advances by the row count whether the document was saved or
-                    // skipped. A critical error skips this call.
+                    // skipped. After a critical error the outer catch advances it.
                     status(dane.Count);
 
 
@@ -284,6 +284,8 @@ namespace i_ImpDokExlNexo.Models
 
                     logi.Add(logZapisu);
                 }
+                iIlePominieto += dane.Count;
+                status(dane.Count);
             }
             // Logs are passed on once, after the outer catch, so they also reach the caller after
             // a critical error.

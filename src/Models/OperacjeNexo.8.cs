@@ -301,8 +301,8 @@ namespace i_ImpDokExlNexo.Models
                         }
                         iIlePominieto += dane.Count;
                     }
-                    // Progress is reported only when the using block finishes. After a critical
-                    // error it is not reported and no counter changes.
+                    // Progress is reported when the using block finishes. After a critical error
+                    // the outer catch reports it and counts the rows as skipped.
                     status(dane.Count);
 
                 }
@@ -319,6 +319,8 @@ namespace i_ImpDokExlNexo.Models
                     };
                     dziennikLogowania.Add(l);
                 }
+                iIlePominieto += dane.Count;
+                status(dane.Count);
             }
             //Aktualizacja danych w zakładce logów
             logiAktualizuj(dziennikLogowania);

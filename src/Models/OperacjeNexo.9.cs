@@ -278,8 +278,8 @@ namespace i_ImpDokExlNexo.Models
                         }
                         iIlePominieto = iIlePominieto + dane.Count;
                     }
-                    // Not reached when the outer catch runs. In that case the counters are also
-                    // left unchanged.
+                    // Not reached when the outer catch runs, which counts the rows as skipped
+                    // and advances progress itself.
                     status(dane.Count);
                 }
             }
@@ -294,6 +294,8 @@ namespace i_ImpDokExlNexo.Models
                     };
                     logi.Add(log1);
                 }
+                iIlePominieto = iIlePominieto + dane.Count;
+                status(dane.Count);
             }
             // Logs are delivered once, after success, skip or critical error alike.
             logiAktualizuj(logi);

@@ -361,15 +361,15 @@ namespace i_ImpDokExlNexo.Models
                         }
                         iIlePominieto += dane.Count;
                     }
-                    // Progress advances by the document's row count whether it was saved or not.
-                    // It does not advance when the outer catch is reached.
+                    // Progress advances by the document's row count whether it was saved or not,
+                    // and also when the outer catch is reached.
                     status.Invoke(dane.Count);
                 }
             }
             catch (Exception e)
             {
                 // An exception outside the per-row handling marks every row of the document as a
-                // critical failure. The counters stay unchanged in that case.
+                // critical failure and counts it as skipped.
                 for (int i = 0; i < dane.Count; i++)
                 {
                     LogiZapisu log = new LogiZapisu()
@@ -379,6 +379,8 @@ namespace i_ImpDokExlNexo.Models
                     };
                     listaLogow.Add(log);
                 }
+                iIlePominieto += dane.Count;
+                status.Invoke(dane.Count);
             }
             logiAktualizuj.Invoke(listaLogow);
         }
