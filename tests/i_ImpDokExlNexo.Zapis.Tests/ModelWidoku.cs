@@ -13,7 +13,7 @@ namespace i_ImpDokExlNexo.ViewModel
 
 namespace i_ImpDokExlNexo.Views
 {
-    /// <summary>OperacjeNexo.8.cs has a using of the windows' namespace, which this project does not build.</summary>
+    /// <summary>OperacjeNexo.ZapiszZD.cs has a using of the windows' namespace, which this project does not build.</summary>
     class Widoki
     {
     }
