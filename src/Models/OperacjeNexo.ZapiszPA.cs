@@ -32,11 +32,11 @@ namespace i_ImpDokExlNexo.Models
                 InsERT.Moria.Sfera.Uchwyt uchwyt = NexoHelperClass.Core.NexoHelperClass.Sfera;
                 using (IDokumentSprzedazy paragon = uchwyt.PodajObiektTypu<IDokumentySprzedazy>().UtworzParagon())
                 {
-                    PropertyClassAll elem = dane[0];
-                    if (!String.IsNullOrEmpty(elem.Magazyn)) paragon.Dane.Magazyn = uchwyt.PodajObiektTypu<IMagazyny>().Znajdz(elem.Magazyn).Dane;
-                    if (!String.IsNullOrEmpty(elem.DataWystawienia) && ZamienStringNaDataTime(elem.DataWystawienia)) paragon.Dane.DataWydaniaWystawienia = Convert.ToDateTime(elem.DataWystawienia);
+                    PropertyClassAll daneNaglowka = dane[0];
+                    if (!String.IsNullOrEmpty(daneNaglowka.Magazyn)) paragon.Dane.Magazyn = uchwyt.PodajObiektTypu<IMagazyny>().Znajdz(daneNaglowka.Magazyn).Dane;
+                    if (!String.IsNullOrEmpty(daneNaglowka.DataWystawienia) && ZamienStringNaDataTime(daneNaglowka.DataWystawienia)) paragon.Dane.DataWydaniaWystawienia = Convert.ToDateTime(daneNaglowka.DataWystawienia);
                     // The delivery end date is the sale date.
-                    if (!String.IsNullOrEmpty(elem.DataZakonczeniaDostawy) && ZamienStringNaDataTime(elem.DataZakonczeniaDostawy)) paragon.Dane.DataSprzedazy = Convert.ToDateTime(elem.DataZakonczeniaDostawy);
+                    if (!String.IsNullOrEmpty(daneNaglowka.DataZakonczeniaDostawy) && ZamienStringNaDataTime(daneNaglowka.DataZakonczeniaDostawy)) paragon.Dane.DataSprzedazy = Convert.ToDateTime(daneNaglowka.DataZakonczeniaDostawy);
 
 
 
@@ -50,7 +50,7 @@ namespace i_ImpDokExlNexo.Models
                         {
                             // The number is reserved only when not adding new and forcing. A Numer
                             // that does not parse as Int32 ends in the outer catch.
-                            paragon.ZarezerwujNumer(Convert.ToInt32(elem.Numer));
+                            paragon.ZarezerwujNumer(Convert.ToInt32(daneNaglowka.Numer));
                         }
                     }
                     // If reservation warnings come back, nothing else is filled in. Every row gets
@@ -58,13 +58,13 @@ namespace i_ImpDokExlNexo.Models
                     string bledy = paragon.SprawdzOstrzezeniaRezerwacji();
                     if (String.IsNullOrEmpty(bledy))
                     {
-                        if (!String.IsNullOrEmpty(elem.Transakcja)) paragon.Dane.TransakcjaHandlowa = ZnajdzTransakcjeHandlowa(elem.Transakcja);
-                        if (!String.IsNullOrEmpty(elem.StatusDokumentu)) paragon.Dane.StatusDokumentu = ZnajdzStatusDokumentuSprzedazy(elem.StatusDokumentu);
-                        if (!String.IsNullOrEmpty(elem.Kategoria)) paragon.Dane.KategoriaDokumentu = ZnajdzKategorie(elem.Kategoria);
-                        if (!String.IsNullOrEmpty(elem.Tytul)) paragon.Dane.Tytul = elem.Tytul;
-                        if (!String.IsNullOrEmpty(elem.Podtytul)) paragon.Dane.Podtytul = elem.Podtytul;
-                        if (!String.IsNullOrEmpty(elem.Uwagi)) paragon.Dane.Uwagi = elem.Uwagi;
-                        if (!String.IsNullOrEmpty(elem.Odebral)) paragon.Dane.Odebral = elem.Odebral;
+                        if (!String.IsNullOrEmpty(daneNaglowka.Transakcja)) paragon.Dane.TransakcjaHandlowa = ZnajdzTransakcjeHandlowa(daneNaglowka.Transakcja);
+                        if (!String.IsNullOrEmpty(daneNaglowka.StatusDokumentu)) paragon.Dane.StatusDokumentu = ZnajdzStatusDokumentuSprzedazy(daneNaglowka.StatusDokumentu);
+                        if (!String.IsNullOrEmpty(daneNaglowka.Kategoria)) paragon.Dane.KategoriaDokumentu = ZnajdzKategorie(daneNaglowka.Kategoria);
+                        if (!String.IsNullOrEmpty(daneNaglowka.Tytul)) paragon.Dane.Tytul = daneNaglowka.Tytul;
+                        if (!String.IsNullOrEmpty(daneNaglowka.Podtytul)) paragon.Dane.Podtytul = daneNaglowka.Podtytul;
+                        if (!String.IsNullOrEmpty(daneNaglowka.Uwagi)) paragon.Dane.Uwagi = daneNaglowka.Uwagi;
+                        if (!String.IsNullOrEmpty(daneNaglowka.Odebral)) paragon.Dane.Odebral = daneNaglowka.Odebral;
 
                         //ASORTYMENTY
                         for (int i = 0; i < dane.Count; i++)
@@ -118,9 +118,9 @@ namespace i_ImpDokExlNexo.Models
                                         var rozbicie = dokumentZRozbiciem.RozpocznijRozbicie(pozycja) as IRozbiciePozycjiRozchodowe;
                                         var pozycjeRozbicia = rozbicie.Pozycje.ToList();
 
-                                        for (int xx = 0; xx < pozycjeRozbicia.Count; xx++)
+                                        for (int j = 0; j < pozycjeRozbicia.Count; j++)
                                         {
-                                            rozbicie.Pozycje.ToList()[xx].Ilosc = 0;
+                                            rozbicie.Pozycje.ToList()[j].Ilosc = 0;
                                         }
 
                                         (rozbicie.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[i].KodDostawy)).Ilosc = ilosc;
@@ -153,18 +153,18 @@ namespace i_ImpDokExlNexo.Models
 
                         //PLATNISCI
                         decimal zaplaconoTeraz = 0;
-                        if (!String.IsNullOrEmpty(elem.PlatneTeraz))
+                        if (!String.IsNullOrEmpty(daneNaglowka.PlatneTeraz))
                         {
                             // The payment form is matched by name, ignoring case. An unknown name
                             // adds no payment.
-                            FormaPlatnosci fp = uchwyt.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == elem.PlatneTeraz.ToLower()).FirstOrDefault();
+                            FormaPlatnosci fp = uchwyt.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == daneNaglowka.PlatneTeraz.ToLower()).FirstOrDefault();
 
                             decimal kwota = 0;
                             try
                             {
                                 // An unparsable or empty amount stays 0, so the payment is added
                                 // without an amount.
-                                kwota = ZamienStringNaDecimal(elem.PlatneTerazKwota);
+                                kwota = ZamienStringNaDecimal(daneNaglowka.PlatneTerazKwota);
 
                             }
                             catch { }
@@ -172,9 +172,9 @@ namespace i_ImpDokExlNexo.Models
                             else if (fp != null) paragon.Platnosci.DodajPlatnoscNatychmiastowa(fp);
                         }
 
-                        if (!String.IsNullOrEmpty(elem.Odroczone))
+                        if (!String.IsNullOrEmpty(daneNaglowka.Odroczone))
                         {
-                            FormaPlatnosci fp = uchwyt.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == elem.Odroczone.ToLower()).FirstOrDefault();
+                            FormaPlatnosci fp = uchwyt.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == daneNaglowka.Odroczone.ToLower()).FirstOrDefault();
 
                             //liczenie sumy FIX
                             var listaGrupowana = paragon.Dane.Pozycje.GroupBy(x => x.StawkaVat);
@@ -195,7 +195,7 @@ namespace i_ImpDokExlNexo.Models
                         }
 
                         // With neither payment given, an immediate cash PLN payment is added.
-                        if (String.IsNullOrEmpty(elem.PlatneTeraz) && String.IsNullOrEmpty(elem.Odroczone))
+                        if (String.IsNullOrEmpty(daneNaglowka.PlatneTeraz) && String.IsNullOrEmpty(daneNaglowka.Odroczone))
                         {
                             FormaPlatnosci fp = uchwyt.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().DaneDomyslne.GotowkaPLN;
                             paragon.Platnosci.DodajPlatnoscNatychmiastowa(fp);

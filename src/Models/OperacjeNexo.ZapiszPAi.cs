@@ -33,16 +33,16 @@ namespace i_ImpDokExlNexo.Models
                 var sfera = NexoHelperClass.Core.NexoHelperClass.Sfera;
                 using (IDokumentSprzedazy dok = sfera.PodajObiektTypu<IDokumentySprzedazy>().UtworzParagonImienny())
                 {
-                    PropertyClassAll main = dane[0];
+                    PropertyClassAll daneNaglowka = dane[0];
                     //nagłówek
-                    if (!string.IsNullOrEmpty(main.Magazyn))
-                        dok.Dane.Magazyn = sfera.PodajObiektTypu<IMagazyny>().Znajdz(main.Magazyn).Dane;
+                    if (!string.IsNullOrEmpty(daneNaglowka.Magazyn))
+                        dok.Dane.Magazyn = sfera.PodajObiektTypu<IMagazyny>().Znajdz(daneNaglowka.Magazyn).Dane;
 
-                    if (!string.IsNullOrEmpty(main.DataWystawienia) && ZamienStringNaDataTime(main.DataWystawienia))
-                        dok.Dane.DataWydaniaWystawienia = Convert.ToDateTime(main.DataWystawienia);
+                    if (!string.IsNullOrEmpty(daneNaglowka.DataWystawienia) && ZamienStringNaDataTime(daneNaglowka.DataWystawienia))
+                        dok.Dane.DataWydaniaWystawienia = Convert.ToDateTime(daneNaglowka.DataWystawienia);
                     // The delivery end date is the sale date.
-                    if (!string.IsNullOrEmpty(main.DataZakonczeniaDostawy) && ZamienStringNaDataTime(main.DataZakonczeniaDostawy))
-                        dok.Dane.DataSprzedazy = Convert.ToDateTime(main.DataZakonczeniaDostawy);
+                    if (!string.IsNullOrEmpty(daneNaglowka.DataZakonczeniaDostawy) && ZamienStringNaDataTime(daneNaglowka.DataZakonczeniaDostawy))
+                        dok.Dane.DataSprzedazy = Convert.ToDateTime(daneNaglowka.DataZakonczeniaDostawy);
 
                     if (dodawajNowy)
                     {
@@ -54,7 +54,7 @@ namespace i_ImpDokExlNexo.Models
                         {
                             // A non-numeric Numer throws here, and every row is then logged as a
                             // critical error by the outer catch.
-                            dok.ZarezerwujNumer(Convert.ToInt32(main.Numer));
+                            dok.ZarezerwujNumer(Convert.ToInt32(daneNaglowka.Numer));
                         }
                     }
 
@@ -63,25 +63,25 @@ namespace i_ImpDokExlNexo.Models
                     var sprawdz = dok.SprawdzOstrzezeniaRezerwacji();
                     if (String.IsNullOrEmpty(sprawdz))
                     {
-                        if (!string.IsNullOrEmpty(main.Nabywca) && ZnajdzPodmiot(main.Nabywca, out Podmiot podmiot))
+                        if (!string.IsNullOrEmpty(daneNaglowka.Nabywca) && ZnajdzPodmiot(daneNaglowka.Nabywca, out Podmiot podmiot))
                         {
                             dok.Dane.Podmiot = podmiot;
                             dok.Dane.NabywcaSprzedawca = podmiot;
                         }
-                        if (!string.IsNullOrEmpty(main.Transakcja))
-                            dok.Dane.TransakcjaHandlowa = ZnajdzTransakcjeHandlowa(main.Transakcja);
-                        if (!string.IsNullOrEmpty(main.StatusDokumentu))
-                            dok.Dane.StatusDokumentu = ZnajdzStatusDokumentuSprzedazy(main.StatusDokumentu);
-                        if (!string.IsNullOrEmpty(main.Kategoria))
-                            dok.Dane.KategoriaDokumentu = ZnajdzKategorie(main.Kategoria);
-                        if (!string.IsNullOrEmpty(main.Tytul))
-                            dok.Dane.Tytul = main.Tytul;
-                        if (!string.IsNullOrEmpty(main.Podtytul))
-                            dok.Dane.Podtytul = main.Podtytul;
-                        if (!string.IsNullOrEmpty(main.Uwagi))
-                            dok.Dane.Uwagi = main.Uwagi;
-                        if (!string.IsNullOrEmpty(main.Odebral))
-                            dok.Dane.Odebral = main.Odebral;
+                        if (!string.IsNullOrEmpty(daneNaglowka.Transakcja))
+                            dok.Dane.TransakcjaHandlowa = ZnajdzTransakcjeHandlowa(daneNaglowka.Transakcja);
+                        if (!string.IsNullOrEmpty(daneNaglowka.StatusDokumentu))
+                            dok.Dane.StatusDokumentu = ZnajdzStatusDokumentuSprzedazy(daneNaglowka.StatusDokumentu);
+                        if (!string.IsNullOrEmpty(daneNaglowka.Kategoria))
+                            dok.Dane.KategoriaDokumentu = ZnajdzKategorie(daneNaglowka.Kategoria);
+                        if (!string.IsNullOrEmpty(daneNaglowka.Tytul))
+                            dok.Dane.Tytul = daneNaglowka.Tytul;
+                        if (!string.IsNullOrEmpty(daneNaglowka.Podtytul))
+                            dok.Dane.Podtytul = daneNaglowka.Podtytul;
+                        if (!string.IsNullOrEmpty(daneNaglowka.Uwagi))
+                            dok.Dane.Uwagi = daneNaglowka.Uwagi;
+                        if (!string.IsNullOrEmpty(daneNaglowka.Odebral))
+                            dok.Dane.Odebral = daneNaglowka.Odebral;
 
                         //pozycje
                         for (int i = 0; i < dane.Count; i++)
@@ -89,22 +89,22 @@ namespace i_ImpDokExlNexo.Models
                             PozycjaDokumentu pozycja = null;
                             try
                             {
-                                var tmpP = !string.IsNullOrEmpty(dane[i].Symbol) ? NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].Symbol, NexoRozpoznajTowarPo.Symbol) : null;
+                                var asortyment = !string.IsNullOrEmpty(dane[i].Symbol) ? NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].Symbol, NexoRozpoznajTowarPo.Symbol) : null;
                                 // Once Symbol gives nothing, supplier code, barcode and name are
                                 // searched in that order, each one that is filled, until one finds
                                 // the product.
-                                if (tmpP == null && !string.IsNullOrEmpty(dane[i].SymbolUDostawcy))
-                                    tmpP = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy);
-                                if (tmpP == null && !string.IsNullOrEmpty(dane[i].KodKreskowy))
-                                    tmpP = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
-                                if (tmpP == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu))
-                                    tmpP = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
-                                decimal tmpI = ZamienStringNaDecimal(dane[i].Ilosc);
-                                JednostkaMiaryAsortymentu jmMain = !string.IsNullOrEmpty(dane[i].JM) ? ZnajdzJednostkeMiaryAsortymentu(dane[i].JM) : null;
-                                if (tmpP != null)
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].SymbolUDostawcy))
+                                    asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy);
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].KodKreskowy))
+                                    asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu))
+                                    asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
+                                decimal ilosc = ZamienStringNaDecimal(dane[i].Ilosc);
+                                JednostkaMiaryAsortymentu jm = !string.IsNullOrEmpty(dane[i].JM) ? ZnajdzJednostkeMiaryAsortymentu(dane[i].JM) : null;
+                                if (asortyment != null)
                                 {
                                     // Without a recognised JM, the item's sales unit is used.
-                                    pozycja = dok.Pozycje.Dodaj(tmpP, tmpI, jmMain != null ? jmMain : tmpP.JednostkaSprzedazy);
+                                    pozycja = dok.Pozycje.Dodaj(asortyment, ilosc, jm != null ? jm : asortyment.JednostkaSprzedazy);
                                     if (!string.IsNullOrEmpty(dane[i].OpisPozycji))
                                         pozycja.Opis = dane[i].OpisPozycji;
                                     if (!string.IsNullOrEmpty(dane[i].MagazynPozycji))
@@ -127,12 +127,12 @@ namespace i_ImpDokExlNexo.Models
 
                                     if (!string.IsNullOrEmpty(dane[i].KodDostawy))
                                     {
-                                        var tmpD = (IDokumentZRozbiciem)dok;
-                                        var tmoRozb = tmpD.RozpocznijRozbicie(pozycja) as IRozbiciePozycjiRozchodowe;
-                                        var tmpPJ = tmoRozb.Pozycje.ToList();
-                                        for (int j = 0; j < tmpPJ.Count; j++)
+                                        var dokumentZRozbiciem = (IDokumentZRozbiciem)dok;
+                                        var rozbicie = dokumentZRozbiciem.RozpocznijRozbicie(pozycja) as IRozbiciePozycjiRozchodowe;
+                                        var pozycjeRozbicia = rozbicie.Pozycje.ToList();
+                                        for (int j = 0; j < pozycjeRozbicia.Count; j++)
                                         {
-                                            tmoRozb.Pozycje.ToList().ElementAt(j).Ilosc = 0;
+                                            rozbicie.Pozycje.ToList().ElementAt(j).Ilosc = 0;
                                         }
 
 
@@ -140,9 +140,9 @@ namespace i_ImpDokExlNexo.Models
                                         // quantity lands on the single batch whose delivery code
                                         // matches KodDostawy. If no batch matches, this line throws,
                                         // and the row ends in the catch below with its Lp logged.
-                                        (tmoRozb.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[i].KodDostawy)).Ilosc = tmpI;
+                                        (rozbicie.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[i].KodDostawy)).Ilosc = ilosc;
 
-                                        tmoRozb.ZakonczRozbicie();
+                                        rozbicie.ZakonczRozbicie();
                                     }
                                 }
                                 else
@@ -150,7 +150,7 @@ namespace i_ImpDokExlNexo.Models
                                     // An item found by none of the searches is added as a one-off
                                     // service. When the name is empty, its Lp is used to build
                                     // one.
-                                    dok.Pozycje.DodajUslugeJednorazowa(string.IsNullOrEmpty(dane[i].NazwaProduktu) ? "Usługa jednorazowa dla pozycji " + dane[i].Lp + " z Excel" : dane[i].NazwaProduktu, tmpI, dane[i].JM, dane[i].OpisPozycji);
+                                    dok.Pozycje.DodajUslugeJednorazowa(string.IsNullOrEmpty(dane[i].NazwaProduktu) ? "Usługa jednorazowa dla pozycji " + dane[i].Lp + " z Excel" : dane[i].NazwaProduktu, ilosc, dane[i].JM, dane[i].OpisPozycji);
                                 }
                             }
                             catch (Exception ex)
@@ -170,17 +170,17 @@ namespace i_ImpDokExlNexo.Models
                         }
                         //rozliczenie
                         decimal zaplaconoTeraz = 0;
-                        if (!string.IsNullOrEmpty(main.PlatneTeraz))
+                        if (!string.IsNullOrEmpty(daneNaglowka.PlatneTeraz))
                         {
                             // The payment form name is matched case-insensitively, and the first
                             // match wins. With no match, no immediate payment is added.
-                            var pNat = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == main.PlatneTeraz.ToLower()).FirstOrDefault();
-                            decimal kwotaPlatne = new decimal();
+                            var pNat = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == daneNaglowka.PlatneTeraz.ToLower()).FirstOrDefault();
+                            decimal kwotaPlatne = 0;
                             try
                             {
                                 // An empty or unparsable amount leaves 0, so the payment is added
                                 // without an explicit amount.
-                                kwotaPlatne = ZamienStringNaDecimal(main.PlatneTerazKwota);
+                                kwotaPlatne = ZamienStringNaDecimal(daneNaglowka.PlatneTerazKwota);
                             }
                             catch { }
                             if (pNat != null && kwotaPlatne > 0)
@@ -188,9 +188,9 @@ namespace i_ImpDokExlNexo.Models
                             else if (pNat != null)
                                 dok.Platnosci.DodajPlatnoscNatychmiastowa(pNat);
                         }
-                        if (!string.IsNullOrEmpty(main.Odroczone))
+                        if (!string.IsNullOrEmpty(daneNaglowka.Odroczone))
                         {
-                            var pOdroczona = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == main.Odroczone.ToLower()).FirstOrDefault();
+                            var pOdroczona = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == daneNaglowka.Odroczone.ToLower()).FirstOrDefault();
                             // The deferred amount is rebuilt per VAT rate: the net sum of each
                             // group times its rate, rounded to 2 places per group. For example,
                             // nets of 10.00 and 5.55 at a rate of 0.23 give 15.55 + 3.5765 =
@@ -198,8 +198,8 @@ namespace i_ImpDokExlNexo.Models
                             var grupyVAT = dok.Dane.Pozycje.GroupBy(x => x.StawkaVat);
                             decimal sumaRazemVAT = grupyVAT.Select(grupa => {
                                 var netto = grupa.Sum(pozycja => pozycja.Wartosc.NettoPoRabacie);
-                                var vAT = netto * grupa.Key.Stawka;
-                                return Math.Round((netto + vAT), 2);
+                                var vat = netto * grupa.Key.Stawka;
+                                return Math.Round((netto + vat), 2);
                             }).Sum();
                             // No deferred payment for an unknown form, as for the immediate one. It
                             // pays what the immediate payment leaves to pay.
@@ -207,7 +207,7 @@ namespace i_ImpDokExlNexo.Models
                                 dok.Platnosci.DodajPlatnoscOdroczona(pOdroczona, sumaRazemVAT - zaplaconoTeraz);
                         }
                         // With neither payment named, the default PLN cash form is used.
-                        if (String.IsNullOrEmpty(main.PlatneTeraz) && String.IsNullOrEmpty(main.Odroczone))
+                        if (String.IsNullOrEmpty(daneNaglowka.PlatneTeraz) && String.IsNullOrEmpty(daneNaglowka.Odroczone))
                         {
                             var gotowka = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().DaneDomyslne.GotowkaPLN;
                             dok.Platnosci.DodajPlatnoscNatychmiastowa(gotowka);

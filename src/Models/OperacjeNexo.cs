@@ -30,7 +30,6 @@ namespace i_ImpDokExlNexo.Models
         {
             try
             {
-                string aux = "";
                 List<LogiZapisu> listaLogow = new List<LogiZapisu>();
                 List<PropertyClassAll> list = ZamienDataTableNaObject(dt, ilewierszy);
                 if (list != null && list.Count > 0)
@@ -75,8 +74,7 @@ namespace i_ImpDokExlNexo.Models
                 }
                 else
                 {
-                    aux = "Nie można odczytać danych lub ich brak w zbiorze";
-                    listaLogow.Add(new LogiZapisu { Komunikat = " " + aux });
+                    listaLogow.Add(new LogiZapisu { Komunikat = " Nie można odczytać danych lub ich brak w zbiorze" });
                     aktualizujLogi(listaLogow);
                 }
             }
@@ -100,17 +98,17 @@ namespace i_ImpDokExlNexo.Models
                 
                 using (IDokumentSprzedazy dokument = uchwyt.PodajObiektTypu<IDokumentySprzedazy>().UtworzFaktureSprzedazy())
                 {
-                    PropertyClassAll dfs = dane[0];
+                    PropertyClassAll daneNaglowka = dane[0];
                     
                     #region rzutowanie
-                    if(!string.IsNullOrEmpty(dfs.Magazyn))
-                    dokument.Dane.Magazyn = uchwyt.PodajObiektTypu<IMagazyny>().Znajdz(dfs.Magazyn).Dane;
-                    if (!string.IsNullOrEmpty(dfs.DataWystawienia) && ZamienStringNaDataTime(dfs.DataWystawienia))
-                    dokument.Dane.DataWydaniaWystawienia = Convert.ToDateTime(dfs.DataWystawienia);
+                    if(!string.IsNullOrEmpty(daneNaglowka.Magazyn))
+                    dokument.Dane.Magazyn = uchwyt.PodajObiektTypu<IMagazyny>().Znajdz(daneNaglowka.Magazyn).Dane;
+                    if (!string.IsNullOrEmpty(daneNaglowka.DataWystawienia) && ZamienStringNaDataTime(daneNaglowka.DataWystawienia))
+                    dokument.Dane.DataWydaniaWystawienia = Convert.ToDateTime(daneNaglowka.DataWystawienia);
 
                     // The delivery end date is the sale date.
-                    if (!string.IsNullOrEmpty(dfs.DataZakonczeniaDostawy) && ZamienStringNaDataTime(dfs.DataZakonczeniaDostawy))
-                        dokument.Dane.DataSprzedazy = Convert.ToDateTime(dfs.DataZakonczeniaDostawy);
+                    if (!string.IsNullOrEmpty(daneNaglowka.DataZakonczeniaDostawy) && ZamienStringNaDataTime(daneNaglowka.DataZakonczeniaDostawy))
+                        dokument.Dane.DataSprzedazy = Convert.ToDateTime(daneNaglowka.DataZakonczeniaDostawy);
 
                     // With dodawajNowy the system assigns the next number. Otherwise a number is
                     // reserved only when wymuszaj is set. A non-numeric Numer such as "AUTO0" then
@@ -122,7 +120,7 @@ namespace i_ImpDokExlNexo.Models
                     {
                         if (wymuszaj)
                         {
-                            dokument.ZarezerwujNumer(Convert.ToInt32(dfs.Numer));
+                            dokument.ZarezerwujNumer(Convert.ToInt32(daneNaglowka.Numer));
                         }
                     }
                     // Any reservation warning stops this document before positions are added. It
@@ -134,30 +132,30 @@ namespace i_ImpDokExlNexo.Models
                         //ustawienie reszty
                         Podmiot podmiot = null;
                         // The buyer is used both as the document party and as NabywcaSprzedawca.
-                        if (!string.IsNullOrEmpty(dfs.Nabywca) && ZnajdzPodmiot(dfs.Nabywca, out podmiot))
+                        if (!string.IsNullOrEmpty(daneNaglowka.Nabywca) && ZnajdzPodmiot(daneNaglowka.Nabywca, out podmiot))
                         {
                             dokument.Dane.Podmiot = podmiot;
                             dokument.Dane.NabywcaSprzedawca = podmiot;
                         }
-                        if (!string.IsNullOrEmpty(dfs.Odbiorca) && ZnajdzPodmiot(dfs.Odbiorca, out podmiot))
+                        if (!string.IsNullOrEmpty(daneNaglowka.Odbiorca) && ZnajdzPodmiot(daneNaglowka.Odbiorca, out podmiot))
                             dokument.Dane.Odbiorca = podmiot;
-                        if (!string.IsNullOrEmpty(dfs.Waluta))
-                            dokument.Dane.Waluta = uchwyt.PodajObiektTypu<IWaluty>().Znajdz(dfs.Waluta).Dane;
-                        if (!string.IsNullOrEmpty(dfs.Transakcja))
-                            dokument.Dane.TransakcjaHandlowa = ZnajdzTransakcjeHandlowa(dfs.Transakcja);
-                        if (!string.IsNullOrEmpty(dfs.StatusDokumentu))
-                            dokument.Dane.StatusDokumentu = ZnajdzStatusDokumentuSprzedazy(dfs.StatusDokumentu);
-                        if (!string.IsNullOrEmpty(dfs.Kategoria))
-                            dokument.Dane.KategoriaDokumentu = ZnajdzKategorie(dfs.Kategoria);
-                        if (!string.IsNullOrEmpty(dfs.Tytul))
-                            dokument.Dane.Tytul = dfs.Tytul;
-                        if (!string.IsNullOrEmpty(dfs.Podtytul))
-                            dokument.Dane.Podtytul = dfs.Podtytul;
-                        if (!string.IsNullOrEmpty(dfs.Uwagi))
-                            dokument.Dane.Uwagi = dfs.Uwagi;
-                        if (!string.IsNullOrEmpty(dfs.Odebral))
+                        if (!string.IsNullOrEmpty(daneNaglowka.Waluta))
+                            dokument.Dane.Waluta = uchwyt.PodajObiektTypu<IWaluty>().Znajdz(daneNaglowka.Waluta).Dane;
+                        if (!string.IsNullOrEmpty(daneNaglowka.Transakcja))
+                            dokument.Dane.TransakcjaHandlowa = ZnajdzTransakcjeHandlowa(daneNaglowka.Transakcja);
+                        if (!string.IsNullOrEmpty(daneNaglowka.StatusDokumentu))
+                            dokument.Dane.StatusDokumentu = ZnajdzStatusDokumentuSprzedazy(daneNaglowka.StatusDokumentu);
+                        if (!string.IsNullOrEmpty(daneNaglowka.Kategoria))
+                            dokument.Dane.KategoriaDokumentu = ZnajdzKategorie(daneNaglowka.Kategoria);
+                        if (!string.IsNullOrEmpty(daneNaglowka.Tytul))
+                            dokument.Dane.Tytul = daneNaglowka.Tytul;
+                        if (!string.IsNullOrEmpty(daneNaglowka.Podtytul))
+                            dokument.Dane.Podtytul = daneNaglowka.Podtytul;
+                        if (!string.IsNullOrEmpty(daneNaglowka.Uwagi))
+                            dokument.Dane.Uwagi = daneNaglowka.Uwagi;
+                        if (!string.IsNullOrEmpty(daneNaglowka.Odebral))
                         {
-                            dokument.Dane.Odebral = dfs.Odebral;
+                            dokument.Dane.Odebral = daneNaglowka.Odebral;
                         }
 
 
@@ -192,11 +190,11 @@ namespace i_ImpDokExlNexo.Models
                                         pozycjaDokumentu.Magazyn = uchwyt.PodajObiektTypu<IMagazyny>().Znajdz(dane[i].MagazynPozycji).Dane;
                                     if (!string.IsNullOrEmpty(dane[i].RabatProcentowy))
                                     {
-                                        decimal aux = ZamienStringNaDecimal(dane[i].RabatProcentowy);
+                                        decimal rabat = ZamienStringNaDecimal(dane[i].RabatProcentowy);
                                         // Values above 1 are read as percent and values up to 1 as
                                         // a fraction. For example, "15" gives 0.15 and "0.15"
                                         // stays 0.15.
-                                        pozycjaDokumentu.Cena.RabatProcent = aux > 1 ? aux / 100 : aux;
+                                        pozycjaDokumentu.Cena.RabatProcent = rabat > 1 ? rabat / 100 : rabat;
                                     }
                                     if (!string.IsNullOrEmpty(dane[i].CenaNetto))
                                         pozycjaDokumentu.Cena.NettoPoRabacie = ZamienStringNaDecimal(dane[i].CenaNetto);
@@ -232,7 +230,7 @@ namespace i_ImpDokExlNexo.Models
                                     // A row with no matched product is still kept, as a one-off
                                     // service. Without a name, it is called "Usługa jednorazowa
                                     // dla pozycji {Lp} z Excel".
-                                    var pozycja = dokument.Pozycje.DodajUslugeJednorazowa(string.IsNullOrEmpty(dane[i].NazwaProduktu)? "Usługa jednorazowa dla pozycji " + dane[i].Lp + " z Excel" : dane[i].NazwaProduktu, ilosc, dane[i].JM, dane[i].OpisPozycji);
+                                    dokument.Pozycje.DodajUslugeJednorazowa(string.IsNullOrEmpty(dane[i].NazwaProduktu)? "Usługa jednorazowa dla pozycji " + dane[i].Lp + " z Excel" : dane[i].NazwaProduktu, ilosc, dane[i].JM, dane[i].OpisPozycji);
                                 }
                             }
                             catch (Exception ex)
@@ -256,17 +254,17 @@ namespace i_ImpDokExlNexo.Models
 
                         #region platnosci
                         decimal zaplaconoTeraz = 0;
-                        if (!string.IsNullOrEmpty(dfs.PlatneTeraz))
+                        if (!string.IsNullOrEmpty(daneNaglowka.PlatneTeraz))
                         {
                             // The payment form is matched by name, ignoring case. If no form
                             // matches, no immediate payment is added.
-                            var formaPlatnosci = uchwyt.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == dfs.PlatneTeraz.ToLower()).FirstOrDefault();
+                            var formaPlatnosci = uchwyt.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == daneNaglowka.PlatneTeraz.ToLower()).FirstOrDefault();
                             decimal kwota = 0;
                             try
                             {
                                 // An unreadable amount leaves 0, so the payment is added without
                                 // an amount.
-                                kwota = ZamienStringNaDecimal(dfs.PlatneTerazKwota);
+                                kwota = ZamienStringNaDecimal(daneNaglowka.PlatneTerazKwota);
                             }
                             catch
                             {
@@ -276,9 +274,9 @@ namespace i_ImpDokExlNexo.Models
                             else if (formaPlatnosci != null)
                                 dokument.Platnosci.DodajPlatnoscNatychmiastowa(formaPlatnosci);
                         }
-                        if (!string.IsNullOrEmpty(dfs.Odroczone))
+                        if (!string.IsNullOrEmpty(daneNaglowka.Odroczone))
                         {
-                            var formaPlatnosciOdroczonej = uchwyt.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == dfs.Odroczone.ToLower()).FirstOrDefault();
+                            var formaPlatnosciOdroczonej = uchwyt.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == daneNaglowka.Odroczone.ToLower()).FirstOrDefault();
                             // The deferred amount is gross per VAT rate, rounded to 2 places per
                             // rate group and then summed. Stawka is multiplied directly, so it is
                             // taken as a fraction. For example, net 100 at 0.23 plus net 10.005 at
@@ -298,7 +296,7 @@ namespace i_ImpDokExlNexo.Models
                         }
                         // With neither payment column filled, a default immediate cash PLN payment
                         // is added.
-                        if (string.IsNullOrEmpty(dfs.PlatneTeraz) && string.IsNullOrEmpty(dfs.Odroczone))
+                        if (string.IsNullOrEmpty(daneNaglowka.PlatneTeraz) && string.IsNullOrEmpty(daneNaglowka.Odroczone))
                         {
                             var formaPlatnosci = uchwyt.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().DaneDomyslne.GotowkaPLN;
                             dokument.Platnosci.DodajPlatnoscNatychmiastowa(formaPlatnosci);
