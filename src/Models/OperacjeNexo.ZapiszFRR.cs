@@ -38,14 +38,14 @@ namespace i_ImpDokExlNexo.Models
                 Uchwyt sfera = NexoHelperClass.Core.NexoHelperClass.Sfera;
                 // The header fields come from the first row only. With an empty list, dane[0]
                 // throws, the outer catch logs nothing, and an empty log list is passed on.
-                using (InsERT.Moria.Dokumenty.Logistyka.IDokumentZakupu fvz = (InsERT.Moria.Dokumenty.Logistyka.IDokumentZakupu)sfera.PodajObiektTypu<InsERT.Moria.Dokumenty.Logistyka.IDokumentyZakupu>().UtworzFaktureZakupuRR())
+                using (InsERT.Moria.Dokumenty.Logistyka.IDokumentZakupu fvz = sfera.PodajObiektTypu<InsERT.Moria.Dokumenty.Logistyka.IDokumentyZakupu>().UtworzFaktureZakupuRR())
                 {
                     // Ustawienie nagłówka dokumentu
-                    PropertyClassAll dzp = dane[0];
+                    PropertyClassAll daneNaglowka = dane[0];
                     // DataWystawienia is the issue date and DataZakonczeniaDostawy the sale date.
-                    if (!string.IsNullOrEmpty(dzp.Magazyn)) fvz.Dane.Magazyn = sfera.PodajObiektTypu<InsERT.Moria.ModelOrganizacyjny.IMagazyny>().Znajdz(dzp.Magazyn).Dane;
-                    if (!string.IsNullOrEmpty(dzp.DataWystawienia) && ZamienStringNaDataTime(dzp.DataWystawienia)) fvz.Dane.DataWydaniaWystawienia = Convert.ToDateTime(dzp.DataWystawienia);
-                    if (!string.IsNullOrEmpty(dzp.DataZakonczeniaDostawy) && ZamienStringNaDataTime(dzp.DataZakonczeniaDostawy)) fvz.Dane.DataSprzedazy = Convert.ToDateTime(dzp.DataZakonczeniaDostawy);
+                    if (!string.IsNullOrEmpty(daneNaglowka.Magazyn)) fvz.Dane.Magazyn = sfera.PodajObiektTypu<InsERT.Moria.ModelOrganizacyjny.IMagazyny>().Znajdz(daneNaglowka.Magazyn).Dane;
+                    if (!string.IsNullOrEmpty(daneNaglowka.DataWystawienia) && ZamienStringNaDataTime(daneNaglowka.DataWystawienia)) fvz.Dane.DataWydaniaWystawienia = Convert.ToDateTime(daneNaglowka.DataWystawienia);
+                    if (!string.IsNullOrEmpty(daneNaglowka.DataZakonczeniaDostawy) && ZamienStringNaDataTime(daneNaglowka.DataZakonczeniaDostawy)) fvz.Dane.DataSprzedazy = Convert.ToDateTime(daneNaglowka.DataZakonczeniaDostawy);
                     // The number is reserved only when dodawajNowy is false and wymuszaj is true.
                     // A non-numeric Numer makes Convert.ToInt32 throw into the outer catch.
                     if (dodawajNowy)
@@ -54,7 +54,7 @@ namespace i_ImpDokExlNexo.Models
                     else
                     {
                         //Wymuszono ustawienie numeru
-                        if (wymuszaj) fvz.ZarezerwujNumer(Convert.ToInt32(dzp.Numer));
+                        if (wymuszaj) fvz.ZarezerwujNumer(Convert.ToInt32(daneNaglowka.Numer));
                     }
                     // Any reservation warning skips the whole document: every row is logged with
                     // the warning text and counted as skipped.
@@ -62,18 +62,18 @@ namespace i_ImpDokExlNexo.Models
                     if (string.IsNullOrEmpty(bledy))
                     {
                         Podmiot podmiot = null;
-                        if (!string.IsNullOrEmpty(dzp.Sprzedawca) && ZnajdzPodmiot(dzp.Sprzedawca, out podmiot))
+                        if (!string.IsNullOrEmpty(daneNaglowka.Sprzedawca) && ZnajdzPodmiot(daneNaglowka.Sprzedawca, out podmiot))
                             fvz.Dane.Podmiot = podmiot;
-                        if (!string.IsNullOrEmpty(dzp.Dostawca) && ZnajdzPodmiot(dzp.Dostawca, out podmiot))
+                        if (!string.IsNullOrEmpty(daneNaglowka.Dostawca) && ZnajdzPodmiot(daneNaglowka.Dostawca, out podmiot))
                             fvz.Dane.Dostawca = podmiot;
-                        if (!string.IsNullOrEmpty(dzp.Oryginal)) fvz.Dane.NumerZewnetrzny = dzp.Oryginal;
-                        if (!string.IsNullOrEmpty(dzp.Transakcja)) fvz.Dane.TransakcjaHandlowa = ZnajdzTransakcjeHandlowa(dzp.Transakcja);
-                        if (!string.IsNullOrEmpty(dzp.StatusDokumentu)) fvz.Dane.StatusDokumentu = ZnajdzStatusDokumentuZakupu(dzp.StatusDokumentu);
-                        if (!string.IsNullOrEmpty(dzp.Kategoria)) fvz.Dane.KategoriaDokumentu = ZnajdzKategorie(dzp.Kategoria);
-                        if (!string.IsNullOrEmpty(dzp.Tytul)) fvz.Dane.Tytul = dzp.Tytul;
-                        if (!string.IsNullOrEmpty(dzp.Podtytul)) fvz.Dane.Podtytul = dzp.Podtytul;
-                        if (!string.IsNullOrEmpty(dzp.Uwagi)) fvz.Dane.Uwagi = dzp.Uwagi;
-                        if (!string.IsNullOrEmpty(dzp.Odebral)) fvz.Dane.Odebral = dzp.Odebral;
+                        if (!string.IsNullOrEmpty(daneNaglowka.Oryginal)) fvz.Dane.NumerZewnetrzny = daneNaglowka.Oryginal;
+                        if (!string.IsNullOrEmpty(daneNaglowka.Transakcja)) fvz.Dane.TransakcjaHandlowa = ZnajdzTransakcjeHandlowa(daneNaglowka.Transakcja);
+                        if (!string.IsNullOrEmpty(daneNaglowka.StatusDokumentu)) fvz.Dane.StatusDokumentu = ZnajdzStatusDokumentuZakupu(daneNaglowka.StatusDokumentu);
+                        if (!string.IsNullOrEmpty(daneNaglowka.Kategoria)) fvz.Dane.KategoriaDokumentu = ZnajdzKategorie(daneNaglowka.Kategoria);
+                        if (!string.IsNullOrEmpty(daneNaglowka.Tytul)) fvz.Dane.Tytul = daneNaglowka.Tytul;
+                        if (!string.IsNullOrEmpty(daneNaglowka.Podtytul)) fvz.Dane.Podtytul = daneNaglowka.Podtytul;
+                        if (!string.IsNullOrEmpty(daneNaglowka.Uwagi)) fvz.Dane.Uwagi = daneNaglowka.Uwagi;
+                        if (!string.IsNullOrEmpty(daneNaglowka.Odebral)) fvz.Dane.Odebral = daneNaglowka.Odebral;
                         //Dodanie pozycji do dokumentu faktury zakupu/przyjecia
                         for (int i = 0; i < dane.Count; i++)
                         {
@@ -84,7 +84,9 @@ namespace i_ImpDokExlNexo.Models
                                 // After Symbol, SymbolUDostawcy, the barcode and the name are tried
                                 // in that order, each one that is filled, until one finds the
                                 // product.
-                                if ((asortyment == null)) if (!string.IsNullOrEmpty(dane[i].SymbolUDostawcy) && ((asortyment == null))) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy); if (!string.IsNullOrEmpty(dane[i].KodKreskowy) && ((asortyment == null))) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy); if (!string.IsNullOrEmpty(dane[i].NazwaProduktu) && ((asortyment == null))) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].SymbolUDostawcy)) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy);
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].KodKreskowy)) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu)) asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
                                 decimal ilosc = ZamienStringNaDecimal(dane[i].Ilosc);
                                 JednostkaMiaryAsortymentu jma = !string.IsNullOrEmpty(dane[i].JM) ? ZnajdzJednostkeMiaryAsortymentu(dane[i].JM) : null;
                                 if (asortyment != null)
@@ -104,7 +106,7 @@ namespace i_ImpDokExlNexo.Models
                                         // Values above 1 are read as percents, so 15 becomes 0.15.
                                         // Values up to 1 are used as they are, so 0.15 stays 0.15
                                         // and 1 stays 1.
-                                        if (rabat > (decimal)1) rabat = rabat / 100;
+                                        if (rabat > 1) rabat = rabat / 100;
                                         pozycja.Cena.RabatProcent = rabat;
                                     }
                                     if (!string.IsNullOrEmpty(dane[i].StawkaVAT)) pozycja.StawkaVat = ZnajdzStawkeVAT(dane[i].StawkaVAT);
@@ -131,7 +133,7 @@ namespace i_ImpDokExlNexo.Models
                                     // A row with no matched product still goes on the document, as
                                     // a one-off service. Its name falls back to text built from
                                     // Lp.
-                                    PozycjaDokumentu uslugaJednorazowa = fvz.Pozycje.DodajUslugeJednorazowa(string.IsNullOrEmpty(dane[i].NazwaProduktu) ? "Usługa jednorazowa dla pozycji " + dane[i].Lp + " z Excel" : dane[i].NazwaProduktu, ilosc, dane[i].JM, dane[i].OpisPozycji);
+                                    fvz.Pozycje.DodajUslugeJednorazowa(string.IsNullOrEmpty(dane[i].NazwaProduktu) ? "Usługa jednorazowa dla pozycji " + dane[i].Lp + " z Excel" : dane[i].NazwaProduktu, ilosc, dane[i].JM, dane[i].OpisPozycji);
                                 }
                             }
                             catch (Exception e)
@@ -148,31 +150,31 @@ namespace i_ImpDokExlNexo.Models
                         }
                         //Formy platnosci FRR faktury zakupu/przyjecia
                         decimal zaplaconoTeraz = 0;
-                        if (!string.IsNullOrEmpty(dzp.PlatneTeraz))
+                        if (!string.IsNullOrEmpty(daneNaglowka.PlatneTeraz))
                         {
                             // Payment form names are matched case-insensitively, and the first
                             // match wins. With no match, no immediate payment is added.
-                            FormaPlatnosci forma = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == dzp.PlatneTeraz.ToLower()).FirstOrDefault();
+                            FormaPlatnosci forma = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == daneNaglowka.PlatneTeraz.ToLower()).FirstOrDefault();
                             decimal kwota = 0;
                             try
                             {
                                 // An unparseable amount leaves kwota at 0, so the payment is added
                                 // without an explicit amount.
-                                kwota = ZamienStringNaDecimal(dzp.PlatneTerazKwota);
+                                kwota = ZamienStringNaDecimal(daneNaglowka.PlatneTerazKwota);
                             }
                             catch { }
                             if (forma != null && kwota > 0) fvz.Platnosci.DodajPlatnoscNatychmiastowa(forma, zaplaconoTeraz = kwota);
                             else if (forma != null) fvz.Platnosci.DodajPlatnoscNatychmiastowa(forma);
                         }
-                        if (!string.IsNullOrEmpty(dzp.Odroczone))
+                        if (!string.IsNullOrEmpty(daneNaglowka.Odroczone))
                         {
-                            FormaPlatnosci forma = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == dzp.Odroczone.ToLower()).FirstOrDefault();
+                            FormaPlatnosci forma = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == daneNaglowka.Odroczone.ToLower()).FirstOrDefault();
                             //Zaleglosci to pozycja dokumentu x ilosc + VAT, gdy wymuszona suma odrocznej platnosci
-                            var grupyPrzestawyVAT = fvz.Dane.Pozycje.GroupBy(x => x.StawkaVat);
+                            var grupyStawekVAT = fvz.Dane.Pozycje.GroupBy(x => x.StawkaVat);
                             // Rounding happens per VAT group before summing. For example, net
                             // 100.00 with Stawka 0.23 gives 123.00, and the group totals are then
                             // added together.
-                            decimal pelnaKwota = grupyPrzestawyVAT.Select(grupa =>
+                            decimal pelnaKwota = grupyStawekVAT.Select(grupa =>
                             {
                                 decimal sumaKwota = grupa.Sum(pozycja => pozycja.Wartosc.NettoPoRabacie);
                                 decimal kwotaVAT = sumaKwota * grupa.Key.Stawka;
@@ -184,7 +186,7 @@ namespace i_ImpDokExlNexo.Models
                                 fvz.Platnosci.DodajPlatnoscOdroczona(forma, pelnaKwota - zaplaconoTeraz);
                         }
                         // Cash in PLN is the default only when both payment columns are empty.
-                        if (string.IsNullOrEmpty(dzp.PlatneTeraz) && string.IsNullOrEmpty(dzp.Odroczone))
+                        if (string.IsNullOrEmpty(daneNaglowka.PlatneTeraz) && string.IsNullOrEmpty(daneNaglowka.Odroczone))
                         {
                             FormaPlatnosci forma = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().DaneDomyslne.GotowkaPLN;
                             fvz.Platnosci.DodajPlatnoscNatychmiastowa(forma);

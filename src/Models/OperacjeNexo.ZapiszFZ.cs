@@ -139,7 +139,7 @@ namespace i_ImpDokExlNexo.Models
                                 {
                                     // Unmatched rows become one-off services named after the
                                     // product, or after the row's Lp when there is no name.
-                                    PozycjaDokumentu pozycja = dokument.Pozycje.DodajUslugeJednorazowa(String.IsNullOrEmpty(dane[i].NazwaProduktu) ? "Usługa jednorazowa dla pozycji " + dane[i].Lp + " z Excel" : dane[i].NazwaProduktu, ilosc, dane[i].JM, dane[i].OpisPozycji);
+                                    dokument.Pozycje.DodajUslugeJednorazowa(String.IsNullOrEmpty(dane[i].NazwaProduktu) ? "Usługa jednorazowa dla pozycji " + dane[i].Lp + " z Excel" : dane[i].NazwaProduktu, ilosc, dane[i].JM, dane[i].OpisPozycji);
                                 }
                             }
                             catch (Exception ex)
@@ -184,8 +184,8 @@ namespace i_ImpDokExlNexo.Models
                             var sumaStawekVat = groupByStawkaVat.Select(grupa =>
                             {
                                 decimal sumNetto = grupa.Sum(pozycja => pozycja.Wartosc.NettoPoRabacie);
-                                decimal netto = sumNetto * grupa.Key.Stawka;
-                                return Math.Round(sumNetto + netto, 2);
+                                decimal vat = sumNetto * grupa.Key.Stawka;
+                                return Math.Round(sumNetto + vat, 2);
                             }).Sum();
                             // No deferred payment for an unknown form, as for the immediate one. It
                             // pays what the immediate payment leaves to pay.
