@@ -106,7 +106,7 @@ namespace i_ImpDokExlNexo.Models
                                         // Values above 1 are read as percents and values up to 1
                                         // as fractions. For example "15" becomes 0.15 and "0.15"
                                         // stays 0.15. A value of exactly 1 stays 1.
-                                        pozycja.Cena.RabatProcent = rabat > 1 ? rabat / (decimal)100.0 : rabat;
+                                        pozycja.Cena.RabatProcent = rabat > 1 ? rabat / 100 : rabat;
                                     }
                                     if (!String.IsNullOrEmpty(dane[i].StawkaVAT)) pozycja.StawkaVat = ZnajdzStawkeVAT(dane[i].StawkaVAT);
 
@@ -183,17 +183,16 @@ namespace i_ImpDokExlNexo.Models
                             var grupowaniePoStawce = dokument.Dane.Pozycje.GroupBy(x => x.StawkaVat);
 
                             // Iteracja po grupach i sumowanie wartości pozycji
-                            decimal sumaPozycjiZVATDlaGrupy = grupowaniePoStawce.Sum(grupa =>
+                            decimal kwotaOdroczona = grupowaniePoStawce.Sum(grupa =>
                             {
                                 decimal sumaPozycjiBezVAT = grupa.Sum(pozycja => pozycja.Wartosc.NettoPoRabacie); //OBLICZANIE WARTOŚCI Z BAZY (NIE LICZAC PODATKU RYCZAŁTOWEGO !!)
                                 decimal wartoscVAT = sumaPozycjiBezVAT * grupa.Key.Stawka;
-                                decimal sumaPozycjiZVAT = sumaPozycjiBezVAT + wartoscVAT;
-                                return Math.Round(sumaPozycjiZVAT, 2);
+                                return Math.Round(sumaPozycjiBezVAT + wartoscVAT, 2);
                             });
                             // No deferred payment for an unknown form, as for the immediate one. It
                             // pays what the immediate payment leaves to pay.
                             if (formaPlatnosci != null)
-                                dokument.Platnosci.DodajPlatnoscOdroczona(formaPlatnosci, sumaPozycjiZVATDlaGrupy - zaplaconoTeraz);
+                                dokument.Platnosci.DodajPlatnoscOdroczona(formaPlatnosci, kwotaOdroczona - zaplaconoTeraz);
                         }
                         // When neither payment column is filled, a default immediate cash PLN
                         // payment is added.
@@ -249,7 +248,7 @@ namespace i_ImpDokExlNexo.Models
                     else
                     {
                         //Usunięcie rezerwacji w przypadku wystąpienia błędu zapisu dokumentu
-                        (dokument as IDisposable).Dispose();
+                        dokument.Dispose();
                         for (var i = 0; i < dane.Count; i++)
                         {
                             //log błąd zapisu dokumentu

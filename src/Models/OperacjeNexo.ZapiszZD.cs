@@ -159,26 +159,26 @@ namespace i_ImpDokExlNexo.Models
                                     if (!string.IsNullOrEmpty(dane[i].KodDostawy))
                                     {
                                         //Pobierz rozbicie pozycji
-                                        IDokumentZRozbiciem docPoz = dokument as IDokumentZRozbiciem;
-                                        IRozbiciePozycjiRozchodowe rpr = docPoz.RozpocznijRozbicie(pozycja) as IRozbiciePozycjiRozchodowe;
+                                        IDokumentZRozbiciem dokumentZRozbiciem = dokument as IDokumentZRozbiciem;
+                                        IRozbiciePozycjiRozchodowe rozbicie = dokumentZRozbiciem.RozpocznijRozbicie(pozycja) as IRozbiciePozycjiRozchodowe;
 
-                                        var destination = rpr.Pozycje.ToList<IPozycjaRozbiciaRozchodowa>();
+                                        var pozycjeRozbicia = rozbicie.Pozycje.ToList<IPozycjaRozbiciaRozchodowa>();
                                         // Every batch is zeroed first, so the whole quantity ends
                                         // up on the one batch whose delivery code matches. If no
                                         // batch matches, the row fails into the catch below.
-                                        for (int j = 0; j < destination.Count; j++)
+                                        for (int j = 0; j < pozycjeRozbicia.Count; j++)
                                         {
-                                            rpr.Pozycje.ToList<IPozycjaRozbiciaRozchodowa>()[j].Ilosc = decimal.Zero;
+                                            rozbicie.Pozycje.ToList<IPozycjaRozbiciaRozchodowa>()[j].Ilosc = decimal.Zero;
                                         }
-                                        (rpr.Pozycje.Where(x => x.KodDostawy == dane[i].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[i].KodDostawy)).Ilosc = ilosc;
-                                        rpr.ZakonczRozbicie();
+                                        (rozbicie.Pozycje.Where(x => x.KodDostawy == dane[i].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[i].KodDostawy)).Ilosc = ilosc;
+                                        rozbicie.ZakonczRozbicie();
                                     }
                                 }
                                 else
                                 {
                                     // A row whose product is not found is still kept, as a one-off
                                     // service named after the product name or the row's Lp.
-                                    var uslugaJednorazowa = dokument.Pozycje.DodajUslugeJednorazowa
+                                    dokument.Pozycje.DodajUslugeJednorazowa
                                         (
                                         string.IsNullOrEmpty(dane[i].NazwaProduktu) ? $"Usługa jednorazowa dla pozycji {dane[i].Lp} z Excel" : dane[i].NazwaProduktu,
                                             ilosc,
@@ -234,8 +234,8 @@ namespace i_ImpDokExlNexo.Models
                             var platnoscOdroczona = listaGrup.Sum(grupa =>
                             {
                                 var sumaNettoPoRabacie = grupa.Sum(pozycja => pozycja.Wartosc.NettoPoRabacie);
-                                var dodatkowa = sumaNettoPoRabacie * grupa.Key.Stawka;
-                                return Math.Round(sumaNettoPoRabacie + dodatkowa, 2);
+                                var vat = sumaNettoPoRabacie * grupa.Key.Stawka;
+                                return Math.Round(sumaNettoPoRabacie + vat, 2);
                             });
 
                             // No deferred payment for an unknown form, as for the immediate one. It

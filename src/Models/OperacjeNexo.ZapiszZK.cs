@@ -23,31 +23,28 @@ namespace i_ImpDokExlNexo.Models
         /// </summary>
         private static void ZapiszZK(List<PropertyClassAll> dane, AktualizujStatus status, AktualizujLogi logiAktualizuj, bool dodawajNowy, bool wymuszaj)
         {
-            List<LogiZapisu> LogiZapisu1 = new List<LogiZapisu>();
+            List<LogiZapisu> logi = new List<LogiZapisu>();
             try
             {
                 Uchwyt sfera = NexoHelperClass.Core.NexoHelperClass.Sfera;
 
-                using (var zamowienieOdKlientaDane = sfera.PodajObiektTypu<InsERT.Moria.Dokumenty.Logistyka.IZamowieniaOdKlientow>().UtworzZamowienieOdKlienta())
+                using (var dokument = sfera.PodajObiektTypu<InsERT.Moria.Dokumenty.Logistyka.IZamowieniaOdKlientow>().UtworzZamowienieOdKlienta())
                 {
-                    PropertyClassAll daneFs = dane[0];
+                    PropertyClassAll daneNaglowka = dane[0];
 
                     // A date is set only when ZamienStringNaDataTime accepts the text. Otherwise
                     // the field keeps its default and nothing is logged.
-                    if (!string.IsNullOrEmpty(daneFs.DataWystawienia))
+                    if (!string.IsNullOrEmpty(daneNaglowka.DataWystawienia))
                     {
-                        bool dataOK = ZamienStringNaDataTime(daneFs.DataWystawienia);
-                        if (dataOK) zamowienieOdKlientaDane.Dane.DataWprowadzenia = Convert.ToDateTime(daneFs.DataWystawienia);
+                        if (ZamienStringNaDataTime(daneNaglowka.DataWystawienia)) dokument.Dane.DataWprowadzenia = Convert.ToDateTime(daneNaglowka.DataWystawienia);
                     }
-                    if (!string.IsNullOrEmpty(daneFs.DataOrginalu))
+                    if (!string.IsNullOrEmpty(daneNaglowka.DataOrginalu))
                     {
-                        bool dataOK = ZamienStringNaDataTime(daneFs.DataOrginalu);
-                        if (dataOK) zamowienieOdKlientaDane.Dane.DataWydaniaWystawienia = Convert.ToDateTime(daneFs.DataOrginalu);
+                        if (ZamienStringNaDataTime(daneNaglowka.DataOrginalu)) dokument.Dane.DataWydaniaWystawienia = Convert.ToDateTime(daneNaglowka.DataOrginalu);
                     }
-                    if (!string.IsNullOrEmpty(daneFs.TerminRealizacji))
+                    if (!string.IsNullOrEmpty(daneNaglowka.TerminRealizacji))
                     {
-                        bool dataOK = ZamienStringNaDataTime(daneFs.TerminRealizacji);
-                        if (dataOK) zamowienieOdKlientaDane.Dane.TerminRealizacji = Convert.ToDateTime(daneFs.TerminRealizacji);
+                        if (ZamienStringNaDataTime(daneNaglowka.TerminRealizacji)) dokument.Dane.TerminRealizacji = Convert.ToDateTime(daneNaglowka.TerminRealizacji);
                     }
 
                     // dodawajNowy takes priority, so a number is reserved only when it is false
@@ -59,62 +56,59 @@ namespace i_ImpDokExlNexo.Models
                     }
                     else if (wymuszaj)
                     {
-                        zamowienieOdKlientaDane.ZarezerwujNumer(Convert.ToInt32(daneFs.Numer));
+                        dokument.ZarezerwujNumer(Convert.ToInt32(daneNaglowka.Numer));
                     }
 
                     // Reservation warnings are read before any party or item is set. Any warning
                     // rejects the whole group.
-                    string bledyHeader = zamowienieOdKlientaDane.SprawdzOstrzezeniaRezerwacji();
+                    string bledyHeader = dokument.SprawdzOstrzezeniaRezerwacji();
 
                     if (string.IsNullOrEmpty(bledyHeader))
                     {
-                        Podmiot podmiot1;
-                        if (!string.IsNullOrEmpty(daneFs.Zamawiajacy))
+                        Podmiot podmiot;
+                        if (!string.IsNullOrEmpty(daneNaglowka.Zamawiajacy))
                         {
-                            bool isPod = ZnajdzPodmiot(daneFs.Zamawiajacy, out podmiot1);
-                            if (isPod) zamowienieOdKlientaDane.Dane.Podmiot = podmiot1;
+                            if (ZnajdzPodmiot(daneNaglowka.Zamawiajacy, out podmiot)) dokument.Dane.Podmiot = podmiot;
                         }
-                        if (!string.IsNullOrEmpty(daneFs.Odbiorca))
+                        if (!string.IsNullOrEmpty(daneNaglowka.Odbiorca))
                         {
-                            bool isPod = ZnajdzPodmiot(daneFs.Odbiorca, out podmiot1);
-                            if (isPod) zamowienieOdKlientaDane.Dane.Odbiorca = podmiot1;
+                            if (ZnajdzPodmiot(daneNaglowka.Odbiorca, out podmiot)) dokument.Dane.Odbiorca = podmiot;
                         }
-                        if (!string.IsNullOrEmpty(daneFs.Nabywca))
+                        if (!string.IsNullOrEmpty(daneNaglowka.Nabywca))
                         {
-                            bool isPod = ZnajdzPodmiot(daneFs.Nabywca, out podmiot1);
-                            if (isPod) zamowienieOdKlientaDane.Dane.NabywcaSprzedawca = podmiot1;
+                            if (ZnajdzPodmiot(daneNaglowka.Nabywca, out podmiot)) dokument.Dane.NabywcaSprzedawca = podmiot;
                         }
-                        if (!string.IsNullOrEmpty(daneFs.Oryginal))
+                        if (!string.IsNullOrEmpty(daneNaglowka.Oryginal))
                         {
-                            zamowienieOdKlientaDane.Dane.NumerZewnetrzny = daneFs.Oryginal;
+                            dokument.Dane.NumerZewnetrzny = daneNaglowka.Oryginal;
                         }
-                        if (!string.IsNullOrEmpty(daneFs.Transakcja))
+                        if (!string.IsNullOrEmpty(daneNaglowka.Transakcja))
                         {
-                            zamowienieOdKlientaDane.Dane.TransakcjaHandlowa = ZnajdzTransakcjeHandlowa(daneFs.Transakcja);
+                            dokument.Dane.TransakcjaHandlowa = ZnajdzTransakcjeHandlowa(daneNaglowka.Transakcja);
                         }
-                        if (!string.IsNullOrEmpty(daneFs.StatusDokumentu))
+                        if (!string.IsNullOrEmpty(daneNaglowka.StatusDokumentu))
                         {
-                            zamowienieOdKlientaDane.Dane.StatusDokumentu = ZnajdzStatusDokumentuZamowienia(daneFs.StatusDokumentu);
+                            dokument.Dane.StatusDokumentu = ZnajdzStatusDokumentuZamowienia(daneNaglowka.StatusDokumentu);
                         }
-                        if (!string.IsNullOrEmpty(daneFs.Kategoria))
+                        if (!string.IsNullOrEmpty(daneNaglowka.Kategoria))
                         {
-                            zamowienieOdKlientaDane.Dane.KategoriaDokumentu = ZnajdzKategorie(daneFs.Kategoria);
+                            dokument.Dane.KategoriaDokumentu = ZnajdzKategorie(daneNaglowka.Kategoria);
                         }
-                        if (!string.IsNullOrEmpty(daneFs.Tytul))
+                        if (!string.IsNullOrEmpty(daneNaglowka.Tytul))
                         {
-                            zamowienieOdKlientaDane.Dane.Tytul = daneFs.Tytul;
+                            dokument.Dane.Tytul = daneNaglowka.Tytul;
                         }
-                        if (!string.IsNullOrEmpty(daneFs.Podtytul))
+                        if (!string.IsNullOrEmpty(daneNaglowka.Podtytul))
                         {
-                            zamowienieOdKlientaDane.Dane.Podtytul = daneFs.Podtytul;
+                            dokument.Dane.Podtytul = daneNaglowka.Podtytul;
                         }
-                        if (!string.IsNullOrEmpty(daneFs.Uwagi))
+                        if (!string.IsNullOrEmpty(daneNaglowka.Uwagi))
                         {
-                            zamowienieOdKlientaDane.Dane.Uwagi = daneFs.Uwagi;
+                            dokument.Dane.Uwagi = daneNaglowka.Uwagi;
                         }
-                        if (!string.IsNullOrEmpty(daneFs.Odebral))
+                        if (!string.IsNullOrEmpty(daneNaglowka.Odebral))
                         {
-                            zamowienieOdKlientaDane.Dane.Odebral = daneFs.Odebral;
+                            dokument.Dane.Odebral = daneNaglowka.Odebral;
                         }
 
                         for (int i = 0; i < dane.Count; i++)
@@ -125,27 +119,27 @@ namespace i_ImpDokExlNexo.Models
                                 // The symbol is tried first. When it finds nothing, supplier
                                 // symbol, barcode and name are tried in that order, each one that
                                 // is filled, until one finds the product.
-                                Asortyment asortyment1 = (!string.IsNullOrEmpty(dane[i].Symbol)) ?
+                                Asortyment asortyment = (!string.IsNullOrEmpty(dane[i].Symbol)) ?
 
                                         NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].Symbol, NexoRozpoznajTowarPo.Symbol)
 
-                                        : (Asortyment)null;
+                                        : null;
 
-                                if (asortyment1 == null && !string.IsNullOrEmpty(dane[i].SymbolUDostawcy))
-                                    asortyment1 = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy);
-                                if (asortyment1 == null && !string.IsNullOrEmpty(dane[i].KodKreskowy))
-                                    asortyment1 = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
-                                if (asortyment1 == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu))
-                                    asortyment1 = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].SymbolUDostawcy))
+                                    asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].SymbolUDostawcy, NexoRozpoznajTowarPo.SymbolDostawcy);
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].KodKreskowy))
+                                    asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].KodKreskowy, NexoRozpoznajTowarPo.KodKreskowy);
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu))
+                                    asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
                                 decimal ilosc = ZamienStringNaDecimal(dane[i].Ilosc);
 
-                                JednostkaMiaryAsortymentu jm1 = (!string.IsNullOrEmpty(dane[i].JM)) ? ZnajdzJednostkeMiaryAsortymentu(dane[i].JM) : null;
+                                JednostkaMiaryAsortymentu jm = (!string.IsNullOrEmpty(dane[i].JM)) ? ZnajdzJednostkeMiaryAsortymentu(dane[i].JM) : null;
 
-                                if (asortyment1 != null)
+                                if (asortyment != null)
                                 {
                                     // Without a matching unit from the JM column, the item's sales
                                     // unit is used.
-                                    nowaPozycja = zamowienieOdKlientaDane.Pozycje.Dodaj(asortyment1, ilosc, jm1 ?? asortyment1.JednostkaSprzedazy);
+                                    nowaPozycja = dokument.Pozycje.Dodaj(asortyment, ilosc, jm ?? asortyment.JednostkaSprzedazy);
                                     if (!string.IsNullOrEmpty(dane[i].OpisPozycji))
                                         nowaPozycja.Opis = dane[i].OpisPozycji;
                                     if (!string.IsNullOrEmpty(dane[i].MagazynPozycji))
@@ -173,7 +167,7 @@ namespace i_ImpDokExlNexo.Models
                                         // then the matching one gets the row's quantity. If no
                                         // line has that code, the exception lands in this row's
                                         // catch.
-                                        InsERT.Moria.Dokumenty.Logistyka.IRozbiciePozycjiRozchodowe rozbiciePozycji = ((IDokumentZRozbiciem)zamowienieOdKlientaDane).RozpocznijRozbicie(nowaPozycja) as IRozbiciePozycjiRozchodowe;
+                                        InsERT.Moria.Dokumenty.Logistyka.IRozbiciePozycjiRozchodowe rozbiciePozycji = ((IDokumentZRozbiciem)dokument).RozpocznijRozbicie(nowaPozycja) as IRozbiciePozycjiRozchodowe;
                                         var pozycjeRozbicia = rozbiciePozycji.Pozycje.ToList();
                                         for (int jj = 0; jj < pozycjeRozbicia.Count; jj++)
                                         {
@@ -188,7 +182,7 @@ namespace i_ImpDokExlNexo.Models
                                     // An item that was not found is still added as a one-off
                                     // service. When the name is empty, the row's Lp is used in a
                                     // generated name.
-                                    zamowienieOdKlientaDane.Pozycje.DodajUslugeJednorazowa(string.IsNullOrEmpty(dane[i].NazwaProduktu) == true ? $"Usługa jednorazowa dla pozycji {dane[i].Lp} z Excel" : dane[i].NazwaProduktu, ilosc, dane[i].JM, dane[i].OpisPozycji);
+                                    dokument.Pozycje.DodajUslugeJednorazowa(string.IsNullOrEmpty(dane[i].NazwaProduktu) ? $"Usługa jednorazowa dla pozycji {dane[i].Lp} z Excel" : dane[i].NazwaProduktu, ilosc, dane[i].JM, dane[i].OpisPozycji);
                                 }
                             }
                             catch (Exception ex)
@@ -198,53 +192,48 @@ namespace i_ImpDokExlNexo.Models
                                 // gets the success entry.
                                 // A position already added for this row is taken off again.
                                 if (nowaPozycja != null)
-                                    zamowienieOdKlientaDane.Pozycje.Usun(nowaPozycja);
-                                LogiZapisu LogiZapisu2 = new LogiZapisu
+                                    dokument.Pozycje.Usun(nowaPozycja);
+                                LogiZapisu log = new LogiZapisu
                                 {
                                     LP = dane[i].Lp,
                                     Komunikat = $" Błąd dodawania asortymentu do pozycji: {ex.Message}"
                                 };
-                                LogiZapisu1.Add(LogiZapisu2);
+                                logi.Add(log);
                             }
                         }
 
                         decimal zaplaconoTeraz = 0;
-                        if (!string.IsNullOrEmpty(daneFs.PlatneTeraz))
+                        if (!string.IsNullOrEmpty(daneNaglowka.PlatneTeraz))
                         {
-                            string strFormaPlatnosci = daneFs.PlatneTeraz;
-                            var wszystkieFormyPlatnosci = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList();
 
                             // The payment form is matched by name, ignoring case. If no form
                             // matches, no immediate payment is added.
-                            InsERT.Moria.ModelDanych.FormaPlatnosci dostepnaFormaPlatnosci1 = wszystkieFormyPlatnosci.Where(x => x.Nazwa.ToLower() == strFormaPlatnosci.ToLower()).FirstOrDefault();
+                            InsERT.Moria.ModelDanych.FormaPlatnosci formaPlatnosci = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == daneNaglowka.PlatneTeraz.ToLower()).FirstOrDefault();
 
-                            decimal PlatneTerazKwota = 0;
+                            decimal kwota = 0;
                             try
                             {
                                 // An amount that cannot be parsed stays 0. The payment is then
                                 // added without an amount.
-                                PlatneTerazKwota = ZamienStringNaDecimal(daneFs.PlatneTerazKwota);
+                                kwota = ZamienStringNaDecimal(daneNaglowka.PlatneTerazKwota);
                             }
                             catch { }
 
-                            if (dostepnaFormaPlatnosci1 != null && PlatneTerazKwota > 0)
-                                zamowienieOdKlientaDane.Platnosci.DodajPlatnoscNatychmiastowa(dostepnaFormaPlatnosci1, zaplaconoTeraz = PlatneTerazKwota);
-                            else if (dostepnaFormaPlatnosci1 != null)
-                                zamowienieOdKlientaDane.Platnosci.DodajPlatnoscNatychmiastowa(dostepnaFormaPlatnosci1);
+                            if (formaPlatnosci != null && kwota > 0)
+                                dokument.Platnosci.DodajPlatnoscNatychmiastowa(formaPlatnosci, zaplaconoTeraz = kwota);
+                            else if (formaPlatnosci != null)
+                                dokument.Platnosci.DodajPlatnoscNatychmiastowa(formaPlatnosci);
                         }
-                        if (!string.IsNullOrEmpty(daneFs.Odroczone))
+                        if (!string.IsNullOrEmpty(daneNaglowka.Odroczone))
                         {
-                            string strFormaPlatnosci = daneFs.Odroczone;
-                            var wszystkieFormyPlatnosci = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList();
-                            InsERT.Moria.ModelDanych.FormaPlatnosci dostepnaFormaPlatnosci1 = wszystkieFormyPlatnosci.Where(x => x.Nazwa.ToLower() == strFormaPlatnosci.ToLower()).FirstOrDefault();
+                            InsERT.Moria.ModelDanych.FormaPlatnosci formaPlatnosci = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == daneNaglowka.Odroczone.ToLower()).FirstOrDefault();
 
-                            // Despite its name, sumaNetto holds a gross total. Each VAT group adds
-                            // net plus net × rate and is rounded to 2 places before summing. For
-                            // example, 100.00 at 0.23 gives 123.00 and 50.00 at 0.08 gives 54.00,
-                            // so the total is 177.00.
-                            var pozycjeGrupowaneWgVat = zamowienieOdKlientaDane.Dane.Pozycje.GroupBy(x => x.StawkaVat);
+                            // Each VAT group adds net plus net × rate and is rounded to 2 places
+                            // before summing. For example, 100.00 at 0.23 gives 123.00 and 50.00
+                            // at 0.08 gives 54.00, so the total is 177.00.
+                            var pozycjeGrupowaneWgVat = dokument.Dane.Pozycje.GroupBy(x => x.StawkaVat);
 
-                            decimal sumaNetto = pozycjeGrupowaneWgVat
+                            decimal sumaBrutto = pozycjeGrupowaneWgVat
                                     .Select(grupa =>
                                     {
                                         decimal sumaNettoWgVAt = grupa.Sum(pozycja => pozycja.Wartosc.NettoPoRabacie);
@@ -254,32 +243,30 @@ namespace i_ImpDokExlNexo.Models
 
                             // No deferred payment for an unknown form, as for the immediate one. It
                             // pays what the immediate payment leaves to pay.
-                            if (dostepnaFormaPlatnosci1 != null)
-                                zamowienieOdKlientaDane.Platnosci.DodajPlatnoscOdroczona(dostepnaFormaPlatnosci1, sumaNetto - zaplaconoTeraz);
+                            if (formaPlatnosci != null)
+                                dokument.Platnosci.DodajPlatnoscOdroczona(formaPlatnosci, sumaBrutto - zaplaconoTeraz);
                         }
                         // Cash in PLN is the default only when neither payment column is filled.
-                        if (string.IsNullOrEmpty(daneFs.PlatneTeraz) && string.IsNullOrEmpty(daneFs.Odroczone))
+                        if (string.IsNullOrEmpty(daneNaglowka.PlatneTeraz) && string.IsNullOrEmpty(daneNaglowka.Odroczone))
                         {
                             InsERT.Moria.ModelDanych.FormaPlatnosci formaPlatnosci = sfera.PodajObiektTypu<InsERT.Moria.Kasa.IFormyPlatnosci>().DaneDomyslne.GotowkaPLN;
-                            zamowienieOdKlientaDane.Platnosci.DodajPlatnoscNatychmiastowa(formaPlatnosci);
+                            dokument.Platnosci.DodajPlatnoscNatychmiastowa(formaPlatnosci);
                         }
 
                         // Save runs once for the whole group, so all its rows succeed or fail
                         // together.
-                        bool iSave = zamowienieOdKlientaDane.Zapisz();
-
-                        if (!iSave)
+                        if (!dokument.Zapisz())
                         {
-                            zamowienieOdKlientaDane.WypiszBledy();
+                            dokument.WypiszBledy();
                             string errorMessage = Rozszerzenia.getBledy();
                             for (int jj = 0; jj < dane.Count; jj++)
                             {
-                                LogiZapisu LogiZapisu2 = new LogiZapisu
+                                LogiZapisu log = new LogiZapisu
                                 {
                                     LP = dane[jj].Lp,
                                     Komunikat = $" Błąd zapisu dokumentu: {errorMessage}"
                                 };
-                                LogiZapisu1.Add(LogiZapisu2);
+                                logi.Add(log);
                             }
                             // Every row of the group counts as skipped, including rows already
                             // logged as item errors.
@@ -289,12 +276,12 @@ namespace i_ImpDokExlNexo.Models
                         {
                             for (int jj = 0; jj < dane.Count; jj++)
                             {
-                                LogiZapisu LogiZapisu2 = new LogiZapisu
+                                LogiZapisu log = new LogiZapisu
                                 {
                                     LP = dane[jj].Lp,
-                                    Komunikat = $" Zapis dokumentu {zamowienieOdKlientaDane.Dane.NumerWewnetrzny.PelnaSygnatura} poprawny"
+                                    Komunikat = $" Zapis dokumentu {dokument.Dane.NumerWewnetrzny.PelnaSygnatura} poprawny"
                                 };
-                                LogiZapisu1.Add(LogiZapisu2);
+                                logi.Add(log);
                             }
                             // Every row of the group counts as loaded, including rows whose item
                             // could not be added.
@@ -305,15 +292,15 @@ namespace i_ImpDokExlNexo.Models
                     {
                         // No items or payments were added before this point. The group is rejected
                         // with the warning text.
-                        zamowienieOdKlientaDane.Dispose();
+                        dokument.Dispose();
                         for (int jj = 0; jj < dane.Count; jj++)
                         {
-                            LogiZapisu LogiZapisu2 = new LogiZapisu
+                            LogiZapisu log = new LogiZapisu
                             {
                                 LP = dane[jj].Lp,
                                 Komunikat = $" Błąd zapisu dokumentu: {bledyHeader}"
                             };
-                            LogiZapisu1.Add(LogiZapisu2);
+                            logi.Add(log);
                         }
                         iIlePominieto += dane.Count;
                     }
@@ -327,18 +314,18 @@ namespace i_ImpDokExlNexo.Models
                 // A critical failure logs every row and counts it as skipped.
                 for (int jj = 0; jj < dane.Count; jj++)
                 {
-                    LogiZapisu LogiZapisu2 = new LogiZapisu
+                    LogiZapisu log = new LogiZapisu
                     {
                         LP = dane[jj].Lp,
                         Komunikat = $" Błąd krytyczny zapisu dokumentu: {ex.Message}"
                     };
-                    LogiZapisu1.Add(LogiZapisu2);
+                    logi.Add(log);
                 }
                 iIlePominieto += dane.Count;
                 status(dane.Count);
             }
             // Logs are handed over on every path, including after a critical failure.
-            logiAktualizuj(LogiZapisu1);
+            logiAktualizuj(logi);
         }
     }
 }
