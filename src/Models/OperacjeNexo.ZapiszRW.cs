@@ -29,11 +29,11 @@ namespace i_ImpDokExlNexo.Models
                     PropertyClassAll daneNaglowka = dane[0];
                     if (!string.IsNullOrEmpty(daneNaglowka.Magazyn)) dokument.Dane.Magazyn = uchwyt.PodajObiektTypu<IMagazyny>().Znajdz(daneNaglowka.Magazyn).Dane;
                     if (!string.IsNullOrEmpty(daneNaglowka.DataWystawienia) && ZamienStringNaDataTime(daneNaglowka.DataWystawienia)) dokument.Dane.DataWydaniaWystawienia = Convert.ToDateTime(daneNaglowka.DataWystawienia);
-                    if (dodawajNowy == true)
+                    if (dodawajNowy)
                     {
 
                     }
-                    else if (wymuszaj == true)
+                    else if (wymuszaj)
                     {
                         // Used only when dodawajNowy is false. The number comes from the first
                         // row; a non-numeric value throws and goes to the outer catch.
@@ -41,10 +41,10 @@ namespace i_ImpDokExlNexo.Models
                     }
 
                     // I JESZCZE POZYCJE
-                    string num = dokument.SprawdzOstrzezeniaRezerwacji();
+                    string ostrzezenia = dokument.SprawdzOstrzezeniaRezerwacji();
                     // An empty result means the reservation raised no warning. Any other text
                     // aborts the document and becomes the error for every row.
-                    if (string.IsNullOrEmpty(num))
+                    if (string.IsNullOrEmpty(ostrzezenia))
                     {
                         if (!string.IsNullOrEmpty(daneNaglowka.Kategoria)) dokument.Dane.KategoriaDokumentu = ZnajdzKategorie(daneNaglowka.Kategoria);
                         if (!string.IsNullOrEmpty(daneNaglowka.Tytul)) dokument.Dane.Tytul = daneNaglowka.Tytul;
@@ -54,7 +54,7 @@ namespace i_ImpDokExlNexo.Models
 
                         for (int i = 0; i < dane.Count(); i++)
                         {
-                            PozycjaDokumentu dobaPozycja = null;
+                            PozycjaDokumentu pozycja = null;
                             try
                             {
                                 Asortyment asortyment = !string.IsNullOrEmpty(dane[i].Symbol) ?
@@ -73,26 +73,26 @@ namespace i_ImpDokExlNexo.Models
                                     asortyment = NexoHelperClass.Core.NexoHelperClass.Asortyment_Szukaj(dane[i].NazwaProduktu,
                                     NexoRozpoznajTowarPo.Nazwa);
 
-                                decimal iIlosc = ZamienStringNaDecimal(dane[i].Ilosc);
+                                decimal ilosc = ZamienStringNaDecimal(dane[i].Ilosc);
                                 // When JM is empty or not found, the item's sales unit is used
                                 // instead.
                                 JednostkaMiaryAsortymentu jmAsortymentu = !string.IsNullOrEmpty(dane[i].JM) ? ZnajdzJednostkeMiaryAsortymentu(dane[i].JM) : null;
                                 // dodaj konkretny asortyment lub usługę jednorazową
                                 if (asortyment != null)
                                 {
-                                    dobaPozycja = dokument.Pozycje.Dodaj(asortyment, iIlosc, (jmAsortymentu != null ? jmAsortymentu : asortyment.JednostkaSprzedazy));
+                                    pozycja = dokument.Pozycje.Dodaj(asortyment, ilosc, (jmAsortymentu != null ? jmAsortymentu : asortyment.JednostkaSprzedazy));
 
                                     //ustaw opis pozycji
-                                    if (!string.IsNullOrEmpty(dane[i].OpisPozycji)) dobaPozycja.Opis = dane[i].OpisPozycji;
+                                    if (!string.IsNullOrEmpty(dane[i].OpisPozycji)) pozycja.Opis = dane[i].OpisPozycji;
 
                                     // ustaw magazyn pozycji
-                                    if (!string.IsNullOrEmpty(dane[i].MagazynPozycji)) dobaPozycja.Magazyn = uchwyt.PodajObiektTypu<InsERT.Moria.ModelOrganizacyjny.IMagazyny>().Znajdz(dane[i].MagazynPozycji).Dane;
+                                    if (!string.IsNullOrEmpty(dane[i].MagazynPozycji)) pozycja.Magazyn = uchwyt.PodajObiektTypu<InsERT.Moria.ModelOrganizacyjny.IMagazyny>().Znajdz(dane[i].MagazynPozycji).Dane;
 
                                     // ceny: jeżeli są w Excelu, nadpisz domyślne ceny cennikowe
                                     // ustaw cenę netto
-                                    if (!string.IsNullOrEmpty(dane[i].CenaNetto)) dobaPozycja.Cena.NettoPoRabacie = ZamienStringNaDecimal(dane[i].CenaNetto);
+                                    if (!string.IsNullOrEmpty(dane[i].CenaNetto)) pozycja.Cena.NettoPoRabacie = ZamienStringNaDecimal(dane[i].CenaNetto);
                                     //ustaw cenę brutto
-                                    if (!string.IsNullOrEmpty(dane[i].CenaBrutto)) dobaPozycja.Cena.BruttoPoRabacie = ZamienStringNaDecimal(dane[i].CenaBrutto);
+                                    if (!string.IsNullOrEmpty(dane[i].CenaBrutto)) pozycja.Cena.BruttoPoRabacie = ZamienStringNaDecimal(dane[i].CenaBrutto);
 
                                     // Rabat procentowy
                                     if (!string.IsNullOrEmpty(dane[i].RabatProcentowy))
@@ -101,10 +101,10 @@ namespace i_ImpDokExlNexo.Models
                                         // Values above 1 are read as percents and values up to 1
                                         // as fractions: 15 becomes 0.15, and 0.15 stays 0.15.
                                         // Exactly 1 stays 1, which is a full discount.
-                                        dobaPozycja.Cena.RabatProcent = rabat > 1 ? rabat / 100 : rabat;
+                                        pozycja.Cena.RabatProcent = rabat > 1 ? rabat / 100 : rabat;
                                     }
                                     // Ustaw VAT
-                                    if (!string.IsNullOrEmpty(dane[i].StawkaVAT)) dobaPozycja.StawkaVat = ZnajdzStawkeVAT(dane[i].StawkaVAT);
+                                    if (!string.IsNullOrEmpty(dane[i].StawkaVAT)) pozycja.StawkaVat = ZnajdzStawkeVAT(dane[i].StawkaVAT);
                                     // SET KOD DOSTAWY
                                     if (!string.IsNullOrEmpty(dane[i].KodDostawy))
                                     {
@@ -113,23 +113,21 @@ namespace i_ImpDokExlNexo.Models
                                         // line matches, the row throws and is logged by the catch
                                         // below.
                                         IDokumentZRozbiciem dokZRozbiciem = dokument as IDokumentZRozbiciem;
-                                        IRozbiciePozycjiRozchodowe pozycjeRozbicia = dokZRozbiciem.RozpocznijRozbicie(dobaPozycja) as IRozbiciePozycjiRozchodowe;
-                                        List<IPozycjaRozbiciaRozchodowa> pozycje = pozycjeRozbicia.Pozycje.ToList();
+                                        IRozbiciePozycjiRozchodowe rozbicie = dokZRozbiciem.RozpocznijRozbicie(pozycja) as IRozbiciePozycjiRozchodowe;
+                                        List<IPozycjaRozbiciaRozchodowa> pozycje = rozbicie.Pozycje.ToList();
                                         for (int x = 0; x < pozycje.Count; x++)
                                         {
-                                            pozycjeRozbicia.Pozycje.ToList()[x].Ilosc = 0;
+                                            rozbicie.Pozycje.ToList()[x].Ilosc = 0;
                                         }
-                                        (pozycjeRozbicia.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[i].KodDostawy)).Ilosc = iIlosc;
-                                        pozycjeRozbicia.ZakonczRozbicie();
+                                        (rozbicie.Pozycje.Where(p => p.KodDostawy == dane[i].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[i].KodDostawy)).Ilosc = ilosc;
+                                        rozbicie.ZakonczRozbicie();
                                     }
                                 }
                                 else
                                 {
-                                    IPozycjeDokumentu aa = dokument.Pozycje;
                                     // Rows with no matched item become a one-off service. An empty
                                     // name falls back to a label built from the row's Lp.
-                                    string bb = string.IsNullOrEmpty(dane[i].NazwaProduktu) ? "Usługa jednorazowa dla pozycji " + dane[i].Lp + " z Excel" : dane[i].NazwaProduktu;
-                                    PozycjaDokumentu pozycjaUslugaJednorazowa2 = aa.DodajUslugeJednorazowa(bb, iIlosc, dane[i].JM, dane[i].OpisPozycji);
+                                    dokument.Pozycje.DodajUslugeJednorazowa(string.IsNullOrEmpty(dane[i].NazwaProduktu) ? "Usługa jednorazowa dla pozycji " + dane[i].Lp + " z Excel" : dane[i].NazwaProduktu, ilosc, dane[i].JM, dane[i].OpisPozycji);
                                 }
                             }
                             catch (Exception ex)
@@ -137,8 +135,8 @@ namespace i_ImpDokExlNexo.Models
                                 // A failing row is logged but does not stop later rows. The
                                 // document is still saved without it.
                                 // A position already added for this row is taken off again.
-                                if (dobaPozycja != null)
-                                    dokument.Pozycje.Usun(dobaPozycja);
+                                if (pozycja != null)
+                                    dokument.Pozycje.Usun(pozycja);
                                 var logErr = new LogiZapisu { LP = dane[i].Lp, Komunikat = string.Format(" Błąd dodawania asortymentu do pozycji: {0}", ex.Message) };
                                 logi.Add(logErr);
                             }
@@ -150,10 +148,10 @@ namespace i_ImpDokExlNexo.Models
                         if (!dokument.Zapisz())
                         {
                             Rozszerzenia.WypiszBledy(dokument);
-                            string btnErrors = Rozszerzenia.getBledy();
+                            string bledy = Rozszerzenia.getBledy();
                             for (int i=0;i<dane.Count;i++)
                             {
-                                var logiError = new LogiZapisu { LP = dane[i].Lp, Komunikat = string.Format(" Błąd zapisu dokumentu: {0}", btnErrors) };
+                                var logiError = new LogiZapisu { LP = dane[i].Lp, Komunikat = string.Format(" Błąd zapisu dokumentu: {0}", bledy) };
                                 logi.Add(logiError);
                             }
                             iIlePominieto += dane.Count;
@@ -174,7 +172,7 @@ namespace i_ImpDokExlNexo.Models
                         dokument.Dispose();
                         for (int i = 0; i < dane.Count; i++)
                         {
-                            var logBlad = new LogiZapisu { LP = dane[i].Lp, Komunikat = string.Format(" Błąd zapisu dokumentu: {0}", num) };
+                            var logBlad = new LogiZapisu { LP = dane[i].Lp, Komunikat = string.Format(" Błąd zapisu dokumentu: {0}", ostrzezenia) };
                             logi.Add(logBlad);
                         }
                         iIlePominieto += dane.Count;

@@ -65,7 +65,7 @@ namespace i_ImpDokExlNexo.Models
                             WZ.Dane.Podmiot = podmiot;
                         if (!String.IsNullOrEmpty(danewymagane.Nabywca) && ZnajdzPodmiot(danewymagane.Nabywca, out podmiot))
                         {
-                            WZ.Dane.RolaInnegoPodmiotu = (byte)0;
+                            WZ.Dane.RolaInnegoPodmiotu = 0;
                             WZ.Dane.NabywcaSprzedawca = podmiot;
                         }
                         if (!String.IsNullOrEmpty(danewymagane.Oryginal))
@@ -102,13 +102,13 @@ namespace i_ImpDokExlNexo.Models
                                 if (asortyment == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu)) asortyment = Asortyment_Szukaj(dane[i].NazwaProduktu, NexoRozpoznajTowarPo.Nazwa);
 
                                 var iloscTowaru = ZamienStringNaDecimal(dane[i].Ilosc);
-                                var hendlarJednostka = !string.IsNullOrEmpty(dane[i].JM) ? ZnajdzJednostkeMiaryAsortymentu(dane[i].JM) : null;
+                                var jm = !string.IsNullOrEmpty(dane[i].JM) ? ZnajdzJednostkeMiaryAsortymentu(dane[i].JM) : null;
                                 if (asortyment != null)
                                 {
 
                                     // The unit named in JM is used if found, otherwise the item's
                                     // sales unit.
-                                    pozycja = WZ.Pozycje.Dodaj(asortyment, iloscTowaru, hendlarJednostka != null ? (JednostkaMiaryAsortymentu)hendlarJednostka : asortyment.JednostkaSprzedazy);
+                                    pozycja = WZ.Pozycje.Dodaj(asortyment, iloscTowaru, jm != null ? jm : asortyment.JednostkaSprzedazy);
 
                                     if (!String.IsNullOrEmpty(dane[i].OpisPozycji))
                                         pozycja.Opis = dane[i].OpisPozycji;
@@ -153,7 +153,7 @@ namespace i_ImpDokExlNexo.Models
                                     // Goods that cannot be found become a one-off service line. It
                                     // is named after the product, or after the row's Lp when there
                                     // is no name.
-                                    var pozycjaUslugaJednorazowa = WZ.Pozycje.DodajUslugeJednorazowa(string.IsNullOrEmpty(dane[i].NazwaProduktu) ? "Usługa jednorazowa dla pozycji " + dane[i].Lp + " z Excel" : dane[i].NazwaProduktu, iloscTowaru, dane[i].JM, dane[i].OpisPozycji);
+                                    WZ.Pozycje.DodajUslugeJednorazowa(string.IsNullOrEmpty(dane[i].NazwaProduktu) ? "Usługa jednorazowa dla pozycji " + dane[i].Lp + " z Excel" : dane[i].NazwaProduktu, iloscTowaru, dane[i].JM, dane[i].OpisPozycji);
                                 }
                             }
                             catch (Exception wyjatek)
@@ -161,12 +161,12 @@ namespace i_ImpDokExlNexo.Models
                                 // A position already added for this row is taken off again.
                                 if (pozycja != null)
                                     WZ.Pozycje.Usun(pozycja);
-                                LogiZapisu log1 = new LogiZapisu()
+                                LogiZapisu log = new LogiZapisu()
                                 {
                                     LP = dane[i].Lp,
                                     Komunikat = $" Błąd dodawania asortymentu do pozycji: {wyjatek.Message}"
                                 };
-                                logi.Add(log1);
+                                logi.Add(log);
                                 continue;
                             }
                         }
@@ -180,7 +180,7 @@ namespace i_ImpDokExlNexo.Models
                             // The payment form is matched by name ignoring case. The first match
                             // wins.
                             var platnosc = uchwyt.PodajObiektTypu<IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == danewymagane.PlatneTeraz.ToLower()).FirstOrDefault();
-                            decimal kwota = new decimal();
+                            decimal kwota = 0;
                             try
                             {
                                 // An unparsable or empty amount leaves kwota at 0. The payment is
@@ -223,8 +223,7 @@ namespace i_ImpDokExlNexo.Models
 
                         if (string.IsNullOrEmpty(danewymagane.PlatneTeraz) && string.IsNullOrEmpty(danewymagane.Odroczone))
                         {
-                            var kasa = uchwyt.PodajObiektTypu<IFormyPlatnosci>();
-                            var platnosc = kasa.DaneDomyslne.GotowkaPLN;
+                            var platnosc = uchwyt.PodajObiektTypu<IFormyPlatnosci>().DaneDomyslne.GotowkaPLN;
                             WZ.Platnosci.DodajPlatnoscNatychmiastowa(platnosc);
                         }
                         if (!WZ.Zapisz())
@@ -235,12 +234,12 @@ namespace i_ImpDokExlNexo.Models
                             string komunikat = Rozszerzenia.getBledy();
                             for (var i = 0; i < dane.Count; i++)
                             {
-                                LogiZapisu log1 = new LogiZapisu()
+                                LogiZapisu log = new LogiZapisu()
                                 {
                                     LP = dane[i].Lp,
                                     Komunikat = $" Błąd zapisu dokumentu: {komunikat}"
                                 };
-                                logi.Add(log1);
+                                logi.Add(log);
                             }
                             // The whole row count is added, including rows that already failed
                             // inside the line loop.
@@ -250,12 +249,12 @@ namespace i_ImpDokExlNexo.Models
                         {
                             for (var i = 0; i < dane.Count; i++)
                             {
-                                LogiZapisu log1 = new LogiZapisu()
+                                LogiZapisu log = new LogiZapisu()
                                 {
                                     LP = dane[i].Lp,
                                     Komunikat = $" Zapis dokumentu {WZ.Dane.NumerWewnetrzny.PelnaSygnatura} poprawny"
                                 };
-                                logi.Add(log1);
+                                logi.Add(log);
                             }
 
                             // The whole row count is added, even when some rows only logged an
@@ -269,12 +268,12 @@ namespace i_ImpDokExlNexo.Models
                         WZ.Dispose();
                         for (var i = 0; i < dane.Count; i++)
                         {
-                            LogiZapisu log1 = new LogiZapisu()
+                            LogiZapisu log = new LogiZapisu()
                             {
                                 LP = dane[i].Lp,
                                 Komunikat = $" Błąd zapisu dokumentu: {ostrzezenia}"
                             };
-                            logi.Add(log1);
+                            logi.Add(log);
                         }
                         iIlePominieto = iIlePominieto + dane.Count;
                     }
@@ -287,12 +286,12 @@ namespace i_ImpDokExlNexo.Models
             {
                 for (var i = 0; i < dane.Count; i++)
                 {
-                    LogiZapisu log1 = new LogiZapisu()
+                    LogiZapisu log = new LogiZapisu()
                     {
                         LP = dane[i].Lp,
                         Komunikat = $" Błąd krytyczny zapisu dokumentu: {wyjatek.Message}"
                     };
-                    logi.Add(log1);
+                    logi.Add(log);
                 }
                 iIlePominieto = iIlePominieto + dane.Count;
                 status(dane.Count);

@@ -59,11 +59,11 @@ namespace i_ImpDokExlNexo.Models
                     if (dodawajNowy)
                     { }
                     else if (wymuszaj)
-                        ((IObiektNumerowany)Dokument).ZarezerwujNumer(Convert.ToInt32(daneDok.Numer));
+                        Dokument.ZarezerwujNumer(Convert.ToInt32(daneDok.Numer));
 
                     // Any reservation warning skips the whole document, and every row is logged
                     // with that warning.
-                    string ostrzezenia = ((IObiektNumerowany)Dokument).SprawdzOstrzezeniaRezerwacji();
+                    string ostrzezenia = Dokument.SprawdzOstrzezeniaRezerwacji();
 
                     if (string.IsNullOrEmpty(ostrzezenia))
                     {
@@ -162,27 +162,27 @@ namespace i_ImpDokExlNexo.Models
 
                                     if (!string.IsNullOrEmpty(dane[a].KodDostawy))
                                     {
-                                        IDokumentZRozbiciem docZoZRozbiciem = Dokument as IDokumentZRozbiciem;
-                                        IRozbiciePozycjiRozchodowe rozbi = docZoZRozbiciem.RozpocznijRozbicie(pozycja) as IRozbiciePozycjiRozchodowe;
-                                        var pozycje = rozbi.Pozycje.ToList();
+                                        IDokumentZRozbiciem dokumentZRozbiciem = Dokument as IDokumentZRozbiciem;
+                                        IRozbiciePozycjiRozchodowe rozbicie = dokumentZRozbiciem.RozpocznijRozbicie(pozycja) as IRozbiciePozycjiRozchodowe;
+                                        var pozycje = rozbicie.Pozycje.ToList();
                                         for (int b = 0; b < pozycje.Count; b++)
                                         {
-                                            rozbi.Pozycje.ToList()[b].Ilosc = 0;
+                                            rozbicie.Pozycje.ToList()[b].Ilosc = 0;
                                         }
 
                                         // Every lot quantity is zeroed first, so the row's whole
                                         // quantity lands on the one lot whose KodDostawy matches.
                                         // If no lot matches, the row throws and is logged for this
                                         // row only.
-                                        (rozbi.Pozycje.Where(p => p.KodDostawy == dane[a].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[a].KodDostawy)).Ilosc = ilosc;
+                                        (rozbicie.Pozycje.Where(p => p.KodDostawy == dane[a].KodDostawy).FirstOrDefault() ?? throw new Exception("Brak dostawy o kodzie " + dane[a].KodDostawy)).Ilosc = ilosc;
 
-                                        rozbi.ZakonczRozbicie();
+                                        rozbicie.ZakonczRozbicie();
                                     }
                                 }
                                 else
                                 {
 									// towar nie występuje w programie dodajemy jako usługę jednorazową
-                                    PozycjaDokumentu poz = Dokument.Pozycje.DodajUslugeJednorazowa(string.IsNullOrEmpty(dane[a].NazwaProduktu) ? "Usługa jednorazowa dla pozycji " + dane[a].Lp + " z Excel" : dane[a].NazwaProduktu, ilosc, dane[a].JM, dane[a].OpisPozycji);
+                                    Dokument.Pozycje.DodajUslugeJednorazowa(string.IsNullOrEmpty(dane[a].NazwaProduktu) ? "Usługa jednorazowa dla pozycji " + dane[a].Lp + " z Excel" : dane[a].NazwaProduktu, ilosc, dane[a].JM, dane[a].OpisPozycji);
                                 }
 
                             }
@@ -228,23 +228,23 @@ namespace i_ImpDokExlNexo.Models
                         if (!string.IsNullOrEmpty(daneDok.Odroczone))
                         {
                             var forma = sferaUchwyt.PodajObiektTypu<IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == daneDok.Odroczone.ToLower()).ToList().FirstOrDefault();
-                            var vat = Dokument.Dane.Pozycje.GroupBy(x => x.StawkaVat);
+                            var grupyVat = Dokument.Dane.Pozycje.GroupBy(x => x.StawkaVat);
 
                             // Each VAT group is rounded on its own, to even at midpoints. Groups
                             // of 10.015 and 10.015 give 10.02 + 10.02 = 20.04, while the unrounded
                             // total would round to 20.03.
-                            var wartosci = vat.Select(grupa =>
+                            var wartosci = grupyVat.Select(grupa =>
                             {
                                 var nettoLacznie = grupa.Sum(pozycja => pozycja.Wartosc.NettoPoRabacie);
                                 var kwotaVat = nettoLacznie * grupa.Key.Stawka;
                                 return Math.Round(nettoLacznie + kwotaVat, 2);
                             });
 
-                            var sumaAplikacji = wartosci.Sum();
+                            var kwotaOdroczona = wartosci.Sum();
                             // No deferred payment for an unknown form, as for the immediate one. It
                             // pays what the immediate payment leaves to pay.
                             if (forma != null)
-                                Dokument.Platnosci.DodajPlatnoscOdroczona(forma, sumaAplikacji - zaplaconoTeraz);
+                                Dokument.Platnosci.DodajPlatnoscOdroczona(forma, kwotaOdroczona - zaplaconoTeraz);
 
                         }
 
@@ -259,14 +259,14 @@ namespace i_ImpDokExlNexo.Models
 
                         // On failure the same error text is logged for every row and all rows
                         // count as skipped.
-                        if (!((IObiektBiznesowy)Dokument).Zapisz())
+                        if (!Dokument.Zapisz())
                         {
-                            Rozszerzenia.WypiszBledy(((IObiektBiznesowy)Dokument));
-                            string bledy1 = Rozszerzenia.getBledy();
+                            Rozszerzenia.WypiszBledy(Dokument);
+                            string bledy = Rozszerzenia.getBledy();
 
                             for (int a = 0; a < dane.Count; a++)
                             {
-                                LogiZapisu logZapisu = new LogiZapisu() { LP = dane[a].Lp, Komunikat = $" Błąd zapisu dokumentu: {bledy1}" };
+                                LogiZapisu logZapisu = new LogiZapisu() { LP = dane[a].Lp, Komunikat = $" Błąd zapisu dokumentu: {bledy}" };
                                 logi.Add(logZapisu);
 
                             }
@@ -295,7 +295,7 @@ namespace i_ImpDokExlNexo.Models
                     }
                     else
                     {
-                        ((IDisposable)Dokument).Dispose();
+                        Dokument.Dispose();
 
                         for (int a = 0; a < dane.Count; a++)
                         {
