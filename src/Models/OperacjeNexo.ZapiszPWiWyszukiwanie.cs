@@ -77,24 +77,24 @@ namespace i_ImpDokExlNexo.Models
                             PozycjaDokumentu poz = null;
                             try
                             {
-                                Asortyment TowarEnova = null;
-                                if (!string.IsNullOrEmpty(dane[i].Symbol)) TowarEnova = dane[i].Symbol.Asortyment_Szukaj(NexoRozpoznajTowarPo.Symbol);
+                                Asortyment asortyment = null;
+                                if (!string.IsNullOrEmpty(dane[i].Symbol)) asortyment = dane[i].Symbol.Asortyment_Szukaj(NexoRozpoznajTowarPo.Symbol);
                                 // If the Symbol lookup fails, supplier symbol, barcode and name are
                                 // tried in that order, each one that is filled, until one finds the
                                 // product.
-                                if (TowarEnova == null && !string.IsNullOrEmpty(dane[i].SymbolUDostawcy)) TowarEnova = dane[i].SymbolUDostawcy.Asortyment_Szukaj(NexoRozpoznajTowarPo.SymbolDostawcy);
-                                if (TowarEnova == null && !string.IsNullOrEmpty(dane[i].KodKreskowy)) TowarEnova = dane[i].KodKreskowy.Asortyment_Szukaj(NexoRozpoznajTowarPo.KodKreskowy);
-                                if (TowarEnova == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu)) TowarEnova = dane[i].NazwaProduktu.Asortyment_Szukaj(NexoRozpoznajTowarPo.Nazwa);
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].SymbolUDostawcy)) asortyment = dane[i].SymbolUDostawcy.Asortyment_Szukaj(NexoRozpoznajTowarPo.SymbolDostawcy);
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].KodKreskowy)) asortyment = dane[i].KodKreskowy.Asortyment_Szukaj(NexoRozpoznajTowarPo.KodKreskowy);
+                                if (asortyment == null && !string.IsNullOrEmpty(dane[i].NazwaProduktu)) asortyment = dane[i].NazwaProduktu.Asortyment_Szukaj(NexoRozpoznajTowarPo.Nazwa);
                                 decimal ilosc = dane[i].Ilosc.ZamienStringNaDecimal();
                                 // An empty JM column gives null here rather than the "szt"
                                 // default, because the lookup is never called.
                                 JednostkaMiaryAsortymentu jedn = !string.IsNullOrEmpty(dane[i].JM) ? dane[i].JM.ZnajdzJednostkeMiaryAsortymentu() : null;
 
-                                if (TowarEnova != null)
+                                if (asortyment != null)
                                 {
                                     // The unit falls back to the product's sales unit when the JM
                                     // column is empty or its lookup returns null.
-                                    poz = dokument.Pozycje.Dodaj(TowarEnova, ilosc, jedn != null ? jedn : TowarEnova.JednostkaSprzedazy);
+                                    poz = dokument.Pozycje.Dodaj(asortyment, ilosc, jedn != null ? jedn : asortyment.JednostkaSprzedazy);
                                     if (!string.IsNullOrEmpty(dane[i].OpisPozycji))
                                         poz.Opis = dane[i].OpisPozycji;
                                     if (!string.IsNullOrEmpty(dane[i].MagazynPozycji))
@@ -122,8 +122,8 @@ namespace i_ImpDokExlNexo.Models
                                     // that the line is taken from that one delivery only.
                                     if (!string.IsNullOrEmpty(dane[i].KodDostawy))
                                     {
-                                        var helper = (IDokumentZRozbiciem)dokument;
-                                        var rozbicie = helper.RozpocznijRozbicie(poz) as IRozbiciePozycjiRozchodowe;
+                                        var dokumentZRozbiciem = (IDokumentZRozbiciem)dokument;
+                                        var rozbicie = dokumentZRozbiciem.RozpocznijRozbicie(poz) as IRozbiciePozycjiRozchodowe;
                                         var pozycjeRoz = rozbicie.Pozycje.ToList();
                                         for (int j = 0; j < pozycjeRoz.Count; j++)
                                         {
@@ -158,10 +158,10 @@ namespace i_ImpDokExlNexo.Models
                             dokument.WypiszBledy();
                             // The error text is built by WypiszBledy just before, so these two
                             // calls must stay in this order.
-                            string b = Rozszerzenia.getBledy();
+                            string bledy = Rozszerzenia.getBledy();
                             for (int i = 0; i < dane.Count; i++)
                             {
-                                LogiZapisu x = new LogiZapisu { LP = dane[i].Lp, Komunikat = $"\u00A0\u200C Błąd zapisu dokumentu: {b}" };
+                                LogiZapisu x = new LogiZapisu { LP = dane[i].Lp, Komunikat = $"\u00A0\u200C Błąd zapisu dokumentu: {bledy}" };
                                 log.Add(x);
                             }
                             iIlePominieto += dane.Count;
@@ -271,8 +271,8 @@ namespace i_ImpDokExlNexo.Models
             {
                 // This matches on symbol or name and takes the first hit in list order. Null comes
                 // back if any step throws.
-                var n = NexoHelperClass.Core.NexoHelperClass.Sfera.PodajObiektTypu<ITransakcjeHandlowe>().Dane.Wszystkie().ToList().Where(x => x.Symbol == symbol || x.Nazwa == symbol).FirstOrDefault();
-                th = NexoHelperClass.Core.NexoHelperClass.Sfera.PodajObiektTypu<ITransakcjeHandlowe>().Znajdz(n).Dane;
+                var transakcja = NexoHelperClass.Core.NexoHelperClass.Sfera.PodajObiektTypu<ITransakcjeHandlowe>().Dane.Wszystkie().ToList().Where(x => x.Symbol == symbol || x.Nazwa == symbol).FirstOrDefault();
+                th = NexoHelperClass.Core.NexoHelperClass.Sfera.PodajObiektTypu<ITransakcjeHandlowe>().Znajdz(transakcja).Dane;
             }
             catch
             {
@@ -418,13 +418,13 @@ namespace i_ImpDokExlNexo.Models
                 for (int i = 0; i < listaLP.Count; i++)
                 {
                     List<LogiZapisu> listaDlaLp = log.Where(x => x.LP == listaLP[i]).ToList();
-                    string srednik = "";
+                    string wpis = "";
                     for (int j = 0; j < listaDlaLp.Count; j++)
                     {
-                        if (j == 0) srednik = $"Numer linii {listaDlaLp[j].LP}. {listaDlaLp[j].Komunikat}. \n";
-                        else srednik += $"{listaDlaLp[j].Komunikat}. \n";
+                        if (j == 0) wpis = $"Numer linii {listaDlaLp[j].LP}. {listaDlaLp[j].Komunikat}. \n";
+                        else wpis += $"{listaDlaLp[j].Komunikat}. \n";
                     }
-                    komunikat += srednik;
+                    komunikat += wpis;
                 }
             }
             catch { }

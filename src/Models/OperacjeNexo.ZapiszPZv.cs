@@ -7,11 +7,9 @@ using InsERT.Moria.Numeracja;
 using InsERT.Moria.Sfera;
 using NexoHelperClass.Core;
 using i_ImpDokExlNexo.ViewModel;
-using InsERT.Moria.Asortymenty;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using InsERT.Moria.Dokumenty.Logistyka;
 using static i_ImpDokExlNexo.ViewModel.PageChooseFileExcel_ViewModel;
 using System.Data;
 using Newtonsoft.Json;
@@ -50,8 +48,8 @@ namespace i_ImpDokExlNexo.Models
                      }
                      // Any reservation warning stops the save. Every row is then logged with that
                      // warning and counted as skipped.
-                     string result = przyjecieZewnetrzne.SprawdzOstrzezeniaRezerwacji();
-                     if (string.IsNullOrEmpty(result))
+                     string ostrzezenia = przyjecieZewnetrzne.SprawdzOstrzezeniaRezerwacji();
+                     if (string.IsNullOrEmpty(ostrzezenia))
                      {
                         Podmiot kontrahent = null;
                         if (!string.IsNullOrEmpty(dane[0].Sprzedawca))
@@ -128,8 +126,8 @@ namespace i_ImpDokExlNexo.Models
                                         pozycja.StawkaVat = ZnajdzStawkeVAT(dane[i].StawkaVAT);
                                     if (!string.IsNullOrEmpty(dane[i].KodDostawy))
                                     {
-                                        var dokRozbi = (IDokumentZRozbiciem)przyjecieZewnetrzne;
-                                        var rozbicie = dokRozbi.RozpocznijRozbicie(pozycja) as IRozbiciePozycjiRozchodowe;
+                                        var dokumentZRozbiciem = (IDokumentZRozbiciem)przyjecieZewnetrzne;
+                                        var rozbicie = dokumentZRozbiciem.RozpocznijRozbicie(pozycja) as IRozbiciePozycjiRozchodowe;
                                         var pozRozbicia = rozbicie.Pozycje.ToList();
                                         // Every split quantity is zeroed first so that the whole
                                         // row quantity can be put on the single delivery whose
@@ -165,11 +163,10 @@ namespace i_ImpDokExlNexo.Models
                         decimal zaplaconoTeraz = 0;
                         if (!string.IsNullOrEmpty(dane[0].PlatneTeraz))
                         {
-                            var kasa = uchwyt.PodajObiektTypu<IFormyPlatnosci>();
                             // Payment forms are matched by name, ignoring case. When none matches,
                             // no immediate payment is added.
-                            var formaPlatnosci = kasa.Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == dane[0].PlatneTeraz.ToLower()).FirstOrDefault();
-                            decimal kwotaPlatne = default(decimal);
+                            var formaPlatnosci = uchwyt.PodajObiektTypu<IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == dane[0].PlatneTeraz.ToLower()).FirstOrDefault();
+                            decimal kwotaPlatne = 0;
                             try
                             {
                                 // An unreadable amount leaves 0, which adds the payment without an
@@ -187,8 +184,7 @@ namespace i_ImpDokExlNexo.Models
                         }
                         if (!string.IsNullOrEmpty(dane[0].Odroczone))
                         {
-                            var kasa = uchwyt.PodajObiektTypu<IFormyPlatnosci>();
-                            var formaPlatnosci = kasa.Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == dane[0].Odroczone.ToLower()).FirstOrDefault();
+                            var formaPlatnosci = uchwyt.PodajObiektTypu<IFormyPlatnosci>().Dane.Wszystkie().ToList().Where(x => x.Nazwa.ToLower() == dane[0].Odroczone.ToLower()).FirstOrDefault();
 
                             var grupyWgStawek = przyjecieZewnetrzne.Dane.Pozycje.GroupBy(x => x.StawkaVat);
 
@@ -196,7 +192,7 @@ namespace i_ImpDokExlNexo.Models
                             // then summed. For example, net 150 at 0.23 gives 184.50 and net 10.01
                             // at 0.08 gives 10.8108, rounded to 10.81, so the total is 195.31. The
                             // rate is multiplied directly, so Stawka is used as a fraction.
-                            decimal sumaByRate = grupyWgStawek.Sum(grupa =>
+                            decimal kwotaOdroczona = grupyWgStawek.Sum(grupa =>
                             {
                                 decimal sumaNettoPoRabacie = grupa.Sum(pozycja => pozycja.Wartosc.NettoPoRabacie);
                                 decimal podatek = sumaNettoPoRabacie * grupa.Key.Stawka; // Kalkulacja podatku
@@ -205,7 +201,7 @@ namespace i_ImpDokExlNexo.Models
                             // No deferred payment for an unknown form, as for the immediate one. It
                             // pays what the immediate payment leaves to pay.
                             if (formaPlatnosci != null)
-                                przyjecieZewnetrzne.Platnosci.DodajPlatnoscOdroczona(formaPlatnosci, sumaByRate - zaplaconoTeraz);
+                                przyjecieZewnetrzne.Platnosci.DodajPlatnoscOdroczona(formaPlatnosci, kwotaOdroczona - zaplaconoTeraz);
                         }
                         // When neither payment column is filled, an immediate payment in the
                         // default PLN cash form is added.
@@ -220,13 +216,13 @@ namespace i_ImpDokExlNexo.Models
                         if (!przyjecieZewnetrzne.Zapisz())
                         {
                             przyjecieZewnetrzne.WypiszBledy();
-                            string wynikStr=Rozszerzenia.getBledy();
+                            string bledy=Rozszerzenia.getBledy();
                             for (int i = 0; i < dane.Count; i++)
                             {
                                 LogiZapisu blad = new LogiZapisu()
                                 {
                                     LP = dane[i].Lp,
-                                    Komunikat = string.Format(" Błąd zapisu dokumentu: {0}", wynikStr)
+                                    Komunikat = string.Format(" Błąd zapisu dokumentu: {0}", bledy)
                                 };
                                 logi.Add(blad);
                             }
@@ -256,7 +252,7 @@ namespace i_ImpDokExlNexo.Models
                             LogiZapisu blad = new LogiZapisu()
                             {
                                 LP = dane[i].Lp,
-                                Komunikat = string.Format(" Błąd zapisu dokumentu: {0}", result)
+                                Komunikat = string.Format(" Błąd zapisu dokumentu: {0}", ostrzezenia)
                             };
                             logi.Add(blad);
                         }
