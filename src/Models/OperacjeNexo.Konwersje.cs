@@ -167,7 +167,7 @@ namespace i_ImpDokExlNexo.Models
         /// </summary>
         private static List<int> ListaDodanychGTU(int wartosc)
         {
-            List<int> liczba = new List<int>();
+            List<int> flagi = new List<int>();
             try
             {
                 int j = 4096;
@@ -177,7 +177,7 @@ namespace i_ImpDokExlNexo.Models
                     // j, so each power is taken at most once.
                     if (wartosc >= j)
                     {
-                        liczba.Add(j);
+                        flagi.Add(j);
                         wartosc = wartosc - j;
                     }
                     // Integer halving runs 4096, 2048, ... 2, 1, and then 0 ends the loop.
@@ -188,7 +188,7 @@ namespace i_ImpDokExlNexo.Models
             {
 
             }
-            return liczba;
+            return flagi;
         }
 
         /// <summary>

@@ -287,112 +287,112 @@ namespace i_ImpDokExlNexo.Models
             // the sales mapping. Text that matches no branch gets the final default, an order without
             // reservation.
             status = status.ToLower();
-            StatusDokumentu rodzajeDokumentu = null;
+            StatusDokumentu statusDokumentu = null;
             try
             {
                 var domyslne = NexoHelperClass.Core.NexoHelperClass.Sfera.PodajObiektTypu<IStatusyDokumentow>().DaneDomyslne;
-                if (status == "a" || status.Contains("anulowane")) rodzajeDokumentu = domyslne.ZamowienieOdKlienta_Anulowane;
-                else if (status == "b" || status == "bez rezerwacji" || status.Contains("bezrezerwacji") || status.Contains("rezerawacja")) rodzajeDokumentu = domyslne.ZamowienieOdKlienta_BezRezerwacji;
-                else if (status == "c" || status.Contains("czesciowa rezerwacja") || status.Contains("częściowa rezerwacja")) rodzajeDokumentu = domyslne.ZamowienieOdKlienta_CzesciowaRezerwacjaDostawy;
-                else if (status == "s" || status.Contains("rezerwacja stanu") || status.Contains("rezerwacjastanu")) rodzajeDokumentu = domyslne.ZamowienieOdKlienta_RezerwacjaStanu;
-                else if (status == "r" || status.Contains("pelna rezerwacja") || status.Contains("rezerwacja")) rodzajeDokumentu = domyslne.ZamowienieOdKlienta_RezerwacjaDostawy;
-                else if (status == "z" || status.Contains("zrealizowane") || status.Contains("zrealizowane")) rodzajeDokumentu = domyslne.ZamowienieOdKlienta_Zamkniete;
-                else rodzajeDokumentu = domyslne.ZamowienieOdKlienta_BezRezerwacji;
+                if (status == "a" || status.Contains("anulowane")) statusDokumentu = domyslne.ZamowienieOdKlienta_Anulowane;
+                else if (status == "b" || status == "bez rezerwacji" || status.Contains("bezrezerwacji") || status.Contains("rezerawacja")) statusDokumentu = domyslne.ZamowienieOdKlienta_BezRezerwacji;
+                else if (status == "c" || status.Contains("czesciowa rezerwacja") || status.Contains("częściowa rezerwacja")) statusDokumentu = domyslne.ZamowienieOdKlienta_CzesciowaRezerwacjaDostawy;
+                else if (status == "s" || status.Contains("rezerwacja stanu") || status.Contains("rezerwacjastanu")) statusDokumentu = domyslne.ZamowienieOdKlienta_RezerwacjaStanu;
+                else if (status == "r" || status.Contains("pelna rezerwacja") || status.Contains("rezerwacja")) statusDokumentu = domyslne.ZamowienieOdKlienta_RezerwacjaDostawy;
+                else if (status == "z" || status.Contains("zrealizowane") || status.Contains("zrealizowane")) statusDokumentu = domyslne.ZamowienieOdKlienta_Zamkniete;
+                else statusDokumentu = domyslne.ZamowienieOdKlienta_BezRezerwacji;
             }
             catch { }
-            return rodzajeDokumentu;
+            return statusDokumentu;
         }
         static StatusDokumentu ZnajdzStatusDokumentuSprzedazyOld(this string status)
         {
             // Lowering is outside the try, so null input throws. Any text containing "bez" matches
             // the first branch before the later ones are checked.
             status = status.ToLower();
-            StatusDokumentu rodzajeDokumentu = null;
+            StatusDokumentu statusDokumentu = null;
             try
             {
                 var domyslne = NexoHelperClass.Core.NexoHelperClass.Sfera.PodajObiektTypu<IStatusyDokumentow>().DaneDomyslne;
-                if (status == "b" || status.Contains("bezwydania") || status.Contains("bez") || status.Contains("blokada")) rodzajeDokumentu = domyslne.Sprzedaz_BezWydania;
-                else if (status == "c" || status == "cr" || status.Contains("czesciowarezerwacja") || status.Contains("częściowarezerwacja")) rodzajeDokumentu = domyslne.Sprzedaz_CzesciowaRezerwacjaDostawy;
-                else if (status == "n" || status.Contains("niepelne") || status.Contains("niepełne")) rodzajeDokumentu = domyslne.Sprzedaz_NiepelneWydanie;
-                else if (status == "r" || status.Contains("rezerwowanie") || status.Contains("rezerwowane")) rodzajeDokumentu = domyslne.Sprzedaz_RezerwowaneDostawy;
-                else if (status == "u" || status.Contains("uniewazniona") || status.Contains("unieważniona")) rodzajeDokumentu = domyslne.Sprzedaz_Uniewazniona;
-                else if (status == "w" || status.Contains("wydano") || status.Contains("wykonano")) rodzajeDokumentu = domyslne.Sprzedaz_WydanoWykonano;
-                else if (status == "o" || status.Contains("odlozone") || status.Contains("odłożone")) rodzajeDokumentu = domyslne.Sprzedaz_OdlozoneWykonanie;
-                else rodzajeDokumentu = domyslne.Sprzedaz_OdlozoneWykonanie;
+                if (status == "b" || status.Contains("bezwydania") || status.Contains("bez") || status.Contains("blokada")) statusDokumentu = domyslne.Sprzedaz_BezWydania;
+                else if (status == "c" || status == "cr" || status.Contains("czesciowarezerwacja") || status.Contains("częściowarezerwacja")) statusDokumentu = domyslne.Sprzedaz_CzesciowaRezerwacjaDostawy;
+                else if (status == "n" || status.Contains("niepelne") || status.Contains("niepełne")) statusDokumentu = domyslne.Sprzedaz_NiepelneWydanie;
+                else if (status == "r" || status.Contains("rezerwowanie") || status.Contains("rezerwowane")) statusDokumentu = domyslne.Sprzedaz_RezerwowaneDostawy;
+                else if (status == "u" || status.Contains("uniewazniona") || status.Contains("unieważniona")) statusDokumentu = domyslne.Sprzedaz_Uniewazniona;
+                else if (status == "w" || status.Contains("wydano") || status.Contains("wykonano")) statusDokumentu = domyslne.Sprzedaz_WydanoWykonano;
+                else if (status == "o" || status.Contains("odlozone") || status.Contains("odłożone")) statusDokumentu = domyslne.Sprzedaz_OdlozoneWykonanie;
+                else statusDokumentu = domyslne.Sprzedaz_OdlozoneWykonanie;
             }
             catch { }
-            return rodzajeDokumentu;
+            return statusDokumentu;
         }
         static StatusDokumentu ZnajdzStatusDokumentuZlecenia(this string status)
         {
             // Lowering is outside the try, so null input throws. "do realizacji" is tested before
             // "realizowane", so it keeps its own status.
             status = status.ToLower();
-            StatusDokumentu rodzajeDokumentu = null;
+            StatusDokumentu statusDokumentu = null;
             try
             {
                 var domyslne = NexoHelperClass.Core.NexoHelperClass.Sfera.PodajObiektTypu<IStatusyDokumentow>().DaneDomyslne;
-                if (status == "d" || status.Contains("do realizacji")) rodzajeDokumentu = domyslne.ZlecenieProdukcyjne_DoRealizacji;
-                else if (status == "z" || status == "zrealizowane" || status.Contains("realizowane")) rodzajeDokumentu = domyslne.ZlecenieProdukcyjne_PrzyjetyTowar;
-                else if (status == "a" || status.Contains("anulowane")) rodzajeDokumentu = domyslne.ZlecenieProdukcyjne_Uniewazniony;
-                else rodzajeDokumentu = domyslne.ZlecenieProdukcyjne_WydanyTowar;
+                if (status == "d" || status.Contains("do realizacji")) statusDokumentu = domyslne.ZlecenieProdukcyjne_DoRealizacji;
+                else if (status == "z" || status == "zrealizowane" || status.Contains("realizowane")) statusDokumentu = domyslne.ZlecenieProdukcyjne_PrzyjetyTowar;
+                else if (status == "a" || status.Contains("anulowane")) statusDokumentu = domyslne.ZlecenieProdukcyjne_Uniewazniony;
+                else statusDokumentu = domyslne.ZlecenieProdukcyjne_WydanyTowar;
             }
             catch { }
-            return rodzajeDokumentu;
+            return statusDokumentu;
         }
         static StatusDokumentu ZnajdzStatusDokumentuSprzedazy(this string status)
         {
             // Lowering is outside the try, so null input throws. The partial checks come before
             // "rezerwacja", so "częściowa rezerwacja" maps to partial reservation and not full.
             status = status.ToLower();
-            StatusDokumentu rodzajeDokumentu = null;
+            StatusDokumentu statusDokumentu = null;
             try
             {
                 var domyslne = NexoHelperClass.Core.NexoHelperClass.Sfera.PodajObiektTypu<IStatusyDokumentow>().DaneDomyslne;
-                if (status == "b" || status.Contains("blokada")) rodzajeDokumentu = domyslne.Sprzedaz_BezWydania;
-                else if (status == "c" || status == "czesciowa" || status.Contains("częściowa") || status.Contains("częściowarezerwacja")) rodzajeDokumentu = domyslne.Sprzedaz_CzesciowaRezerwacjaDostawy;
-                else if (status == "r" || status.Contains("pelna rezerwacja") || status.Contains("rezerwacja")) rodzajeDokumentu = domyslne.Sprzedaz_RezerwowaneDostawy;
-                else if (status == "w" || status.Contains("wydany") || status.Contains("wykonane")) rodzajeDokumentu = domyslne.Sprzedaz_WydanoWykonano;
-                else if (status == "o" || status.Contains("odlozone") || status.Contains("odłożone")) rodzajeDokumentu = domyslne.Sprzedaz_OdlozoneWykonanie;
-                else rodzajeDokumentu = domyslne.Sprzedaz_OdlozoneWykonanie;
+                if (status == "b" || status.Contains("blokada")) statusDokumentu = domyslne.Sprzedaz_BezWydania;
+                else if (status == "c" || status == "czesciowa" || status.Contains("częściowa") || status.Contains("częściowarezerwacja")) statusDokumentu = domyslne.Sprzedaz_CzesciowaRezerwacjaDostawy;
+                else if (status == "r" || status.Contains("pelna rezerwacja") || status.Contains("rezerwacja")) statusDokumentu = domyslne.Sprzedaz_RezerwowaneDostawy;
+                else if (status == "w" || status.Contains("wydany") || status.Contains("wykonane")) statusDokumentu = domyslne.Sprzedaz_WydanoWykonano;
+                else if (status == "o" || status.Contains("odlozone") || status.Contains("odłożone")) statusDokumentu = domyslne.Sprzedaz_OdlozoneWykonanie;
+                else statusDokumentu = domyslne.Sprzedaz_OdlozoneWykonanie;
             }
             catch { }
-            return rodzajeDokumentu;
+            return statusDokumentu;
         }
         static StatusDokumentu ZnajdzStatusDokumentuWydania(this string status)
         {
             // Lowering is outside the try, so null input throws. Partial is tested before
             // "rezerwacja" for the same reason as in the sales mapping.
             status = status.ToLower();
-            StatusDokumentu rodzajeDokumentu = null;
+            StatusDokumentu statusDokumentu = null;
             try
             {
                 var domyslne = NexoHelperClass.Core.NexoHelperClass.Sfera.PodajObiektTypu<IStatusyDokumentow>().DaneDomyslne;
-                if (status == "c" || status == "czesciowa" || status.Contains("częściowa") || status.Contains("częściowarezerwacja")) rodzajeDokumentu = domyslne.WydanieMiedzymagazynowe_CzescioweRezerwowanieDostawy;
-                else if (status == "r" || status.Contains("pelna rezerwacja") || status.Contains("rezerwacja")) rodzajeDokumentu = domyslne.WydanieMiedzymagazynowe_RezerwowanieDostawy;
-                else if (status == "w" || status.Contains("wydany") || status.Contains("wykonane")) rodzajeDokumentu = domyslne.WydanieMiedzymagazynowe_WydanoTowar;
-                else if (status == "o" || status.Contains("odlozone") || status.Contains("odłożone")) rodzajeDokumentu = domyslne.WydanieMiedzymagazynowe_Odlozone;
-                else rodzajeDokumentu = domyslne.WydanieMiedzymagazynowe_Odlozone;
+                if (status == "c" || status == "czesciowa" || status.Contains("częściowa") || status.Contains("częściowarezerwacja")) statusDokumentu = domyslne.WydanieMiedzymagazynowe_CzescioweRezerwowanieDostawy;
+                else if (status == "r" || status.Contains("pelna rezerwacja") || status.Contains("rezerwacja")) statusDokumentu = domyslne.WydanieMiedzymagazynowe_RezerwowanieDostawy;
+                else if (status == "w" || status.Contains("wydany") || status.Contains("wykonane")) statusDokumentu = domyslne.WydanieMiedzymagazynowe_WydanoTowar;
+                else if (status == "o" || status.Contains("odlozone") || status.Contains("odłożone")) statusDokumentu = domyslne.WydanieMiedzymagazynowe_Odlozone;
+                else statusDokumentu = domyslne.WydanieMiedzymagazynowe_Odlozone;
             }
             catch { }
-            return rodzajeDokumentu;
+            return statusDokumentu;
         }
         static StatusDokumentu ZnajdzStatusDokumentuZakupu(this string status)
         {
             // Lowering is outside the try, so null input throws. Unmatched text falls to the final
             // default, a purchase with postponed receipt.
             status = status.ToLower();
-            StatusDokumentu rodzajeDokumentu = null;
+            StatusDokumentu statusDokumentu = null;
             try
             {
                 var domyslne = NexoHelperClass.Core.NexoHelperClass.Sfera.PodajObiektTypu<IStatusyDokumentow>().DaneDomyslne;
-                if (status == "b" || status.Contains("blokada")) rodzajeDokumentu = domyslne.Zakup_BezPrzyjecia;
-                else if (status == "p" || status.Contains("przyjety") || status.Contains("przyjęty")) rodzajeDokumentu = domyslne.Zakup_PrzyjetoOdebrano;
-                else if (status == "o" || status.Contains("odłożenie") || status.Contains("odlozenie")) rodzajeDokumentu = domyslne.Zakup_OdlozoneOdebranie;
-                else rodzajeDokumentu = domyslne.Zakup_OdlozoneOdebranie;
+                if (status == "b" || status.Contains("blokada")) statusDokumentu = domyslne.Zakup_BezPrzyjecia;
+                else if (status == "p" || status.Contains("przyjety") || status.Contains("przyjęty")) statusDokumentu = domyslne.Zakup_PrzyjetoOdebrano;
+                else if (status == "o" || status.Contains("odłożenie") || status.Contains("odlozenie")) statusDokumentu = domyslne.Zakup_OdlozoneOdebranie;
+                else statusDokumentu = domyslne.Zakup_OdlozoneOdebranie;
             }
             catch { }
-            return rodzajeDokumentu;
+            return statusDokumentu;
         }
         static KategoriaDokumentu ZnajdzKategorie(this string nazwa)
         {
