@@ -415,7 +415,7 @@ namespace i_ImpDokExlNexo.ViewModel
             }
             catch (Exception ex)
             {
-                MessageBoxResult res = MessageBox.Show("Błąd odczytu pliku Excel:\n\n" + ex.Message, "Błąd odczytu pliku Excel", MessageBoxButton.OK, MessageBoxImage.Warning);
+                MessageBox.Show("Błąd odczytu pliku Excel:\n\n" + ex.Message, "Błąd odczytu pliku Excel", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
 
         }
@@ -577,17 +577,17 @@ namespace i_ImpDokExlNexo.ViewModel
                     comSQL.CommandType = CommandType.StoredProcedure;
                     comSQL.Connection = Properties.Settings.Default.sSqlConn;
                     comSQL.CommandText = "[__i-sys_Pobierz_Parametr]";
-                    SqlParameter PPNarwa_App = new SqlParameter();
-                    PPNarwa_App.ParameterName = "@nazwa_app";
-                    PPNarwa_App.SqlDbType = SqlDbType.NVarChar;
-                    PPNarwa_App.Value = Properties.Settings.Default.Nazwa;
-                    comSQL.Parameters.Add(PPNarwa_App);
+                    SqlParameter PPNazwa_App = new SqlParameter();
+                    PPNazwa_App.ParameterName = "@nazwa_app";
+                    PPNazwa_App.SqlDbType = SqlDbType.NVarChar;
+                    PPNazwa_App.Value = Properties.Settings.Default.Nazwa;
+                    comSQL.Parameters.Add(PPNazwa_App);
 
-                    SqlParameter PPNarwa_Profilu = new SqlParameter();
-                    PPNarwa_Profilu.ParameterName = "@nazwa_profilu";
-                    PPNarwa_Profilu.SqlDbType = SqlDbType.NVarChar;
-                    PPNarwa_Profilu.Value = nazwa_profilu;
-                    comSQL.Parameters.Add(PPNarwa_Profilu);
+                    SqlParameter PPNazwa_Profilu = new SqlParameter();
+                    PPNazwa_Profilu.ParameterName = "@nazwa_profilu";
+                    PPNazwa_Profilu.SqlDbType = SqlDbType.NVarChar;
+                    PPNazwa_Profilu.Value = nazwa_profilu;
+                    comSQL.Parameters.Add(PPNazwa_Profilu);
 
                     SqlParameter PPIdUsera = new SqlParameter();
                     PPIdUsera.ParameterName = "@id_usera";

@@ -33,7 +33,7 @@ namespace i_ImpDokExlNexo.ViewModel
 		/// <summary>
 		/// Static copy shared by every instance. It only changes when a file is read successfully.
 		/// </summary>
-		private static List<string> _li;
+		private static List<string> _listaKolumn;
 		RadPropertyGrid RPG = null;
 
 		/// <summary>
@@ -143,8 +143,8 @@ namespace i_ImpDokExlNexo.ViewModel
 		/// </summary>
 		public static List<string> ListaKolumn
 		{
-			get { return _li; }
-			set { _li = value; }
+			get { return _listaKolumn; }
+			set { _listaKolumn = value; }
 		}
 		public System.Windows.Input.ICommand Mapuj { get; set; }
 		public System.Windows.Input.ICommand AutoMapuj { get; set; }

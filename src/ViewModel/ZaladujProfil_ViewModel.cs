@@ -77,11 +77,11 @@ namespace i_ImpDokExlNexo.ViewModel
             comSQL.CommandType = CommandType.StoredProcedure;
             comSQL.Connection = Properties.Settings.Default.sSqlConn;
             comSQL.CommandText = procedura;
-            SqlParameter PPNarwa_App = new SqlParameter();
-            PPNarwa_App.ParameterName = "@nazwa_app";
-            PPNarwa_App.SqlDbType = SqlDbType.NVarChar;
-            PPNarwa_App.Value = Properties.Settings.Default.Nazwa;
-            comSQL.Parameters.Add(PPNarwa_App);
+            SqlParameter PPNazwa_App = new SqlParameter();
+            PPNazwa_App.ParameterName = "@nazwa_app";
+            PPNazwa_App.SqlDbType = SqlDbType.NVarChar;
+            PPNazwa_App.Value = Properties.Settings.Default.Nazwa;
+            comSQL.Parameters.Add(PPNazwa_App);
 
             SqlParameter PPIdUsera = new SqlParameter();
             PPIdUsera.ParameterName = "@id_usera";

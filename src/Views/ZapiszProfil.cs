@@ -47,11 +47,11 @@ namespace i_ImpDokExlNexo.Views
                 // Inserts the profile, or overwrites the one saved under the same key.
                 using (SqlCommand comSQL = ZaladujProfil_ViewModel.PolecenieProfili("[__i-sys_Zapisz_Parametr]"))
                 {
-                    SqlParameter PPNarwa_Profilu = new SqlParameter();
-                    PPNarwa_Profilu.ParameterName = "@nazwa_profilu";
-                    PPNarwa_Profilu.SqlDbType = SqlDbType.NVarChar;
-                    PPNarwa_Profilu.Value = nazwa_profilu;
-                    comSQL.Parameters.Add(PPNarwa_Profilu);
+                    SqlParameter PPNazwa_Profilu = new SqlParameter();
+                    PPNazwa_Profilu.ParameterName = "@nazwa_profilu";
+                    PPNazwa_Profilu.SqlDbType = SqlDbType.NVarChar;
+                    PPNazwa_Profilu.Value = nazwa_profilu;
+                    comSQL.Parameters.Add(PPNazwa_Profilu);
 
                     SqlParameter PPWartosc = new SqlParameter();
                     PPWartosc.ParameterName = "@wartosc";
